@@ -1,0 +1,104 @@
+using System;
+using Microsoft.Win32;
+using System.Threading; 
+
+namespace SetVideoInput
+{
+    class Program
+    {
+        static void Main(string[] args)
+        {
+            Thread.Sleep(2500);
+            try
+            {
+                Console.WriteLine("SetVideoInputs...");
+                   
+                Console.WriteLine("For Audio-,Video- & Gamecontroller...");
+                RegistryKey BaseRegistryKey;
+                try 
+                {
+                    BaseRegistryKey = Registry.LocalMachine.OpenSubKey(@"SYSTEM\CurrentControlSet\Control\Class\{4D36E96C-E325-11CE-BFC1-08002BE10318}");
+                    for (int i = 0; i <= BaseRegistryKey.SubKeyCount - 2; i++)
+                    {
+                        try
+                        {
+                            RegistryKey SubKey1 = BaseRegistryKey.OpenSubKey(i.ToString("0000"));
+                            if (string.Compare(SubKey1.GetValue("MatchingDeviceId").ToString(), "usb\\vid_eb1a&pid_2820") == 0)
+                            {
+                                Console.WriteLine("Device: " + i.ToString());
+                                RegistryKey SubKey2 = SubKey1.OpenSubKey(@"settings\CommonProperties", true);
+                                //write value
+                                SubKey2.SetValue("VideoInput", 3, RegistryValueKind.DWord);
+                            }
+                        }
+                        catch (Exception ex)
+                        {
+                            Console.Write(ex.ToString());
+                            Console.WriteLine();
+                        }
+                    }
+                }
+                catch (Exception ex)
+                {
+                    Console.Write(ex.ToString());
+                    Console.WriteLine();
+                }
+
+                Console.WriteLine("For Bildverarbeitungsgeräte...");
+                try
+                {
+                    BaseRegistryKey = Registry.LocalMachine.OpenSubKey(@"SYSTEM\CurrentControlSet\Control\Class\{6BDD1FC6-810F-11D0-BEC7-08002BE2092F}");
+                    for (int i = 0; i <= BaseRegistryKey.SubKeyCount - 2; i++)
+                    {
+                        try
+                        {
+                            RegistryKey SubKey1 = BaseRegistryKey.OpenSubKey(i.ToString("0000"));
+                            if (string.Compare(SubKey1.GetValue("MatchingDeviceId").ToString(), "usb\\vid_eb1a&pid_2820") == 0)
+                            {
+                                Console.WriteLine("Device: " + i.ToString());
+                                RegistryKey SubKey2 = SubKey1.OpenSubKey(@"settings\CommonProperties", true);
+                                //write value
+                                SubKey2.SetValue("VideoInput", 3, RegistryValueKind.DWord);
+                            }
+                        }
+                        catch (Exception ex)
+                        {
+                            Console.Write(ex.ToString());
+                            Console.WriteLine();
+                        }
+                    }
+                }
+                catch (Exception ex)
+                {
+                    Console.Write(ex.ToString());
+                    Console.WriteLine();
+                }
+
+
+                Console.WriteLine("done.");
+            }
+            catch (Exception ex)
+            {
+                Console.WriteLine("Global exeption");
+                Console.Write(ex.ToString());
+                Console.Write(ex.Message);
+                Console.WriteLine();
+                Console.ReadLine();
+                return;
+            }
+
+            //Restart Vision6.exe
+            Thread.Sleep(2500);
+            try
+            {
+                System.Diagnostics.Process.Start(AppDomain.CurrentDomain.BaseDirectory + @"\Vision6.exe");
+            }
+            catch (Exception ex)
+            {
+                Console.WriteLine("Failed to Restart Vision6...");
+                Console.Write(ex.Message);
+                Console.WriteLine();
+            }
+        }
+    }
+}
