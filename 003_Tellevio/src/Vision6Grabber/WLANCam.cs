@@ -116,14 +116,24 @@ namespace Tellevio.Vision6Grabber
         /// </summary>
         private string WlanNetworkKey;
 
+        /// <summary>
+        /// Address and port the SSDP search is sent to
+        /// </summary>
+        private string SsdpHost;
+        private int SsdpPort;
+
 
         /// <summary>
         /// Constructor
         /// </summary>
         /// <param name="logWL"></param>
-        public WLANCam(TellevioLogWirteLine logWL)
+        /// <param name="ssdpHost">address the SSDP search is sent to</param>
+        /// <param name="ssdpPort">port the SSDP search is sent to</param>
+        public WLANCam(TellevioLogWirteLine logWL, string ssdpHost = "239.255.255.250", int ssdpPort = 1900)
         {
             WriteLine = logWL;
+            SsdpHost = ssdpHost;
+            SsdpPort = ssdpPort;
             XMLlocations = new List<Uri>();
             MySockets = new List<Socket>();
             ConnectedSacnIntervall = 0;
@@ -885,14 +895,20 @@ namespace Tellevio.Vision6Grabber
 
             WriteLine("Locking for WirelessCam...");
 
-            multicastEp = new IPEndPoint(IPAddress.Parse("239.255.255.250"), 1900);
+            multicastEp = new IPEndPoint(IPAddress.Parse(SsdpHost), SsdpPort);
 
             XMLlocations.Clear();
             MySockets.Clear();
 
             IPList = new List<IPAddress>();
 
-            NetIs = NetworkInterface.GetAllNetworkInterfaces();
+            // a search sent to this machine goes out on loopback only
+            if (IPAddress.IsLoopback(multicastEp.Address))
+            {
+                IPList.Add(IPAddress.Loopback);
+            }
+
+            NetIs = IPAddress.IsLoopback(multicastEp.Address) ? new NetworkInterface[0] : NetworkInterface.GetAllNetworkInterfaces();
 
             for (Ndx = 0; Ndx < NetIs.Length; Ndx++)
             {
@@ -925,7 +941,10 @@ namespace Tellevio.Vision6Grabber
             {
                 mySocket = new Socket(System.Net.Sockets.AddressFamily.InterNetwork, System.Net.Sockets.SocketType.Dgram, ProtocolType.Udp);
                 mySocket.SetSocketOption(SocketOptionLevel.Socket, SocketOptionName.ReuseAddress, true);
-                mySocket.SetSocketOption(System.Net.Sockets.SocketOptionLevel.IP, System.Net.Sockets.SocketOptionName.AddMembership, new System.Net.Sockets.MulticastOption(multicastEp.Address));
+                if (!IPAddress.IsLoopback(multicastEp.Address))
+                {
+                    mySocket.SetSocketOption(System.Net.Sockets.SocketOptionLevel.IP, System.Net.Sockets.SocketOptionName.AddMembership, new System.Net.Sockets.MulticastOption(multicastEp.Address));
+                }
                 mySocket.SetSocketOption(System.Net.Sockets.SocketOptionLevel.IP, System.Net.Sockets.SocketOptionName.MulticastTimeToLive, 1);
                 mySocket.Bind(new IPEndPoint(IP, 0));
 
