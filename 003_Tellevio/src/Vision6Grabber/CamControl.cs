@@ -2361,7 +2361,7 @@ namespace Tellevio.Vision6Grabber
             }
         }
 
-        private Boolean CheckCam_CCUIV()
+        private unsafe Boolean CheckCam_CCUIV()
         {
             List<Byte> Parameter = null;
             Boolean Erg1 = false;

@@ -2,7 +2,7 @@ namespace Tellevio.Vision6Grabber
 {
     using System;
 
-    internal class MediaTypeHelper
+    internal partial class MediaTypeHelper
     {
         public static unsafe Guid FromGUID(_GUID* guid)
         {

@@ -1,14 +1,10 @@
 using System;
-using VideoGrabberNET;
-using System.Windows.Forms;
 using Tellevio.Wireless;
 using System.IO.Ports;
 using System.Runtime.InteropServices;
-using System.Media;
 using System.Management;
 using System.Timers;
 using System.Security.Cryptography;
-using System.Data.SqlClient;
 
 namespace Tellevio.Vision6Grabber
 {

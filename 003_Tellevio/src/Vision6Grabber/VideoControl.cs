@@ -484,7 +484,7 @@ namespace Tellevio.Vision6Grabber
                     Drawing.SetKameraTeilung(m_draw, Akt_Camid, (DrawDevice.eKameraTeilung)KT);
                 }
 
-                if (KT == eKameraTeilung.KT_PIP)
+                if (KT == eKameraTeilung.KT_Picture_in_Picture)
                 {
                     KameraTeilung = false;
                     if (Akt_Camid == 1)

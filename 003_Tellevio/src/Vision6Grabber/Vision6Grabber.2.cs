@@ -1,5 +1,4 @@
 using System.Resources;
-using System.Windows.Forms;
 using System.Drawing.Imaging;
 
 using Tellevio.Wireless;

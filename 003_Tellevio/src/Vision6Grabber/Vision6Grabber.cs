@@ -3,8 +3,6 @@ using System.Management;
 using System.IO.Ports;
 using System.Security.Cryptography;
 using System.Collections.Generic;
-using System.Windows.Forms;
-using VideoGrabberNET;
 using Tellevio.Wireless;
 using System.Drawing;
 
@@ -502,7 +500,7 @@ namespace Tellevio.Vision6Grabber
             }
         }
 
-        public System.IntPtr ResetDirectX()
+        public unsafe System.IntPtr ResetDirectX()
         {
             if (preview != null && IsLicense)
             {
