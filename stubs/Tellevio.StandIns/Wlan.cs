@@ -1,7 +1,12 @@
 // Stand-in for the Windows WLAN service wrapper (Tellevio.Wireless / Tellevio.Wireless.Wlan): one plain wireless
-// interface that scans (and reports the scan as done) and disconnects; it is connected to no network.
+// interface that scans (and reports the scan as done), lists the networks in wlan-networks.txt beside this assembly
+// (or where WLAN_NETWORKS points), keeps the profiles it is given and connects with one when its key matches the
+// network's, and disconnects. Like the machine's adapter, its connection and profiles are one for all clients.
 using System;
+using System.Collections.Generic;
+using System.IO;
 using System.Threading;
+using System.Xml;
 using Tellevio.Wireless.Wlan;
 
 namespace Tellevio.Wireless.Wlan
@@ -17,6 +22,18 @@ namespace Tellevio.Wireless.Wlan
     {
         Associating = 1, Associated, Authenticating, Connected, RoamingStart, RoamingEnd, RadioStateChange, SignalQualityChange,
         Disassociating, Disconnected, PeerJoin, PeerLeave, AdapterRemoval, AdapterOperationModeChange,
+    }
+
+    public enum WlanConnectionMode { Profile = 0, TemporaryProfile, DiscoverySecure, DiscoveryUnsecure, Auto, Invalid }
+    public enum Dot11BssType { Infrastructure = 1, Independent = 2, Any = 3 }
+    [Flags] public enum WlanProfileFlags { AllUser = 0, GroupPolicy = 1, User = 2 }
+    [Flags] public enum WlanGetAvailableNetworkFlags { IncludeAllAdhocProfiles = 1, IncludeAllManualHiddenProfiles = 2 }
+
+    public struct WlanAvailableNetwork
+    {
+        public string profileName;
+        public Dot11Ssid dot11Ssid;
+        public bool networkConnectable;
     }
 
     public struct Dot11Ssid
@@ -66,8 +83,9 @@ namespace Tellevio.Wireless
             public event WlanConnectionNotificationEventHandler WlanConnectionNotification;
 
             public Guid InterfaceGuid { get; } = Guid.NewGuid();
-            bool connected;
-            WlanConnectionAttributes current;
+            static bool connected;
+            static WlanConnectionAttributes current;
+            static readonly Dictionary<string, string> profiles = new Dictionary<string, string>();
 
             public WlanConnectionAttributes CurrentConnection
             {
@@ -82,6 +100,84 @@ namespace Tellevio.Wireless
             {
                 ThreadPool.QueueUserWorkItem(_ => WlanNotification?.Invoke(new WlanNotificationData
                 { notificationSource = WlanNotificationSource.ACM, notificationCode = (int)WlanNotificationCodeAcm.ScanComplete, interfaceGuid = InterfaceGuid }));
+            }
+
+            public WlanAvailableNetwork[] GetAvailableNetworkList(WlanGetAvailableNetworkFlags flags)
+            {
+                var list = new List<WlanAvailableNetwork>();
+                foreach (string[] n in Networks())
+                {
+                    byte[] ssid = System.Text.Encoding.ASCII.GetBytes(n[0]);
+                    list.Add(new WlanAvailableNetwork { profileName = ProfileFor(n[0]), networkConnectable = true,
+                        dot11Ssid = new Dot11Ssid { SSID = ssid, SSIDLength = (uint)ssid.Length } });
+                }
+                return list.ToArray();
+            }
+
+            public void SetProfile(WlanProfileFlags flags, string profileXml, bool overwrite)
+            {
+                string name = Element(profileXml, "name");
+                lock (profiles)
+                {
+                    if (profiles.ContainsKey(name) && !overwrite) throw new InvalidOperationException("The profile " + name + " exists.");
+                    profiles[name] = profileXml;
+                }
+            }
+
+            public string GetProfileXml(string profileName)
+            {
+                lock (profiles) return profiles.TryGetValue(profileName, out string xml) ? xml : throw new ArgumentException("No profile " + profileName);
+            }
+
+            // Connects with the profile: done when its SSID is in range and its key is the network's; else the attempt fails.
+            public void Connect(WlanConnectionMode mode, Dot11BssType bssType, string profile)
+            {
+                string xml = GetProfileXml(profile);
+                string ssidName = Element(xml, "SSID"), key = Element(xml, "keyMaterial") ?? "";
+                string[] network = Networks().Find(n => n[0] == ssidName);
+                byte[] ssid = System.Text.Encoding.ASCII.GetBytes(ssidName ?? "");
+                var dot11 = new Dot11Ssid { SSID = ssid, SSIDLength = (uint)ssid.Length };
+                var n = new WlanNotificationData { notificationSource = WlanNotificationSource.ACM, notificationCode = (int)WlanNotificationCodeAcm.ConnectionAttemptFail, interfaceGuid = InterfaceGuid };
+                if (network != null && network[1] == key)
+                {
+                    connected = true;
+                    current = new WlanConnectionAttributes { profileName = profile, wlanAssociationAttributes = new WlanAssociationAttributes { dot11Ssid = dot11 } };
+                    n.notificationSource = WlanNotificationSource.MSM;
+                    n.notificationCode = (int)WlanNotificationCodeMsm.Connected;
+                }
+                ThreadPool.QueueUserWorkItem(_ => WlanConnectionNotification?.Invoke(n, new WlanConnectionNotificationData { profileName = profile, dot11Ssid = dot11 }));
+            }
+
+            static string ProfileFor(string ssid)
+            {
+                lock (profiles)
+                    foreach (var p in profiles)
+                        if (Element(p.Value, "SSID") == ssid) return p.Key;
+                return "";
+            }
+
+            // The text of the first element with that local name (for SSID: its name child).
+            static string Element(string xml, string localName)
+            {
+                var doc = new XmlDocument();
+                doc.LoadXml(xml);
+                foreach (XmlNode e in doc.GetElementsByTagName("*"))
+                    if (e.LocalName == localName) return localName == "SSID" ? Element(e.OuterXml, "name") : e.InnerText;
+                return null;
+            }
+
+            static List<string[]> Networks()
+            {
+                string file = Environment.GetEnvironmentVariable("WLAN_NETWORKS")
+                    ?? Path.Combine(Path.GetDirectoryName(typeof(WlanClient).Assembly.Location), "wlan-networks.txt");
+                var list = new List<string[]>();
+                foreach (string line in File.ReadAllLines(file))
+                {
+                    if (line.Trim().Length == 0 || line.StartsWith("#")) continue;
+                    string[] f = line.Split(';');
+                    list.Add(new[] { f[0].Trim(), f.Length > 1 ? f[1].Trim() : "" });
+                }
+                return list;
             }
 
             public void Disconnect()
