@@ -77,10 +77,11 @@ public unsafe struct DrawDevice
 
     static readonly List<IntPtr> devices = new List<IntPtr>();
 
-    public static DrawDevice* New()
+    public static DrawDevice* New(HWND__* window)
     {
         DrawDevice* d = (DrawDevice*)Marshal.AllocHGlobal(sizeof(DrawDevice));
         *d = default(DrawDevice);
+        d->Window = window;
         d->ActiveCam = 1;
         lock (devices) devices.Add((IntPtr)d);
         return d;
@@ -108,13 +109,10 @@ public struct CPreview
 {
     public IntPtr State;
 
-    public unsafe delegate int FrameCallback(IMFMediaBuffer* pBuffer);
-    public unsafe delegate void LogCallback(char* text);
-
     internal class Source
     {
-        public FrameCallback OnFrame;
-        public LogCallback Log;
+        public IntPtr OnFrame; // int (IMFMediaBuffer*)
+        public IntPtr Log;     // void (wchar_t*)
         public CaptureDevice Device;
         public CaptureFormat Format;
         public Timer Timer;
@@ -271,11 +269,7 @@ public static unsafe partial class Drawing
     // ---- capture preview ----
     public static CPreview* CreatePreview(HWND__* hwnd, IntPtr drawFrame, IntPtr log)
     {
-        var s = new CPreview.Source
-        {
-            OnFrame = drawFrame == IntPtr.Zero ? null : (CPreview.FrameCallback)Marshal.GetDelegateForFunctionPointer(drawFrame, typeof(CPreview.FrameCallback)),
-            Log = log == IntPtr.Zero ? null : (CPreview.LogCallback)Marshal.GetDelegateForFunctionPointer(log, typeof(CPreview.LogCallback)),
-        };
+        var s = new CPreview.Source { OnFrame = drawFrame, Log = log };
         CPreview* p = (CPreview*)Marshal.AllocHGlobal(sizeof(CPreview));
         p->State = GCHandle.ToIntPtr(GCHandle.Alloc(s));
         return p;
@@ -358,9 +352,9 @@ public static unsafe partial class Drawing
     {
         lock (s)
         {
-            if (!s.Started || s.OnFrame == null) return;
+            if (!s.Started || s.OnFrame == IntPtr.Zero) return;
             IMFMediaBuffer b = new IMFMediaBuffer { Data = (byte*)s.Buffer, Length = s.Format.Width * s.Format.Height * 2, Width = s.Format.Width, Height = s.Format.Height };
-            s.OnFrame(&b);
+            ((delegate* unmanaged[Stdcall]<IMFMediaBuffer*, int>)s.OnFrame)(&b);
         }
     }
 
@@ -413,7 +407,7 @@ public static unsafe partial class Drawing
 
     static void Log(CPreview.Source s, string text)
     {
-        if (s.Log == null) return;
-        fixed (char* t = text) s.Log(t);
+        if (s.Log == IntPtr.Zero) return;
+        fixed (char* t = text) ((delegate* unmanaged[Stdcall]<char*, void>)s.Log)(t);
     }
 }

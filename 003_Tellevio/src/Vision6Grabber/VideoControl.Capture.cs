@@ -12,7 +12,7 @@ namespace Tellevio.Vision6Grabber
             WriteLine = pWriteLine;
             Log_WriteLine_ptr = new Tellevio_Log_WirteLine_wchar_t(Log_WirteLine_wchar_t);
             WindowHandle = (HWND__*)HW;
-            m_draw = DrawDevice.New();
+            m_draw = DrawDevice.New(WindowHandle);
 
             my_drawFrame_Cam1 = new d_DrawFrame(DrawFrame_Cam1);
             my_drawFrame_Cam2 = new d_DrawFrame(DrawFrame_Cam2);
