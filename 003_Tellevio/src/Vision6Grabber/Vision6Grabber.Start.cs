@@ -44,7 +44,7 @@ namespace Tellevio.Vision6Grabber
             }
             catch (Exception e)
             {
-                if (WriteLine != null) WriteLine("CheckLicense: " + e.Message);
+                if (WriteLine != null) WriteLine("CheckLicense: " + e.GetType().Name);
                 return false;
             }
             return License != null && String.Compare(License, Key) == 0;
