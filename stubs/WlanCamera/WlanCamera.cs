@@ -106,15 +106,15 @@ namespace WlanCameraStandIn
                    "  <device>\n" +
                    "    <friendlyName>" + FriendlyName + "</friendlyName>\n" +
                    "    <av:X_ScalarWebAPI_DeviceInfo>\n" +
-                   "      <av:X_ScalarWebAPI_ImagingDevice>\n" +
-                   "        <av:X_ScalarWebAPI_LiveView_URL>" + LiveViewUrl + "</av:X_ScalarWebAPI_LiveView_URL>\n" +
-                   "      </av:X_ScalarWebAPI_ImagingDevice>\n" +
                    "      <av:X_ScalarWebAPI_ServiceList>\n" +
                    "        <av:X_ScalarWebAPI_Service>\n" +
                    "          <av:X_ScalarWebAPI_ServiceType>camera</av:X_ScalarWebAPI_ServiceType>\n" +
                    "          <av:X_ScalarWebAPI_ActionList_URL>" + baseUrl + "/api</av:X_ScalarWebAPI_ActionList_URL>\n" +
                    "        </av:X_ScalarWebAPI_Service>\n" +
                    "      </av:X_ScalarWebAPI_ServiceList>\n" +
+                   "      <av:X_ScalarWebAPI_ImagingDevice>\n" +
+                   "        <av:X_ScalarWebAPI_LiveView_URL>" + LiveViewUrl + "</av:X_ScalarWebAPI_LiveView_URL>\n" +
+                   "      </av:X_ScalarWebAPI_ImagingDevice>\n" +
                    "    </av:X_ScalarWebAPI_DeviceInfo>\n" +
                    "  </device>\n" +
                    "</root>\n";
