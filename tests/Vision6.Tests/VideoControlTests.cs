@@ -123,11 +123,10 @@ namespace Vision6.Tests
         public void Rendering_CountsFrames_AndResetHandsBackTheSurface()
         {
             StartTwo();
-            Thread.Sleep(300);
 
             Assert.Equal(0, vc.RenderFrame());
             Assert.Equal(1, Draw->Rendered);
-            Assert.True(vc.getFPS() > 0);
+            Assert.True(SpinWait.SpinUntil(() => vc.getFPS() > 0, 5000));
             IDirect3DSurface9* surface = vc.ResetDirectX();
             Assert.True(surface == &Draw->Surface);
             Assert.Equal(1280, surface->Width);
