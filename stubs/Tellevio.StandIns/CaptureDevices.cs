@@ -52,7 +52,7 @@ public class CaptureDevice
     static List<CaptureDevice> list;
     static readonly List<IntPtr> activates = new List<IntPtr>();
 
-    // The devices listed in capture-devices.txt beside this assembly (or where CAPTURE_DEVICES points).
+    // The devices listed in capture-devices.txt beside this assembly.
     public static List<CaptureDevice> All
     {
         get
@@ -62,8 +62,7 @@ public class CaptureDevice
                 if (list == null)
                 {
                     list = new List<CaptureDevice>();
-                    string file = Environment.GetEnvironmentVariable("CAPTURE_DEVICES")
-                        ?? Path.Combine(Path.GetDirectoryName(typeof(CaptureDevice).Assembly.Location), "capture-devices.txt");
+                    string file = Path.Combine(Path.GetDirectoryName(typeof(CaptureDevice).Assembly.Location), "capture-devices.txt");
                     foreach (string line in File.ReadAllLines(file))
                     {
                         if (line.Trim().Length == 0 || line.StartsWith("#")) continue;

@@ -87,12 +87,6 @@ public unsafe struct DrawDevice
         return d;
     }
 
-    public static void Delete(DrawDevice* d)
-    {
-        lock (devices) devices.Remove((IntPtr)d);
-        Marshal.FreeHGlobal((IntPtr)d);
-    }
-
     // The draw device created for the given window handle, for a caller that wants to read back what reached it.
     public static DrawDevice* ForWindow(IntPtr hwnd)
     {

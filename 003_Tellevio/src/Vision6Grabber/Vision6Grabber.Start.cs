@@ -47,7 +47,7 @@ namespace Tellevio.Vision6Grabber
                 if (WriteLine != null) WriteLine("CheckLicense: " + e.GetType().Name);
                 return false;
             }
-            return License != null && String.Compare(License, Key) == 0;
+            return License != null && String.CompareOrdinal(License, Key) == 0;
         }
 
         private static String DeriveLicense()
