@@ -67,8 +67,8 @@ public unsafe struct DrawDevice
     public int Created;
     public byte ActiveCam;
     public int OverlayWidth, OverlayHeight, OverlayLeft, OverlayTop, OverlayMonitor, OverlayCreated, OverlayEnabled;
-    public int Rendered, FirstFrameTick;
-    public long AllFrames;
+    public int Rendered, FirstFrameTick, StillTaken;
+    public long AllFrames, FramesAtRender;
 
     public Camera* Cam(byte camid)
     {
@@ -140,13 +140,14 @@ public static unsafe partial class Drawing
     {
         if (d->Created == 0) return E_FAIL;
         d->Rendered++;
-        return S_OK;
+        // 1: a new frame since the last render, 2: and a still image taken since then, 0: no new frame
+        long frames = Interlocked.Read(ref d->AllFrames);
+        if (frames == d->FramesAtRender) return S_OK;
+        d->FramesAtRender = frames;
+        return Interlocked.Exchange(ref d->StillTaken, 0) != 0 ? 2 : 1;
     }
-    public static uint GetFPS(DrawDevice* d)
-    {
-        int ms = Environment.TickCount - d->FirstFrameTick;
-        return d->AllFrames == 0 || ms <= 0 ? 0 : (uint)(Interlocked.Read(ref d->AllFrames) * 1000 / ms);
-    }
+    // The running count of frames drawn: the caller shows the change from one second to the next.
+    public static uint GetFPS(DrawDevice* d) => (uint)Interlocked.Read(ref d->AllFrames);
     public static int DrawFrame(DrawDevice* d, byte camid, IMFMediaBuffer* pBuffer)
     {
         if (pBuffer == null) return E_FAIL;
@@ -243,15 +244,20 @@ public static unsafe partial class Drawing
         try
         {
             byte[] data;
+            string ext;
             switch (format)
             {
                 case _D3DXIMAGE_FILEFORMAT.D3DXIFF_BMP:
-                case _D3DXIMAGE_FILEFORMAT.D3DXIFF_DIB: data = StillImage.Bmp(w, h); break;
-                case _D3DXIMAGE_FILEFORMAT.D3DXIFF_JPG: data = StillImage.Jpg(w, h); break;
-                case _D3DXIMAGE_FILEFORMAT.D3DXIFF_PNG: data = StillImage.Png(w, h); break;
+                case _D3DXIMAGE_FILEFORMAT.D3DXIFF_DIB: data = StillImage.Bmp(w, h); ext = ".bmp"; break;
+                case _D3DXIMAGE_FILEFORMAT.D3DXIFF_JPG: data = StillImage.Jpg(w, h); ext = ".jpg"; break;
+                case _D3DXIMAGE_FILEFORMAT.D3DXIFF_PNG: data = StillImage.Png(w, h); ext = ".png"; break;
                 default: return E_FAIL;
             }
-            System.IO.File.WriteAllBytes(new string(filename), data);
+            // the callers hand a name without extension (the format's is added) or one with it
+            string path = new string(filename);
+            if (!path.EndsWith(ext, StringComparison.OrdinalIgnoreCase)) path += ext;
+            System.IO.File.WriteAllBytes(path, data);
+            Interlocked.Exchange(ref d->StillTaken, 1);
             return S_OK;
         }
         catch (Exception)

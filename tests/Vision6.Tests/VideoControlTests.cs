@@ -120,13 +120,18 @@ namespace Vision6.Tests
         }
 
         [Fact]
-        public void Rendering_CountsFrames_AndResetHandsBackTheSurface()
+        public void Rendering_TellsOfNewFramesAndStills_AndResetHandsBackTheSurface()
         {
             StartTwo();
+            Assert.True(SpinWait.SpinUntil(() => vc.RenderFrame() == 1, 5000));
+            uint frames = vc.getFPS();
+            Assert.True(SpinWait.SpinUntil(() => vc.getFPS() > frames, 5000));   // a running count
 
-            Assert.Equal(0, vc.RenderFrame());
-            Assert.Equal(1, Draw->Rendered);
-            Assert.True(SpinWait.SpinUntil(() => vc.getFPS() > 0, 5000));
+            string still = Path.Combine(Path.GetTempPath(), "v6still" + Path.GetRandomFileName());
+            vc.SaveImage(still, Grabber.ImageFormat.IF_PNG, false);
+            Assert.True(File.Exists(still + ".png"));
+            File.Delete(still + ".png");
+            Assert.True(SpinWait.SpinUntil(() => vc.RenderFrame() == 2, 5000));
             IDirect3DSurface9* surface = vc.ResetDirectX();
             Assert.True(surface == &Draw->Surface);
             Assert.Equal(1280, surface->Width);
