@@ -24,10 +24,10 @@ namespace Tellevio.Wireless.Wlan
         Disassociating, Disconnected, PeerJoin, PeerLeave, AdapterRemoval, AdapterOperationModeChange,
     }
 
-    public enum WlanConnectionMode { Profile = 0, TemporaryProfile, DiscoverySecure, DiscoveryUnsecure, Auto, Invalid }
-    public enum Dot11BssType { Infrastructure = 1, Independent = 2, Any = 3 }
-    [Flags] public enum WlanProfileFlags { AllUser = 0, GroupPolicy = 1, User = 2 }
-    [Flags] public enum WlanGetAvailableNetworkFlags { IncludeAllAdhocProfiles = 1, IncludeAllManualHiddenProfiles = 2 }
+    public enum WlanConnectionMode { Profile = 0 }
+    public enum Dot11BssType { Any = 3 }
+    [Flags] public enum WlanProfileFlags { AllUser = 0 }
+    [Flags] public enum WlanGetAvailableNetworkFlags { }
 
     public struct WlanAvailableNetwork
     {

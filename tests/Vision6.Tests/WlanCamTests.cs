@@ -21,6 +21,16 @@ namespace Vision6.Tests
         readonly List<string> log = new List<string>();
         readonly ManualResetEventSlim searchDone = new ManualResetEventSlim();
 
+        string Log()
+        {
+            lock (log) return string.Join("\n", log);
+        }
+
+        eWirelessCamState[] States()
+        {
+            lock (states) return states.ToArray();
+        }
+
         WLANCam Start(int ssdpPort)
         {
             var cam = new WLANCam(line =>
@@ -33,7 +43,7 @@ namespace Vision6.Tests
             cam.SetWlanNetworkKey("standin-key");
             cam.SetDisconnectedScanIntervall(1);
             cam.Start();
-            Assert.True(searchDone.Wait(TimeSpan.FromSeconds(20)), string.Join("\n", log));
+            Assert.True(searchDone.Wait(TimeSpan.FromSeconds(20)), Log());
             return cam;
         }
 
@@ -44,8 +54,8 @@ namespace Vision6.Tests
             WLANCam cam = Start(camera.SearchEndPoint.Port);
             try
             {
-                Assert.True(cam.IsConnected(), string.Join("\n", log));
-                Assert.Contains(eWirelessCamState.WS_Connected, states);
+                Assert.True(cam.IsConnected(), Log());
+                Assert.Contains(eWirelessCamState.WS_Connected, States());
                 Assert.Equal(camera.LiveViewUrl, cam.GetCameraLiveStreamUri());
                 Assert.Single(camera.Searches);
                 string profile = new WlanClient().Interfaces[0].GetProfileXml("DIRECT-Tv6s:" + CameraName);
@@ -80,8 +90,8 @@ namespace Vision6.Tests
             {
                 Assert.False(cam.IsConnected());
                 Assert.Equal("", cam.GetCameraLiveStreamUri());
-                Assert.DoesNotContain(eWirelessCamState.WS_Connected, states);
-                Assert.Contains(eWirelessCamState.WS_Disconnected, states);
+                Assert.DoesNotContain(eWirelessCamState.WS_Connected, States());
+                Assert.Contains(eWirelessCamState.WS_Disconnected, States());
             }
             finally
             {
