@@ -84,7 +84,21 @@ namespace Tellevio.Vision6Grabber
         DT_USB2CamAivion  = 7,
         DT_WLanCam        = 8,
         DT_CCTV_USB3 = 9,
-        DT_CCU5 = 10
+        DT_CCU5 = 10,
+        DT_CCU_MKII = 11,
+        DT_CCU_MKIII = 12,
+        DT_MK1 = 13,
+        DT_SWIFT = 14,
+        DT_WDMv1 = 15,
+        DT_WDMv2 = 16,
+        DT_deicam = 17,
+        DT_TCPIP = 18,
+        DT_KLV_Victor = 19,
+        DT_onvif = 20,
+        DT_Kyocera = 21,
+        DT_CCTVUSBcam720pUSB3 = 22,
+        DT_CCTVUSBcam1080p = 23,
+        DT_CCTVUSBcam1080p_2 = 24
     }
     public enum eKT_PIP
     {

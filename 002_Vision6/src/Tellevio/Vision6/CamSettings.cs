@@ -323,7 +323,7 @@ namespace Tellevio.Vision6
                 Sl_Zoom.Maximum = 31424;
                 Sl_Zoom.Value = zoom;
 
-                if (noChange == false) { MyGrabber.SendCamCommand(Tellevio.Vision6Grabber.eCamCommand.eZoomMode, 1); }
+                if (noChange == false) { MyGrabber.SendCamCommand(Tellevio.Vision6Grabber.eCamCommand.CC_DigitalZoom, 1); }
             }
         }
 
@@ -343,7 +343,7 @@ namespace Tellevio.Vision6
                 }
                 Sl_Zoom.Value = zoom;
 
-                if (noChange == false) { MyGrabber.SendCamCommand(Tellevio.Vision6Grabber.eCamCommand.eZoomMode, 0); }
+                if (noChange == false) { MyGrabber.SendCamCommand(Tellevio.Vision6Grabber.eCamCommand.CC_DigitalZoom, 0); }
             }
         }
 
@@ -353,11 +353,11 @@ namespace Tellevio.Vision6
             {
                 if (RB_DZ_Combine.IsChecked == true)
                 {
-                    if (noChange == false) { MyGrabber.SendCamCommand(Tellevio.Vision6Grabber.eCamCommand.eDigiZoomMode, 1); }
+                    if (noChange == false) { MyGrabber.SendCamCommand(Tellevio.Vision6Grabber.eCamCommand.CC_DigiZoomMode, 1); }
                 }
                 else
                 {
-                    if (noChange == false) { MyGrabber.SendCamCommand(Tellevio.Vision6Grabber.eCamCommand.eDigiZoomMode, 0); }
+                    if (noChange == false) { MyGrabber.SendCamCommand(Tellevio.Vision6Grabber.eCamCommand.CC_DigiZoomMode, 0); }
                 }
             }
         }
@@ -372,7 +372,7 @@ namespace Tellevio.Vision6
 
                 if (noChange == false)
                 {
-                    MyGrabber.SendCamCommand(Tellevio.Vision6Grabber.eCamCommand.eZoomPosition, Convert.ToInt32(Sl_Zoom.Value));
+                    MyGrabber.SendCamCommand(Tellevio.Vision6Grabber.eCamCommand.CC_Zoom_Position, Convert.ToInt32(Sl_Zoom.Value));
                 }
             }
         }
@@ -385,7 +385,7 @@ namespace Tellevio.Vision6
             if (this.initDone == true)
             {
                 Sl_Focus.IsEnabled = false;
-                if (noChange == false) { MyGrabber.SendCamCommand(Tellevio.Vision6Grabber.eCamCommand.eFocusMode, 1); }
+                if (noChange == false) { MyGrabber.SendCamCommand(Tellevio.Vision6Grabber.eCamCommand.CC_AutoFocus, 1); }
             }
         }
 
@@ -394,7 +394,7 @@ namespace Tellevio.Vision6
             if (this.initDone == true)
             {
                 Sl_Focus.IsEnabled = true;
-                if (noChange == false) { MyGrabber.SendCamCommand(Tellevio.Vision6Grabber.eCamCommand.eFocusMode, 0); }
+                if (noChange == false) { MyGrabber.SendCamCommand(Tellevio.Vision6Grabber.eCamCommand.CC_AutoFocus, 0); }
             }
         }
 
@@ -408,7 +408,7 @@ namespace Tellevio.Vision6
 
                 if (noChange == false)
                 {
-                    MyGrabber.SendCamCommand(Tellevio.Vision6Grabber.eCamCommand.eManualFocus, Convert.ToInt32(Sl_Focus.Value));
+                    MyGrabber.SendCamCommand(Tellevio.Vision6Grabber.eCamCommand.CC_FocusPosition, Convert.ToInt32(Sl_Focus.Value));
                 }
             }
         }
@@ -421,7 +421,7 @@ namespace Tellevio.Vision6
 
                 if (noChange == false)
                 {
-                    MyGrabber.SendCamCommand(Tellevio.Vision6Grabber.eCamCommand.eFocusNearLimit, Convert.ToInt32(Sl_FocusNearLimit.Value));
+                    MyGrabber.SendCamCommand(Tellevio.Vision6Grabber.eCamCommand.CC_FocusNearLimit, Convert.ToInt32(Sl_FocusNearLimit.Value));
                 }
             }
         }
@@ -436,15 +436,15 @@ namespace Tellevio.Vision6
             {
                 if (RB_AF_Normal.IsChecked == true)
                 {
-                    if (noChange == false) { MyGrabber.SendCamCommand(Tellevio.Vision6Grabber.eCamCommand.eAFMode, 0); }
+                    if (noChange == false) { MyGrabber.SendCamCommand(Tellevio.Vision6Grabber.eCamCommand.CC_AutoFocusMode, 0); }
                 }
                 if (RB_AF_Interval.IsChecked == true)
                 {
-                    if (noChange == false) { MyGrabber.SendCamCommand(Tellevio.Vision6Grabber.eCamCommand.eAFMode, 1); }
+                    if (noChange == false) { MyGrabber.SendCamCommand(Tellevio.Vision6Grabber.eCamCommand.CC_AutoFocusMode, 1); }
                 }
                 if (RB_AF_ZoomTrigger.IsChecked == true)
                 {
-                    if (noChange == false) { MyGrabber.SendCamCommand(Tellevio.Vision6Grabber.eCamCommand.eAFMode, 2); }
+                    if (noChange == false) { MyGrabber.SendCamCommand(Tellevio.Vision6Grabber.eCamCommand.CC_AutoFocusMode, 2); }
                 }
             }
         }
@@ -455,11 +455,11 @@ namespace Tellevio.Vision6
             {
                 if (RB_AFS_Normal.IsChecked == true)
                 {
-                    if (noChange == false) { MyGrabber.SendCamCommand(Tellevio.Vision6Grabber.eCamCommand.eAFSensitivity, 1); }
+                    if (noChange == false) { MyGrabber.SendCamCommand(Tellevio.Vision6Grabber.eCamCommand.CC_AutoFocusSensitivity, 1); }
                 }
                 if (RB_AFS_Low.IsChecked == true)
                 {
-                    if (noChange == false) { MyGrabber.SendCamCommand(Tellevio.Vision6Grabber.eCamCommand.eAFSensitivity, 0); }
+                    if (noChange == false) { MyGrabber.SendCamCommand(Tellevio.Vision6Grabber.eCamCommand.CC_AutoFocusSensitivity, 0); }
                 }
             }
 
@@ -479,7 +479,7 @@ namespace Tellevio.Vision6
                 Sl_Gain.IsEnabled = false;
                 if (RB_AE_FullAuto.IsChecked == true)
                 {
-                    if (noChange == false) { MyGrabber.SendCamCommand(Tellevio.Vision6Grabber.eCamCommand.eExposureMode, 0); }
+                    if (noChange == false) { MyGrabber.SendCamCommand(Tellevio.Vision6Grabber.eCamCommand.CC_ExposureMode, 0); }
                 }
 
                 if (RB_AE_Manual.IsChecked == true)
@@ -488,25 +488,25 @@ namespace Tellevio.Vision6
                     Sl_Iris.IsEnabled = true;
                     Sl_Bright.IsEnabled = true;
                     Sl_Gain.IsEnabled = true;
-                    if (noChange == false) { MyGrabber.SendCamCommand(Tellevio.Vision6Grabber.eCamCommand.eExposureMode, 3); }
+                    if (noChange == false) { MyGrabber.SendCamCommand(Tellevio.Vision6Grabber.eCamCommand.CC_ExposureMode, 3); }
                 }
 
                 if (RB_AE_Shutter.IsChecked == true)
                 {
                     Sl_Shutter.IsEnabled = true;
-                    if (noChange == false) { MyGrabber.SendCamCommand(Tellevio.Vision6Grabber.eCamCommand.eExposureMode, 0x0a); }
+                    if (noChange == false) { MyGrabber.SendCamCommand(Tellevio.Vision6Grabber.eCamCommand.CC_ExposureMode, 0x0a); }
                 }
 
                 if (RB_AE_Iris.IsChecked == true)
                 {
                     Sl_Iris.IsEnabled = true;
-                    if (noChange == false) { MyGrabber.SendCamCommand(Tellevio.Vision6Grabber.eCamCommand.eExposureMode, 0x0b); }
+                    if (noChange == false) { MyGrabber.SendCamCommand(Tellevio.Vision6Grabber.eCamCommand.CC_ExposureMode, 0x0b); }
                 }
 
                 if (RB_AE_Bright.IsChecked == true)
                 {
                     Sl_Bright.IsEnabled = true;
-                    if (noChange == false) { MyGrabber.SendCamCommand(Tellevio.Vision6Grabber.eCamCommand.eExposureMode, 0x0d); }
+                    if (noChange == false) { MyGrabber.SendCamCommand(Tellevio.Vision6Grabber.eCamCommand.CC_ExposureMode, 0x0d); }
                 }
             }
         }
@@ -519,7 +519,7 @@ namespace Tellevio.Vision6
                 {
                     // The slider snaps to whole steps 0..21, the same as the table entries
                     // 0x00..0x15, so every position has a label.
-                    MyGrabber.SendCamCommand(Tellevio.Vision6Grabber.eCamCommand.eExposureShutterPosition, Convert.ToByte(Sl_Shutter.Value));
+                    MyGrabber.SendCamCommand(Tellevio.Vision6Grabber.eCamCommand.CC_Shutter, Convert.ToByte(Sl_Shutter.Value));
                 }
                 switch (Convert.ToByte(Sl_Shutter.Value))
                 {
@@ -555,7 +555,7 @@ namespace Tellevio.Vision6
             {
                 if (noChange == false)
                 {
-                    MyGrabber.SendCamCommand(Tellevio.Vision6Grabber.eCamCommand.eExposureIrisPosition, Convert.ToByte(Sl_Iris.Value));
+                    MyGrabber.SendCamCommand(Tellevio.Vision6Grabber.eCamCommand.CC_IrisPosition, Convert.ToByte(Sl_Iris.Value));
                 }
                 // Slider range 0..17 equals the table entries 0x00..0x11.
                 switch (Convert.ToByte(Sl_Iris.Value))
@@ -589,7 +589,7 @@ namespace Tellevio.Vision6
             {
                 if (noChange == false)
                 {
-                    MyGrabber.SendCamCommand(Tellevio.Vision6Grabber.eCamCommand.eExposureBrightPosition, Convert.ToByte(Sl_Bright.Value));
+                    MyGrabber.SendCamCommand(Tellevio.Vision6Grabber.eCamCommand.CC_BrightPosition, Convert.ToByte(Sl_Bright.Value));
                 }
                 // The raw value is shown as two hex digits, so 200 reads "C8". The same applies to
                 // the other 0..255 sliders.
@@ -604,7 +604,7 @@ namespace Tellevio.Vision6
 
                 if (noChange == false)
                 {
-                    MyGrabber.SendCamCommand(Tellevio.Vision6Grabber.eCamCommand.eExposureGainPosition, Convert.ToByte(Sl_Gain.Value));
+                    MyGrabber.SendCamCommand(Tellevio.Vision6Grabber.eCamCommand.CC_GainPosition, Convert.ToByte(Sl_Gain.Value));
                 }
                 // Range 0..15. Step 0 is -3 dB; from step 1 on, each step adds 2 dB, so step 0x0a
                 // gives (10 - 1) * 2 = +18 dB.
@@ -636,7 +636,7 @@ namespace Tellevio.Vision6
             {
                 if (noChange == false)
                 {
-                    MyGrabber.SendCamCommand(Tellevio.Vision6Grabber.eCamCommand.eExposureCompMode, 1);
+                    MyGrabber.SendCamCommand(Tellevio.Vision6Grabber.eCamCommand.CC_ExposureComp, 1);
                 }
 
                 // The compensation slider is usable only while compensation is switched on.
@@ -650,7 +650,7 @@ namespace Tellevio.Vision6
             {
                 if (noChange == false)
                 {
-                    MyGrabber.SendCamCommand(Tellevio.Vision6Grabber.eCamCommand.eExposureCompMode, 0);
+                    MyGrabber.SendCamCommand(Tellevio.Vision6Grabber.eCamCommand.CC_ExposureComp, 0);
                 }
                 Sl_ExpComp.IsEnabled = false;
             }
@@ -662,7 +662,7 @@ namespace Tellevio.Vision6
             {
                 if (noChange == false)
                 {
-                    MyGrabber.SendCamCommand(Tellevio.Vision6Grabber.eCamCommand.eExposureCompValue, Convert.ToByte(Sl_ExpComp.Value));
+                    MyGrabber.SendCamCommand(Tellevio.Vision6Grabber.eCamCommand.CC_ExposureCompPosition, Convert.ToByte(Sl_ExpComp.Value));
                 }
                 // Range 0..14, with 0x07 as 0 dB and 1.5 dB per step, so 0x0a gives (10 - 7) * 1.5
                 // = +4.5 dB.
@@ -698,41 +698,41 @@ namespace Tellevio.Vision6
                 Sl_RGain.IsEnabled = false;
                 if (RB_WB_Auto.IsChecked == true)
                 {
-                    if (noChange == false) { MyGrabber.SendCamCommand(Tellevio.Vision6Grabber.eCamCommand.eWBMode, 0); }
+                    if (noChange == false) { MyGrabber.SendCamCommand(Tellevio.Vision6Grabber.eCamCommand.CC_WhiteBalanceMode, 0); }
                 }
                 if (RB_WB_Indoor.IsChecked == true)
                 {
-                    if (noChange == false) { MyGrabber.SendCamCommand(Tellevio.Vision6Grabber.eCamCommand.eWBMode, 1); }
+                    if (noChange == false) { MyGrabber.SendCamCommand(Tellevio.Vision6Grabber.eCamCommand.CC_WhiteBalanceMode, 1); }
                 }
                 if (RB_WB_Outdoor.IsChecked == true)
                 {
-                    if (noChange == false) { MyGrabber.SendCamCommand(Tellevio.Vision6Grabber.eCamCommand.eWBMode, 2); }
+                    if (noChange == false) { MyGrabber.SendCamCommand(Tellevio.Vision6Grabber.eCamCommand.CC_WhiteBalanceMode, 2); }
                 }
                 if (RB_WB_One_Push.IsChecked == true)
                 {
-                    if (noChange == false) { MyGrabber.SendCamCommand(Tellevio.Vision6Grabber.eCamCommand.eWBMode, 3); }
+                    if (noChange == false) { MyGrabber.SendCamCommand(Tellevio.Vision6Grabber.eCamCommand.CC_WhiteBalanceMode, 3); }
                 }
                 if (RB_WB_ATW.IsChecked == true)
                 {
-                    if (noChange == false) { MyGrabber.SendCamCommand(Tellevio.Vision6Grabber.eCamCommand.eWBMode, 4); }
+                    if (noChange == false) { MyGrabber.SendCamCommand(Tellevio.Vision6Grabber.eCamCommand.CC_WhiteBalanceMode, 4); }
                 }
                 if (RB_WB_Manual.IsChecked == true)
                 {
                     Sl_BGain.IsEnabled = true;
                     Sl_RGain.IsEnabled = true;
-                    if (noChange == false) { MyGrabber.SendCamCommand(Tellevio.Vision6Grabber.eCamCommand.eWBMode, 5); }
+                    if (noChange == false) { MyGrabber.SendCamCommand(Tellevio.Vision6Grabber.eCamCommand.CC_WhiteBalanceMode, 5); }
                 }
                 if (RB_WB_Outdoor_Auto.IsChecked == true)
                 {
-                    if (noChange == false) { MyGrabber.SendCamCommand(Tellevio.Vision6Grabber.eCamCommand.eWBMode, 6); }
+                    if (noChange == false) { MyGrabber.SendCamCommand(Tellevio.Vision6Grabber.eCamCommand.CC_WhiteBalanceMode, 6); }
                 }
                 if (RB_WB_SodiumLamp_Auto.IsChecked == true)
                 {
-                    if (noChange == false) { MyGrabber.SendCamCommand(Tellevio.Vision6Grabber.eCamCommand.eWBMode, 7); }
+                    if (noChange == false) { MyGrabber.SendCamCommand(Tellevio.Vision6Grabber.eCamCommand.CC_WhiteBalanceMode, 7); }
                 }
                 if (RB_WB_SodiumLamp.IsChecked == true)
                 {
-                    if (noChange == false) { MyGrabber.SendCamCommand(Tellevio.Vision6Grabber.eCamCommand.eWBMode, 8); }
+                    if (noChange == false) { MyGrabber.SendCamCommand(Tellevio.Vision6Grabber.eCamCommand.CC_WhiteBalanceMode, 8); }
                 }
 
             }
@@ -744,7 +744,7 @@ namespace Tellevio.Vision6
             {
                 if (noChange == false)
                 {
-                    MyGrabber.SendCamCommand(Tellevio.Vision6Grabber.eCamCommand.eWBRGain, Convert.ToByte(Sl_RGain.Value));
+                    MyGrabber.SendCamCommand(Tellevio.Vision6Grabber.eCamCommand.CC_RGainPosition, Convert.ToByte(Sl_RGain.Value));
                 }
                 L_RGain.Content = Convert.ToByte(Sl_RGain.Value).ToString("X2");
             }
@@ -756,7 +756,7 @@ namespace Tellevio.Vision6
             {
                 if (noChange == false)
                 {
-                    MyGrabber.SendCamCommand(Tellevio.Vision6Grabber.eCamCommand.eWBBGain, Convert.ToByte(Sl_BGain.Value));
+                    MyGrabber.SendCamCommand(Tellevio.Vision6Grabber.eCamCommand.CC_BGainPosition, Convert.ToByte(Sl_BGain.Value));
                 }
                 L_BGain.Content = Convert.ToByte(Sl_BGain.Value).ToString("X2");
             }
@@ -770,7 +770,7 @@ namespace Tellevio.Vision6
         {
             if (this.initDone == true && noChange == false)
             {
-                MyGrabber.SendCamCommand(Tellevio.Vision6Grabber.eCamCommand.eSlowShutter, 1);
+                MyGrabber.SendCamCommand(Tellevio.Vision6Grabber.eCamCommand.CC_SlowShutter, 1);
             }
         }
 
@@ -778,7 +778,7 @@ namespace Tellevio.Vision6
         {
             if (this.initDone == true && noChange == false)
             {
-                MyGrabber.SendCamCommand(Tellevio.Vision6Grabber.eCamCommand.eSlowShutter, 0);
+                MyGrabber.SendCamCommand(Tellevio.Vision6Grabber.eCamCommand.CC_SlowShutter, 0);
             }
         }
 
@@ -786,7 +786,7 @@ namespace Tellevio.Vision6
         {
             if (this.initDone == true && noChange == false)
             {
-                MyGrabber.SendCamCommand(Tellevio.Vision6Grabber.eCamCommand.eBacklight, 1);
+                MyGrabber.SendCamCommand(Tellevio.Vision6Grabber.eCamCommand.CC_Backlight, 1);
             }
         }
 
@@ -794,7 +794,7 @@ namespace Tellevio.Vision6
         {
             if (this.initDone == true && noChange == false)
             {
-                MyGrabber.SendCamCommand(Tellevio.Vision6Grabber.eCamCommand.eBacklight, 0);
+                MyGrabber.SendCamCommand(Tellevio.Vision6Grabber.eCamCommand.CC_Backlight, 0);
             }
         }
 
@@ -802,7 +802,7 @@ namespace Tellevio.Vision6
         {
             if (this.initDone == true && noChange == false)
             {
-                MyGrabber.SendCamCommand(Tellevio.Vision6Grabber.eCamCommand.eSpotAE, 1);
+                MyGrabber.SendCamCommand(Tellevio.Vision6Grabber.eCamCommand.CC_SpotAE, 1);
             }
         }
 
@@ -810,7 +810,7 @@ namespace Tellevio.Vision6
         {
             if (this.initDone == true && noChange == false)
             {
-                MyGrabber.SendCamCommand(Tellevio.Vision6Grabber.eCamCommand.eSpotAE, 0);
+                MyGrabber.SendCamCommand(Tellevio.Vision6Grabber.eCamCommand.CC_SpotAE, 0);
             }
         }
 
@@ -818,7 +818,7 @@ namespace Tellevio.Vision6
         {
             if (this.initDone == true && noChange == false)
             {
-                MyGrabber.SendCamCommand(Tellevio.Vision6Grabber.eCamCommand.eSpiegeln, 1);
+                MyGrabber.SendCamCommand(Tellevio.Vision6Grabber.eCamCommand.CC_Spiegeln, 1);
             }
         }
 
@@ -826,7 +826,7 @@ namespace Tellevio.Vision6
         {
             if (this.initDone == true && noChange == false)
             {
-                MyGrabber.SendCamCommand(Tellevio.Vision6Grabber.eCamCommand.eSpiegeln, 0);
+                MyGrabber.SendCamCommand(Tellevio.Vision6Grabber.eCamCommand.CC_Spiegeln, 0);
             }
         }
 
@@ -834,7 +834,7 @@ namespace Tellevio.Vision6
         {
             if (this.initDone == true && noChange == false)
             {
-                MyGrabber.SendCamCommand(Tellevio.Vision6Grabber.eCamCommand.eKopfstellen, 1);
+                MyGrabber.SendCamCommand(Tellevio.Vision6Grabber.eCamCommand.CC_Kopfstellen, 1);
             }
         }
 
@@ -842,7 +842,7 @@ namespace Tellevio.Vision6
         {
             if (this.initDone == true && noChange == false)
             {
-                MyGrabber.SendCamCommand(Tellevio.Vision6Grabber.eCamCommand.eKopfstellen, 0);
+                MyGrabber.SendCamCommand(Tellevio.Vision6Grabber.eCamCommand.CC_Kopfstellen, 0);
             }
         }
 
@@ -850,7 +850,7 @@ namespace Tellevio.Vision6
         {
             if (this.initDone == true && noChange == false)
             {
-                MyGrabber.SendCamCommand(Tellevio.Vision6Grabber.eCamCommand.eFreeze, 1);
+                MyGrabber.SendCamCommand(Tellevio.Vision6Grabber.eCamCommand.CC_FreezeMode, 1);
             }
         }
 
@@ -858,7 +858,7 @@ namespace Tellevio.Vision6
         {
             if (this.initDone == true && noChange == false)
             {
-                MyGrabber.SendCamCommand(Tellevio.Vision6Grabber.eCamCommand.eFreeze, 0);
+                MyGrabber.SendCamCommand(Tellevio.Vision6Grabber.eCamCommand.CC_FreezeMode, 0);
             }
         }
 
@@ -868,15 +868,15 @@ namespace Tellevio.Vision6
             {
                 if (RB_PE_Off.IsChecked == true)
                 {
-                    if (noChange == false) { MyGrabber.SendCamCommand(Tellevio.Vision6Grabber.eCamCommand.ePictureEffectMode, 0); }
+                    if (noChange == false) { MyGrabber.SendCamCommand(Tellevio.Vision6Grabber.eCamCommand.CC_PictureEffect, 0); }
                 }
                 if (RB_PE_Neg_Art.IsChecked == true)
                 {
-                    if (noChange == false) { MyGrabber.SendCamCommand(Tellevio.Vision6Grabber.eCamCommand.ePictureEffectMode, 2); }
+                    if (noChange == false) { MyGrabber.SendCamCommand(Tellevio.Vision6Grabber.eCamCommand.CC_PictureEffect, 2); }
                 }
                 if (RB_PE_BW.IsChecked == true)
                 {
-                    if (noChange == false) { MyGrabber.SendCamCommand(Tellevio.Vision6Grabber.eCamCommand.ePictureEffectMode, 4); }
+                    if (noChange == false) { MyGrabber.SendCamCommand(Tellevio.Vision6Grabber.eCamCommand.CC_PictureEffect, 4); }
                 }
             }
         }
@@ -887,7 +887,7 @@ namespace Tellevio.Vision6
             {
                 if (noChange == false)
                 {
-                    MyGrabber.SendCamCommand(Tellevio.Vision6Grabber.eCamCommand.eAperturePosition, Convert.ToByte(Sl_Aperture.Value));
+                    MyGrabber.SendCamCommand(Tellevio.Vision6Grabber.eCamCommand.CC_Schaerfe, Convert.ToByte(Sl_Aperture.Value));
                 }
                 L_Aperture.Content = Convert.ToByte(Sl_Aperture.Value).ToString("X2");
             }
@@ -900,7 +900,7 @@ namespace Tellevio.Vision6
             {
                 if (noChange == false)
                 {
-                    MyGrabber.SendCamCommand(Tellevio.Vision6Grabber.eCamCommand.eColorGain, Convert.ToByte(Sl_ColorGain.Value));
+                    MyGrabber.SendCamCommand(Tellevio.Vision6Grabber.eCamCommand.CC_Farbverstaerkung, Convert.ToByte(Sl_ColorGain.Value));
                 }
                 L_ColorGain.Content = Convert.ToByte(Sl_ColorGain.Value).ToString("X2");
             }
@@ -912,7 +912,7 @@ namespace Tellevio.Vision6
             {
                 if (noChange == false)
                 {
-                    MyGrabber.SendCamCommand(Tellevio.Vision6Grabber.eCamCommand.eColorHue, Convert.ToByte(Sl_ColorHue.Value));
+                    MyGrabber.SendCamCommand(Tellevio.Vision6Grabber.eCamCommand.CC_Saettigung, Convert.ToByte(Sl_ColorHue.Value));
                 }
                 L_ColorHue.Content = Convert.ToByte(Sl_ColorHue.Value).ToString("X2");
             }
@@ -1134,12 +1134,12 @@ namespace Tellevio.Vision6
         /// </summary>
         private void BT_SetCamFlash_Click(object sender, RoutedEventArgs e)
         {
-            MyGrabber.SendCamCommand(Tellevio.Vision6Grabber.eCamCommand.eWriteFlashROM, 0);
+            MyGrabber.SendCamCommand(Tellevio.Vision6Grabber.eCamCommand.CC_SetCamFlash, 0);
         }
 
         private void BT_GetCamFlash_Click(object sender, RoutedEventArgs e)
         {
-            MyGrabber.SendCamCommand(Tellevio.Vision6Grabber.eCamCommand.eReadFlashROM, 0);
+            MyGrabber.SendCamCommand(Tellevio.Vision6Grabber.eCamCommand.CC_GetCamFlash, 0);
             // Refreshes after the read so the controls show the settings the camera now reports.
             Refresh_Click(sender, e);
         }

@@ -107,7 +107,7 @@ namespace Tellevio.Vision6
                                 foreach (Grabber.sVision6_Supportet_Devices d in Grabber.Vision6_Supportet_Devices)
                                 {
                                     // HVR-M45
-                                    if (d.Type == eDeviceType.USB_VIDEO_TYPE && detail.Vid == d.VID && detail.Pid == d.PID)
+                                    if (d.Type == eDeviceType.DT_USB3 && detail.Vid == d.VID && detail.Pid == d.PID)
                                     {
                                         // refer to MI_00_...
                                         if (vid_pid.Length > 2)
@@ -327,7 +327,7 @@ namespace Tellevio.Vision6
                 if (MyMenu.AutoFocus_Auto_Funktion)
                 {
                     // bei USB3 Kameras den Autofokus per Knopfdruck Starten.
-                    if (Grabber.getControlType() == eDeviceType.USB_VIDEO_TYPE)
+                    if (Grabber.getControlType() == eDeviceType.DT_USB3)
                     {
                         // nur ein Fokusmodus AF -
                         AutoFocus_One_Push();
@@ -384,7 +384,7 @@ namespace Tellevio.Vision6
             {
                 if (MyMenu.AutoFocus_Auto_Funktion)
                 {
-                    if (Grabber.getControlType() == eDeviceType.USB_VIDEO_TYPE)
+                    if (Grabber.getControlType() == eDeviceType.DT_USB3)
                     {
                         AutoFocus_On_Off();
                     }
@@ -710,7 +710,7 @@ namespace Tellevio.Vision6
                 // In the image view, Plus sends TeleDown and Minus sends TeleUp. The release in
                 // Plus_Minus_Up sends PushZoom; without it the zoom movement is not ended from
                 // here.
-                Grabber.SendCamCommand(eCamCommand.TeleDown, 0);
+                Grabber.SendCamCommand(eCamCommand.CC_Zoom_In, 0);
             }
         }
         /// <summary>
@@ -804,7 +804,7 @@ namespace Tellevio.Vision6
             }
             else
             {
-                Grabber.SendCamCommand(eCamCommand.TeleUp, 0);
+                Grabber.SendCamCommand(eCamCommand.CC_Zoom_Out, 0);
             }
         }
         /// <summary>
@@ -882,7 +882,7 @@ namespace Tellevio.Vision6
             }
             else if (MyMenu.getMenuPos() == eMenuMain.Image)
             {
-                Grabber.SendCamCommand(eCamCommand.PushZoom, 0);
+                Grabber.SendCamCommand(eCamCommand.CC_Zoom_Stop, 0);
             }
             Menu_Minus_Timer.Stop();
             Menu_Plus_Timer.Stop();

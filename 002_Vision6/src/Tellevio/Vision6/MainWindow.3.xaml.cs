@@ -58,7 +58,7 @@ namespace Tellevio.Vision6
                     pathString_load += "picture";
                     OfficeHD_SaveImageForOCR = true;
                     OfficeHD_SaveImage = false;
-                    Grabber.SaveImage(pathString_load, Vision6Grabber.Grabber.ImageFormat.JPG, false);
+                    Grabber.SaveImage(pathString_load, Vision6Grabber.Grabber.ImageFormat.IF_JPG, false);
                     WriteLine("OfficeHD_BT_Click Saveimage");
                     BT_OfficeHD.IsEnabled = false;
 
@@ -395,13 +395,13 @@ namespace Tellevio.Vision6
             TB_Save_Image_Filename.Text = MyMenu.Save_Image_Folder;
             switch (MyMenu.Save_Image_Format)
             {
-                case Vision6Grabber.Grabber.ImageFormat.BMP:
+                case Vision6Grabber.Grabber.ImageFormat.IF_BMP:
                     RB_IF_BMP.IsChecked = true;
                     break;
-                case Vision6Grabber.Grabber.ImageFormat.JPG:
+                case Vision6Grabber.Grabber.ImageFormat.IF_JPG:
                     RB_IF_JPG.IsChecked = true;
                     break;
-                case Vision6Grabber.Grabber.ImageFormat.PNG:
+                case Vision6Grabber.Grabber.ImageFormat.IF_PNG:
                     RB_IF_PNG.IsChecked = true;
                     break;
                 default:
@@ -581,7 +581,7 @@ namespace Tellevio.Vision6
 
             // The correction box is shown only for CCU devices and hidden when there is no
             // grabber. Its checked state is still loaded from MyMenu.
-            if (Grabber != null && Grabber.getControlType() == eDeviceType.CCU)
+            if (Grabber != null && (Grabber.getControlType() == eDeviceType.DT_CCUIV || Grabber.getControlType() == eDeviceType.DT_CCU41))
             {
                 ChB_Korrektur.Visibility = Visibility.Visible;
             }
@@ -711,13 +711,13 @@ namespace Tellevio.Vision6
                 {
                     // The two device families keep separate high-resolution flags. These groupings
                     // must match the ones in ShowSliderforCam, which reads the same flags back.
-                    case eDeviceType.WDMv2: //MKI
-                    case eDeviceType.deicam:
-                    case eDeviceType.TCPIP:
+                    case eDeviceType.DT_WDMv2: //MKI
+                    case eDeviceType.DT_deicam:
+                    case eDeviceType.DT_TCPIP:
                         MyMenu.HighResMode_MKI = true;
                         break;
-                    case eDeviceType.WDMv1: //CCU -> geht sowohl mit WDMv1 als auch CCU funktioniert
-                    case eDeviceType.CCU:
+                    case eDeviceType.DT_WDMv1: //CCU -> geht sowohl mit WDMv1 als auch CCU funktioniert
+                    case eDeviceType.DT_CCUIV: case eDeviceType.DT_CCU41:
                         MyMenu.HighResMode_CCU = true;
                         break;
                     default:
@@ -729,13 +729,13 @@ namespace Tellevio.Vision6
             if (Init_Done)
                 switch (Grabber.getControlType())
                 {
-                    case eDeviceType.WDMv2: //MKI
-                    case eDeviceType.deicam:
-                    case eDeviceType.TCPIP:
+                    case eDeviceType.DT_WDMv2: //MKI
+                    case eDeviceType.DT_deicam:
+                    case eDeviceType.DT_TCPIP:
                         MyMenu.HighResMode_MKI = false;
                         break;
-                    case eDeviceType.WDMv1: //CCU -> geht sowohl mit WDMv1 als auch CCU funktioniert
-                    case eDeviceType.CCU:
+                    case eDeviceType.DT_WDMv1: //CCU -> geht sowohl mit WDMv1 als auch CCU funktioniert
+                    case eDeviceType.DT_CCUIV: case eDeviceType.DT_CCU41:
                         MyMenu.HighResMode_CCU = false;
                         break;
                     default:
@@ -754,8 +754,8 @@ namespace Tellevio.Vision6
             if(Grabber != null)
             switch (Grabber.getControlType())
                     {
-                        case eDeviceType.CCU:
-                        case eDeviceType.WDMv1:
+                        case eDeviceType.DT_CCUIV: case eDeviceType.DT_CCU41:
+                        case eDeviceType.DT_WDMv1:
                             // Hidden rather than Collapsed keeps the layout space of the
                             // high-resolution and PAL/NTSC controls.
                             if (isWindwos8_1)
@@ -776,7 +776,7 @@ namespace Tellevio.Vision6
 
                             ChB_HighResMode.IsChecked = MyMenu.HighResMode_CCU;
                             break;
-                        case eDeviceType.KLV_Victor:
+                        case eDeviceType.DT_KLV_Victor:
                             ChB_HighResMode.Visibility = Visibility.Hidden;
                             GB_PAL_Mode.Visibility = Visibility.Hidden;
 
@@ -785,8 +785,8 @@ namespace Tellevio.Vision6
                             Sl_Saettigung.IsEnabled = false;
                             Sl_Farbverstaerkung.IsEnabled = false;
                             break;
-                        case eDeviceType.onvif:
-                        case eDeviceType.Kyocera:
+                        case eDeviceType.DT_onvif:
+                        case eDeviceType.DT_Kyocera:
                             ChB_HighResMode.Visibility = Visibility.Hidden;
                             GB_PAL_Mode.Visibility = Visibility.Hidden;
 
@@ -795,9 +795,9 @@ namespace Tellevio.Vision6
                             Sl_Saettigung.IsEnabled = true;
                             Sl_Farbverstaerkung.IsEnabled = true;
                             break;
-                        case eDeviceType.WDMv2:
-                        case eDeviceType.deicam:
-                        case eDeviceType.TCPIP:
+                        case eDeviceType.DT_WDMv2:
+                        case eDeviceType.DT_deicam:
+                        case eDeviceType.DT_TCPIP:
                             ChB_HighResMode.Visibility = Visibility.Visible;
                             GB_PAL_Mode.Visibility = Visibility.Hidden;
 

@@ -112,7 +112,7 @@ namespace Tellevio.Vision6
             }
 
             //S10G
-            if (Grabber.OverlayType() == Grabber.eOverlayType.Overlay_Software)
+            if (Grabber.OverlayType() == eOverlayType.OT_ZoomText)
             {
                 // A software overlay outside isWindwos8_1 allows no full screen view, so Full and
                 // SecFull become Ss_Off. From Ss_Off the cycle then asks for Full, gets Off and
@@ -602,7 +602,7 @@ namespace Tellevio.Vision6
 
             // With a graphic overlay across monitors only Off, Full and SecFull are offered, and
             // an active half split is switched off as soon as the menu opens.
-            if (Grabber.IsMultiMonitorOverlaySupported() && (Grabber.OverlayType() == Grabber.eOverlayType.Overlay_Grafig))
+            if (Grabber.IsMultiMonitorOverlaySupported() && (Grabber.OverlayType() == eOverlayType.OT_SuperNova))
             {
                 this.CM_SS_Off.Visibility = Visibility.Visible;
                 this.CM_SS_Top.Visibility = Visibility.Collapsed;
@@ -630,7 +630,7 @@ namespace Tellevio.Vision6
 
             // Runs after the rules above and hides Full and SecFull again even where the graphic
             // overlay rule showed them.
-            if (Grabber.OverlayType() == Grabber.eOverlayType.Overlay_Software)
+            if (Grabber.OverlayType() == eOverlayType.OT_ZoomText)
             {
                 if (!isWindwos8_1)
                 {
@@ -726,23 +726,23 @@ namespace Tellevio.Vision6
             // unlisted value, which stays unchanged.
             switch (MyMenu.KameraTeilung)
             {
-                case Grabber.eKameraTeilung.Teilung_None:
-                    MyMenu.KameraTeilung = Grabber.eKameraTeilung.Teilung_Horizontal;
+                case eKameraTeilung.KT_None:
+                    MyMenu.KameraTeilung = eKameraTeilung.KT_Horizontal;
 
                     break;
 
-                case Grabber.eKameraTeilung.Teilung_Horizontal:
-                    MyMenu.KameraTeilung = Grabber.eKameraTeilung.Teilung_Vertikal;
+                case eKameraTeilung.KT_Horizontal:
+                    MyMenu.KameraTeilung = eKameraTeilung.KT_Vertical;
 
                     break;
 
-                case Grabber.eKameraTeilung.Teilung_Vertikal:
-                    MyMenu.KameraTeilung = Grabber.eKameraTeilung.Teilung_PIP;
+                case eKameraTeilung.KT_Vertical:
+                    MyMenu.KameraTeilung = eKameraTeilung.KT_Picture_in_Picture;
 
                     break;
 
-                case Grabber.eKameraTeilung.Teilung_PIP:
-                    MyMenu.KameraTeilung = Grabber.eKameraTeilung.Teilung_None;
+                case eKameraTeilung.KT_Picture_in_Picture:
+                    MyMenu.KameraTeilung = eKameraTeilung.KT_None;
 
                     break;
 
@@ -760,16 +760,16 @@ namespace Tellevio.Vision6
             this.CM_KT_PIP.IsChecked = false;
             switch (MyMenu.KameraTeilung)
             {
-                case Grabber.eKameraTeilung.Teilung_None:
+                case eKameraTeilung.KT_None:
                     this.CM_KT_None.IsChecked = true;
                     break;
-                case Grabber.eKameraTeilung.Teilung_Horizontal:
+                case eKameraTeilung.KT_Horizontal:
                     this.CM_KT_Horizontal.IsChecked = true; 
                     break;
-                case Grabber.eKameraTeilung.Teilung_Vertikal:
+                case eKameraTeilung.KT_Vertical:
                     this.CM_KT_Vertical.IsChecked = true;
                     break;
-                case Grabber.eKameraTeilung.Teilung_PIP:
+                case eKameraTeilung.KT_Picture_in_Picture:
                     this.CM_KT_PIP.IsChecked = true;
                     break;
                 default:
@@ -782,19 +782,19 @@ namespace Tellevio.Vision6
 
             if (p.Name == "CM_KT_None")
             {
-                MyMenu.KameraTeilung = Grabber.eKameraTeilung.Teilung_None;
+                MyMenu.KameraTeilung = eKameraTeilung.KT_None;
             }
             if (p.Name == "CM_KT_Horizontal")
             {
-                MyMenu.KameraTeilung = Grabber.eKameraTeilung.Teilung_Horizontal;
+                MyMenu.KameraTeilung = eKameraTeilung.KT_Horizontal;
             }
             if (p.Name == "CM_KT_Vertical")
             {
-                MyMenu.KameraTeilung = Grabber.eKameraTeilung.Teilung_Vertikal;
+                MyMenu.KameraTeilung = eKameraTeilung.KT_Vertical;
             }
             if (p.Name == "CM_KT_PIP")
             {
-                MyMenu.KameraTeilung = Grabber.eKameraTeilung.Teilung_PIP;
+                MyMenu.KameraTeilung = eKameraTeilung.KT_Picture_in_Picture;
             }
 
             // Set on every click, even when the chosen value is already active.
@@ -977,12 +977,12 @@ namespace Tellevio.Vision6
 
 
            //CCTV _ USB3
-            foreach (Grabber.sDevice tmp_sDevice in CB_Device_1.Items)
+            foreach (sDevice tmp_sDevice in CB_Device_1.Items)
             {
                 // The device list is read after CheckDevices; the first CCTV_USB3 entry takes the
-                // USB3 path and Init_Cams is then skipped. Every item must be a Grabber.sDevice or
+                // USB3 path and Init_Cams is then skipped. Every item must be a sDevice or
                 // the foreach cast throws.
-                if (tmp_sDevice.type == Grabber.eDeviceType.CCTV_USB3)
+                if (tmp_sDevice.type == eDeviceType.DT_CCTV_USB3)
                 {
             //Init USBCam
                     this.Init_CCTV_USB3();
@@ -1003,10 +1003,10 @@ namespace Tellevio.Vision6
         /// </summary>
         private void Init_CCTV_USB3()
         {
-            Grabber.sDevice Cam_USB3 = null;
-            foreach (Grabber.sDevice tmp_sDevice in CB_Device_1.Items)
+            sDevice Cam_USB3 = null;
+            foreach (sDevice tmp_sDevice in CB_Device_1.Items)
             {
-                if (tmp_sDevice.type == Grabber.eDeviceType.CCTV_USB3)
+                if (tmp_sDevice.type == eDeviceType.DT_CCTV_USB3)
                 {
                     Cam_USB3 = tmp_sDevice;
                     break;

@@ -86,9 +86,9 @@ namespace Tellevio.Vision6
             // cameras the loop below accepts.
             foreach (sControlDevice MyDevice in CB_ControlDev.Items)
             {
-                if (MyDevice.Type == eDeviceType.CCU1)
+                if (MyDevice.Type == eDeviceType.DT_CCUIV)
                 {
-                    if (Grabber.OpenContolDevice(eDeviceType.CCU1))
+                    if (Grabber.OpenContolDevice(eDeviceType.DT_CCUIV))
                     {
                         ControlDevice_USB = true;
                         ControlDevice_COM = false;
@@ -103,7 +103,7 @@ namespace Tellevio.Vision6
             // camera is ignored.
             foreach (sDevice MyDevice in CB_Device_1.Items)
             {
-                if (MyDevice.type == eDeviceType.CCU1 && ControlDevice_USB != false)
+                if (MyDevice.type == eDeviceType.DT_CCUIV && ControlDevice_USB != false)
                 {
                     if (PC_Camera == null)
                         PC_Camera = MyDevice;
@@ -116,7 +116,7 @@ namespace Tellevio.Vision6
                         }
                     }
                 }
-                else if (MyDevice.type == eDeviceType.CCU3)
+                else if (MyDevice.type == eDeviceType.DT_USB3)
                 {
                     // With a USB control unit, a CCU3 camera always takes the OCR slot and
                     // replaces any camera already there.
@@ -130,7 +130,7 @@ namespace Tellevio.Vision6
                         PC_Camera = MyDevice;
                     }
                 }
-                else if (MyDevice.type == eDeviceType.CCURBG && ControlDevice_USB == false)
+                else if (MyDevice.type == eDeviceType.DT_USB2CamAivion && ControlDevice_USB == false)
                 {
                     if (PC_Camera == null)
                         PC_Camera = MyDevice;
@@ -143,7 +143,7 @@ namespace Tellevio.Vision6
                         }
                     }
                 }
-                else if (MyDevice.type == eDeviceType.CCU2 && ControlDevice_USB == false)
+                else if (MyDevice.type == eDeviceType.DT_CCU41 && ControlDevice_USB == false)
                 {
                     if (PC_Camera == null)
                         PC_Camera = MyDevice;
@@ -156,7 +156,7 @@ namespace Tellevio.Vision6
                         }
                     }
                 }
-                else if (MyDevice.type == eDeviceType.CCU3_2 && ControlDevice_USB == false)
+                else if (MyDevice.type == eDeviceType.DT_CCU5 && ControlDevice_USB == false)
                 {
                     if (PC_Camera == null)
                         PC_Camera = MyDevice;
@@ -171,9 +171,9 @@ namespace Tellevio.Vision6
                 }
                 else
                 {
-                    if (MyDevice.type == eDeviceType.CCTVUSBcam1080p_2 && AllowMK1 == false)
+                    if (MyDevice.type == eDeviceType.DT_CCTVUSBcam1080p_2 && AllowMK1 == false)
                         BT_ActivateMK1.Visibility = Visibility.Visible;
-                    if (MyDevice.type == eDeviceType.CCTVUSBcam720pUSB3 || MyDevice.type == eDeviceType.CCTVUSBcam1080p_2 || MyDevice.type == eDeviceType.CCTVUSBcam1080p)
+                    if (MyDevice.type == eDeviceType.DT_CCTVUSBcam720pUSB3 || MyDevice.type == eDeviceType.DT_CCTVUSBcam1080p_2 || MyDevice.type == eDeviceType.DT_CCTVUSBcam1080p)
                     {
                         // CCTV cameras never shift the PC camera into the OCR slot. With a USB
                         // control unit they only fill an empty OCR slot.
@@ -203,9 +203,9 @@ namespace Tellevio.Vision6
             // OCR camera and leads to Close below.
             if (PC_Camera != null && DevNotFound == false)
             {
-                if (PC_Camera.type == eDeviceType.CCU3)	// Steuergeraet ist an der Kamera angeschlossen
+                if (PC_Camera.type == eDeviceType.DT_USB3)	// Steuergeraet ist an der Kamera angeschlossen
                 {
-                    if (Grabber.OpenContolDevice(eDeviceType.CCU3))
+                    if (Grabber.OpenContolDevice(eDeviceType.DT_USB3))
                     {
                         if (ControlDevice_USB)
                         {
@@ -218,9 +218,9 @@ namespace Tellevio.Vision6
                     else
                         DevNotFound = true;
                 }
-                if (PC_Camera.type == eDeviceType.CCURBG)	// Steuergeraet ist an der Kamera angeschlossen
+                if (PC_Camera.type == eDeviceType.DT_USB2CamAivion)	// Steuergeraet ist an der Kamera angeschlossen
                 {
-                    if (Grabber.OpenContolDevice(eDeviceType.CCURBG))
+                    if (Grabber.OpenContolDevice(eDeviceType.DT_USB2CamAivion))
                     {
                         if (ControlDevice_USB)
                         {
@@ -233,7 +233,7 @@ namespace Tellevio.Vision6
                     else
                         DevNotFound = true;
                 }
-                if (PC_Camera.type == eDeviceType.CCU2)		// Steuergeraet ist an der Kamera angeschlossen
+                if (PC_Camera.type == eDeviceType.DT_CCU41)		// Steuergeraet ist an der Kamera angeschlossen
                 {
                     if (Grabber.OpenContolDevice(PC_Camera.DevicePath))
                     {
@@ -256,34 +256,34 @@ namespace Tellevio.Vision6
                     // keeps its current subtype.
                     switch (PC_Camera.type)
                     {
-                        case eDeviceType.CCU1:
+                        case eDeviceType.DT_CCUIV:
                             SubtypeString = "YUY2 640x480 29";
                             break;
-                        case eDeviceType.CCURBG:
+                        case eDeviceType.DT_USB2CamAivion:
                             SubtypeString = "YUY2 720x576 25";
                             break;
-                        case eDeviceType.CCU3:
-                        case eDeviceType.CCU3_2:
+                        case eDeviceType.DT_USB3:
+                        case eDeviceType.DT_CCU5:
                             SubtypeString = "";
                             // CCU3 gets a longer no-frame allowance. With one FPS tick per second
                             // and the counter starting at 0, a limit of 2 closes on the 3rd
                             // stalled tick and a limit of 5 on the 6th.
                             Device_NoImageGrabed_Limit = 5;
                             break;
-                        case eDeviceType.CCTVUSBcam720pUSB3:
+                        case eDeviceType.DT_CCTVUSBcam720pUSB3:
                             SubtypeString = "MJPG 1280x720 30";
                             break;
-                        case eDeviceType.CCTVUSBcam1080p:
+                        case eDeviceType.DT_CCTVUSBcam1080p:
                             SubtypeString = "MJPG 1280x720 30";
                             break;
-                        case eDeviceType.CCTVUSBcam1080p_2:
+                        case eDeviceType.DT_CCTVUSBcam1080p_2:
                             // 1920x1080 is only requested in the MKI high-resolution mode.
                             if (MyMenu.HighResMode_MKI)
                                 SubtypeString = "MJPG 1920x1080 30";
                             else
                                 SubtypeString = "MJPG 1280x720 30";
                             break;
-                        case eDeviceType.CCU2:
+                        case eDeviceType.DT_CCU41:
                             SubtypeString = "YUY2 720x576 25";
                             break;
 
@@ -307,9 +307,9 @@ namespace Tellevio.Vision6
             }
             if (OCR_Camera != null && DevNotFound == false)
             {
-                if (OCR_Camera.type == eDeviceType.CCU3)	// Steuergeraet ist an der Kamera angeschlossen
+                if (OCR_Camera.type == eDeviceType.DT_USB3)	// Steuergeraet ist an der Kamera angeschlossen
                 {
-                    if (Grabber.OpenContolDevice(eDeviceType.CCU3))
+                    if (Grabber.OpenContolDevice(eDeviceType.DT_USB3))
                     {
                         if (ControlDevice_USB)
                         {
@@ -322,9 +322,9 @@ namespace Tellevio.Vision6
                     else
                         DevNotFound = true;
                 }
-                if (OCR_Camera.type == eDeviceType.CCURBG)	// Steuergeraet ist an der Kamera angeschlossen
+                if (OCR_Camera.type == eDeviceType.DT_USB2CamAivion)	// Steuergeraet ist an der Kamera angeschlossen
                 {
-                    if (Grabber.OpenContolDevice(eDeviceType.CCURBG))
+                    if (Grabber.OpenContolDevice(eDeviceType.DT_USB2CamAivion))
                     {
                         if (ControlDevice_USB)
                         {
@@ -337,7 +337,7 @@ namespace Tellevio.Vision6
                     else
                         DevNotFound = true;
                 }
-                if (OCR_Camera.type == eDeviceType.CCU2)		// Steuergeraet ist an der Kamera angeschlossen
+                if (OCR_Camera.type == eDeviceType.DT_CCU41)		// Steuergeraet ist an der Kamera angeschlossen
                 {
                     if (Grabber.OpenContolDevice(OCR_Camera.DevicePath))
                     {
@@ -358,34 +358,34 @@ namespace Tellevio.Vision6
                     SubtypeString = "";
                     switch (OCR_Camera.type)
                     {
-                        case eDeviceType.CCU1:
+                        case eDeviceType.DT_CCUIV:
                             SubtypeString = "YUY2 640x480 29";
                             break;
-                        case eDeviceType.CCURBG:
+                        case eDeviceType.DT_USB2CamAivion:
                             SubtypeString = "YUY2 720x576 25";
                             break;
-                        case eDeviceType.CCU3:
-                        case eDeviceType.CCU3_2:
+                        case eDeviceType.DT_USB3:
+                        case eDeviceType.DT_CCU5:
                             SubtypeString = "";
                             Device_NoImageGrabed_Limit = 5;
                             break;
-                        case eDeviceType.CCTVUSBcam720pUSB3:
+                        case eDeviceType.DT_CCTVUSBcam720pUSB3:
                             // As an OCR camera this type uses RGB24, while the PC camera branch
                             // uses MJPG.
                             SubtypeString = "RGB24 1280x720 30";
                             break;
-                        case eDeviceType.CCTVUSBcam1080p:
+                        case eDeviceType.DT_CCTVUSBcam1080p:
                             {
                                 SubtypeString = "MJPG 1280x720 30";
                              }
                             break;
-                        case eDeviceType.CCTVUSBcam1080p_2:
+                        case eDeviceType.DT_CCTVUSBcam1080p_2:
                             if (MyMenu.HighResMode_MKI)
                                 SubtypeString = "MJPG 1920x1080 30";
                             else
                                 SubtypeString = "MJPG 1280x720 30";
                             break;
-                        case eDeviceType.CCU2:
+                        case eDeviceType.DT_CCU41:
                             SubtypeString = "YUY2 720x576 25";
                             break;
 
@@ -491,11 +491,11 @@ namespace Tellevio.Vision6
 
             foreach (sDevice MyDevice in CB_Device_1.Items)
             {
-                if (MyDevice.type == eDeviceType.CCU1 || MyDevice.type == eDeviceType.CCU2)
+                if (MyDevice.type == eDeviceType.DT_CCUIV || MyDevice.type == eDeviceType.DT_CCU41)
                 {
                     // sDevice must be a reference type for this assignment to compile, so the list
                     // entry itself is retyped to CCU1.
-                    MyDevice.type = eDeviceType.CCU1;
+                    MyDevice.type = eDeviceType.DT_CCUIV;
                     LisViewAdd("CCU IV Found");
                     CB_Device_1.SelectedItem = MyDevice;
                     for (i = 0; i < CB_Subtype_1.Items.Count; i++)
@@ -645,7 +645,7 @@ namespace Tellevio.Vision6
 
                 // Read here because Grabber is set to null after Close below.
                 waitafterclose = Grabber.isCCUaktiv();
-                if (Grabber.getControlType() == eDeviceType.CCU3_2)
+                if (Grabber.getControlType() == eDeviceType.DT_CCU5)
                     waitafterclose = true;
                 ControlGrid_Leave_Timer.Stop();
                 ExpertControl_Leave_Timer.Stop();

@@ -76,7 +76,7 @@ namespace Tellevio.Vision6
 
             this.LisViewAdd("Vision6 Version " + AppInfo.Info.Version.ToString());
             this.LisViewAdd(System.DateTime.Now.ToString("d.MMM yyyy HH:mm:ss"));
-            this.Grabber = new Tellevio.Vision6Grabber.Grabber(this.createLizence(), null);
+            this.Grabber = new Tellevio.Vision6Grabber.Grabber(this.createLizence(), this.LisViewAdd, null);
             this.MyMenu = new OSDMenu(Grabber, this.OSDLabel,this.PB_OSDValue, Read_Line, this.ApplyProfilChange, this.LisViewAdd);
             this.MyMenu.ChangeModusEvent += new OSDMenu.OnChangeModusEventHandler(this.Tellevio_Message_SendPictureMode);
             this.FPS_Timer = new System.Threading.Timer(this.FPS_Timer_Tick, null, 1000, Timeout.Infinite);
@@ -228,13 +228,13 @@ namespace Tellevio.Vision6
             switch (id)
             {
                 case (int)eHotkey_ID.Focus:
-                    this.Grabber.SendCamCommand(eCamCommand.Focus, 0);
+                    this.Grabber.SendCamCommand(eCamCommand.CC_AutoFocus_On, 0);
                     break;
                 case (int)eHotkey_ID.Zoom_Plus:
                     if (!this.Hotkey_Zoom)
                     {
                         this.Hotkey_Zoom = true;
-                        this.Grabber.SendCamCommand(eCamCommand.ZoomPlusOn, 0);
+                        this.Grabber.SendCamCommand(eCamCommand.CC_Zoom_In, 0);
                     }
                     this.Hotkey_ZoomStop_Timer.Stop();
                     this.Hotkey_ZoomStop_Timer.Start();
@@ -243,7 +243,7 @@ namespace Tellevio.Vision6
                     if (!this.Hotkey_Zoom)
                     {
                         this.Hotkey_Zoom = true;
-                        this.Grabber.SendCamCommand(eCamCommand.ZoomMinusOn, 0);
+                        this.Grabber.SendCamCommand(eCamCommand.CC_Zoom_Out, 0);
                     }
                     this.Hotkey_ZoomStop_Timer.Stop();
                     this.Hotkey_ZoomStop_Timer.Start();
@@ -365,7 +365,7 @@ namespace Tellevio.Vision6
         {
             this.Hotkey_ZoomStop_Timer.Stop();
             this.Hotkey_Zoom = false;
-            this.Grabber.SendCamCommand(eCamCommand.ZoomStop, 0);
+            this.Grabber.SendCamCommand(eCamCommand.CC_Zoom_Stop, 0);
         }
 
         #endregion
@@ -412,7 +412,7 @@ namespace Tellevio.Vision6
                     string path;
                     path = Environment.GetFolderPath(System.Environment.SpecialFolder.Personal);
                     path += @"\Tellevio\Vision6\Export\picture";
-                    Grabber.SaveImage(path, Grabber.ImageFormat.Format_jpg, false);
+                    Grabber.SaveImage(path, Grabber.ImageFormat.IF_JPG, false);
                 }
 
                 Tellevio_Message_SendPictureMode();
@@ -428,7 +428,7 @@ namespace Tellevio.Vision6
                 path += @"\Tellevio\Vision6\Export\picture";
                 this.OfficeHD_SaveImageForOCR = true;
                 this.OfficeHD_SaveImage = false;
-                Grabber.SaveImage(path, Grabber.ImageFormat.Format_jpg, false);
+                Grabber.SaveImage(path, Grabber.ImageFormat.IF_JPG, false);
             }
             else if (msg == "OCR done")
             {
@@ -442,7 +442,7 @@ namespace Tellevio.Vision6
                 path = msg.Remove(0, 10);
                 this.OfficeHD_SaveImageForOCR = false;
                 this.OfficeHD_SaveImage = true;
-                Grabber.SaveImage(path, Grabber.ImageFormat.Format_jpg, false);
+                Grabber.SaveImage(path, Grabber.ImageFormat.IF_JPG, false);
                 
                 // Aufnahme Sound abspielen
                 if (this.MyMenu.CamSound)

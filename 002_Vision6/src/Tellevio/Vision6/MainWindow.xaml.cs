@@ -90,7 +90,7 @@ namespace Tellevio.Vision6
             }
 
             // Wenn Kamerateilung aktiv, dann wird bei einem Klick auf das kleine Bild, automatisch umgeschalten
-            if (MyMenu.KameraTeilung == eKameraTeilung.PiP)
+            if (MyMenu.KameraTeilung == eKameraTeilung.KT_Picture_in_Picture)
             {
                 Point p = e.GetPosition(BackgroundGrid);
                 // Convert.ToInt32 rounds, and the later integer divisions truncate: 2 * 1001 / 5 =
@@ -119,25 +119,25 @@ namespace Tellevio.Vision6
 
                 switch (MyMenu.PiP_Position)
                 {
-                    case eKT_PIP.Top_Right:
+                    case eKT_PIP.PIP_Right_Top:
                         if ((p.X > (this.ActualWidth - PiP_Width)) && (p.Y < PiP_Height))
                         {
                             Camera_RightClick();
                         }
                         break;
-                    case eKT_PIP.Top_Left:
+                    case eKT_PIP.PIP_Left_Top:
                         if ((p.X < PiP_Width) && (p.Y < PiP_Height))
                         {
                             Camera_RightClick();
                         }
                         break;
-                    case eKT_PIP.Bottom_Left:
+                    case eKT_PIP.PIP_Left_Bottom:
                         if ((p.X < PiP_Width) && (p.Y > (this.ActualHeight - PiP_Height)))
                         {
                             Camera_RightClick();
                         }
                         break;
-                    case eKT_PIP.Bottom_Right:
+                    case eKT_PIP.PIP_Right_Bottom:
                         if ((p.X > (this.ActualWidth - PiP_Width)) && (p.Y > (this.ActualHeight - PiP_Height)))
                         {
                             Camera_RightClick();

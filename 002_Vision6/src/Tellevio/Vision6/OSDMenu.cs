@@ -252,8 +252,8 @@ namespace Tellevio.Vision6
             AutoFocus_Auto_Funktion = true;
             AutoFocus_Prim_Funktion = true;
             OneTwo_Prim_Funktion = true;
-            p_Kamerateilung = Tellevio.Vision6Grabber.eKameraTeilung.Single;
-            p_PiP_Position = Tellevio.Vision6Grabber.eKT_PIP.TopRight;
+            p_Kamerateilung = Tellevio.Vision6Grabber.eKameraTeilung.KT_None;
+            p_PiP_Position = Tellevio.Vision6Grabber.eKT_PIP.PIP_Right_Top;
             p_PiP_Size = 0;
             // Goes through the setter, which sends the offset to the grabber at once.
             CCU_Offset_Left = 5;
@@ -307,7 +307,7 @@ namespace Tellevio.Vision6
             {
                 WriteLine(ex.ToString());
             }
-            p_Save_Image_Format = Tellevio.Vision6Grabber.Grabber.ImageFormat.Bitmap;
+            p_Save_Image_Format = Tellevio.Vision6Grabber.Grabber.ImageFormat.IF_BMP;
 
             #region Options Laden
             MyOptionsPath = Environment.GetFolderPath(Environment.SpecialFolder.Personal) + @"\Tellevio\Vision7\einstellungen.xml";
@@ -707,61 +707,61 @@ namespace Tellevio.Vision6
                 {
                     // A non-zero shutter needs AutoShutter before its value. 0 sends LatchShutter
                     // and no value.
-                    Grabber.SendCamCommand(1, Tellevio.Vision6Grabber.eCamCommand.AutoShutter, 0);
-                    Grabber.SendCamCommand(1, Tellevio.Vision6Grabber.eCamCommand.ShutterValue, Belichtungszeit);
+                    Grabber.SendCamCommand(1, Tellevio.Vision6Grabber.eCamCommand.CC_AE_Shutter_Priority, 0);
+                    Grabber.SendCamCommand(1, Tellevio.Vision6Grabber.eCamCommand.CC_Shutter, Belichtungszeit);
                 }
                 else
                 {
-                    Grabber.SendCamCommand(1, Tellevio.Vision6Grabber.eCamCommand.LatchShutter, 0);
+                    Grabber.SendCamCommand(1, Tellevio.Vision6Grabber.eCamCommand.CC_AE_Full_Auto, 0);
                 }
 
                 //Send ControlDevice Sattigung
-                Grabber.SendCamCommand(1, Tellevio.Vision6Grabber.eCamCommand.Sharpnes, Saettigung);
+                Grabber.SendCamCommand(1, Tellevio.Vision6Grabber.eCamCommand.CC_Saettigung, Saettigung);
 
                 //Send ControlDevice Scharfe
-                Grabber.SendCamCommand(1, Tellevio.Vision6Grabber.eCamCommand.Hue, Schaerfe);
+                Grabber.SendCamCommand(1, Tellevio.Vision6Grabber.eCamCommand.CC_Schaerfe, Schaerfe);
 
                 //Send ControlDevice Farbverstärkung
-                Grabber.SendCamCommand(1, Tellevio.Vision6Grabber.eCamCommand.ColorGain, Farbverstaerkung);
+                Grabber.SendCamCommand(1, Tellevio.Vision6Grabber.eCamCommand.CC_Farbverstaerkung, Farbverstaerkung);
 
                 //Send ControlDevice Blendensteurung
                 if (AutoFocus)
                 {
-                    Grabber.SendCamCommand(1, Tellevio.Vision6Grabber.eCamCommand.AutoAperture, 0);
+                    Grabber.SendCamCommand(1, Tellevio.Vision6Grabber.eCamCommand.CC_AutoFocus_On, 0);
                 }
                 else
                 {
-                    Grabber.SendCamCommand(1, Tellevio.Vision6Grabber.eCamCommand.AutoClose, 0);
+                    Grabber.SendCamCommand(1, Tellevio.Vision6Grabber.eCamCommand.CC_AutoFocus_Off, 0);
                 }
 
                 //Send ControlDevice Cam2_Belichtungszeit
                 if (Cam2_Belichtungszeit != 0)
                 {
-                    Grabber.SendCamCommand(2, Tellevio.Vision6Grabber.eCamCommand.AutoShutter, 0);
-                    Grabber.SendCamCommand(2, Tellevio.Vision6Grabber.eCamCommand.ShutterValue, Cam2_Belichtungszeit);
+                    Grabber.SendCamCommand(2, Tellevio.Vision6Grabber.eCamCommand.CC_AE_Shutter_Priority, 0);
+                    Grabber.SendCamCommand(2, Tellevio.Vision6Grabber.eCamCommand.CC_Shutter, Cam2_Belichtungszeit);
                 }
                 else
                 {
-                    Grabber.SendCamCommand(2, Tellevio.Vision6Grabber.eCamCommand.LatchShutter, 0);
+                    Grabber.SendCamCommand(2, Tellevio.Vision6Grabber.eCamCommand.CC_AE_Full_Auto, 0);
                 }
 
                 //Send ControlDevice Cam2_Saettigung
-                Grabber.SendCamCommand(2, Tellevio.Vision6Grabber.eCamCommand.Sharpnes, Cam2_Saettigung);
+                Grabber.SendCamCommand(2, Tellevio.Vision6Grabber.eCamCommand.CC_Saettigung, Cam2_Saettigung);
 
                 //Send ControlDevice Cam2_Scharfe
-                Grabber.SendCamCommand(2, Tellevio.Vision6Grabber.eCamCommand.Hue, Cam2_Schaerfe);
+                Grabber.SendCamCommand(2, Tellevio.Vision6Grabber.eCamCommand.CC_Schaerfe, Cam2_Schaerfe);
 
                 //Send ControlDevice Cam2_Farbverstärkung
-                Grabber.SendCamCommand(2, Tellevio.Vision6Grabber.eCamCommand.ColorGain, Cam2_Farbverstaerkung);
+                Grabber.SendCamCommand(2, Tellevio.Vision6Grabber.eCamCommand.CC_Farbverstaerkung, Cam2_Farbverstaerkung);
 
                 //Send ControlDevice Cam2_Blendensteurung
                 if (Cam2_AutoFocus)
                 {
-                    Grabber.SendCamCommand(2, Tellevio.Vision6Grabber.eCamCommand.AutoAperture, 0);
+                    Grabber.SendCamCommand(2, Tellevio.Vision6Grabber.eCamCommand.CC_AutoFocus_On, 0);
                 }
                 else
                 {
-                    Grabber.SendCamCommand(2, Tellevio.Vision6Grabber.eCamCommand.AutoClose, 0);
+                    Grabber.SendCamCommand(2, Tellevio.Vision6Grabber.eCamCommand.CC_AutoFocus_Off, 0);
                 }
             }
             else
@@ -769,31 +769,31 @@ namespace Tellevio.Vision6
                 //Send ControlDevice Belichtungszeit
                 if (Belichtungszeit != 0)
                 {
-                    Grabber.SendCamCommand(Tellevio.Vision6Grabber.eCamCommand.AutoShutter, 0);
-                    Grabber.SendCamCommand(Tellevio.Vision6Grabber.eCamCommand.ShutterValue, Belichtungszeit);
+                    Grabber.SendCamCommand(Tellevio.Vision6Grabber.eCamCommand.CC_AE_Shutter_Priority, 0);
+                    Grabber.SendCamCommand(Tellevio.Vision6Grabber.eCamCommand.CC_Shutter, Belichtungszeit);
                 }
                 else
                 {
-                    Grabber.SendCamCommand(Tellevio.Vision6Grabber.eCamCommand.LatchShutter, 0);
+                    Grabber.SendCamCommand(Tellevio.Vision6Grabber.eCamCommand.CC_AE_Full_Auto, 0);
                 }
 
                 //Send ControlDevice Sattigung
-                Grabber.SendCamCommand(Tellevio.Vision6Grabber.eCamCommand.Sharpnes, Saettigung);
+                Grabber.SendCamCommand(Tellevio.Vision6Grabber.eCamCommand.CC_Saettigung, Saettigung);
 
                 //Send ControlDevice Scharfe
-                Grabber.SendCamCommand(Tellevio.Vision6Grabber.eCamCommand.Hue, Schaerfe);
+                Grabber.SendCamCommand(Tellevio.Vision6Grabber.eCamCommand.CC_Schaerfe, Schaerfe);
 
                 //Send ControlDevice Farbverstärkung
-                Grabber.SendCamCommand(Tellevio.Vision6Grabber.eCamCommand.ColorGain, Farbverstaerkung);
+                Grabber.SendCamCommand(Tellevio.Vision6Grabber.eCamCommand.CC_Farbverstaerkung, Farbverstaerkung);
 
                 //Send ControlDevice Blendensteurung
                 if (AutoFocus)
                 {
-                    Grabber.SendCamCommand(Tellevio.Vision6Grabber.eCamCommand.AutoAperture, 0);
+                    Grabber.SendCamCommand(Tellevio.Vision6Grabber.eCamCommand.CC_AutoFocus_On, 0);
                 }
                 else
                 {
-                    Grabber.SendCamCommand(Tellevio.Vision6Grabber.eCamCommand.AutoClose, 0);
+                    Grabber.SendCamCommand(Tellevio.Vision6Grabber.eCamCommand.CC_AutoFocus_Off, 0);
                 }
             }
         }
@@ -807,47 +807,47 @@ namespace Tellevio.Vision6
             if (Grabber.is2PreviewSystem())
             {
                 //Send Video Helligkeit
-                Grabber.SendVideoCommand(1, Tellevio.Vision6Grabber.eVideoCommand.BrightnessRealColor, Helligkeit);
+                Grabber.SendVideoCommand(1, Tellevio.Vision6Grabber.eVideoCommand.VC_Helligkeit, Helligkeit);
 
                 //Send Video Kontrast
-                Grabber.SendVideoCommand(1, Tellevio.Vision6Grabber.eVideoCommand.ContrastRealColor, Kontrast);
+                Grabber.SendVideoCommand(1, Tellevio.Vision6Grabber.eVideoCommand.VC_Kontrast, Kontrast);
 
                 //Send Video Pseudo_Helligkeit
-                Grabber.SendVideoCommand(1, Tellevio.Vision6Grabber.eVideoCommand.BrightnessPseudoColor, Pseudo_Helligkeit);
+                Grabber.SendVideoCommand(1, Tellevio.Vision6Grabber.eVideoCommand.VC_Helligkeit_Pseudo, Pseudo_Helligkeit);
 
                 //Send Video Pseudo_Kontrast
-                Grabber.SendVideoCommand(1, Tellevio.Vision6Grabber.eVideoCommand.ContrastPseudoColor, Pseudo_Kontrast);
+                Grabber.SendVideoCommand(1, Tellevio.Vision6Grabber.eVideoCommand.VC_Kontrast_Pseudo, Pseudo_Kontrast);
 
                 //Send Video Graustufen_Helligkeit
-                Grabber.SendVideoCommand(1, Tellevio.Vision6Grabber.eVideoCommand.BrightnessGrayScale, Graustufen_Helligkeit);
+                Grabber.SendVideoCommand(1, Tellevio.Vision6Grabber.eVideoCommand.VC_Helligkeit_Graustufen, Graustufen_Helligkeit);
 
                 //Send Video Graustufen_Kontrast
-                Grabber.SendVideoCommand(1, Tellevio.Vision6Grabber.eVideoCommand.ContrastGrayScale, Graustufen_Kontrast);
+                Grabber.SendVideoCommand(1, Tellevio.Vision6Grabber.eVideoCommand.VC_Kontrast_Graustufen, Graustufen_Kontrast);
 
                 //Send Video Toleranz
-                Grabber.SendVideoCommand(1, Tellevio.Vision6Grabber.eVideoCommand.ImageStabilityTolerance, Toleranz);
+                Grabber.SendVideoCommand(1, Tellevio.Vision6Grabber.eVideoCommand.VC_Toleranz, Toleranz);
 
                 //Send Video Abweichung
-                Grabber.SendVideoCommand(1, Tellevio.Vision6Grabber.eVideoCommand.ImageStabilityDeviation, Abweichung);
+                Grabber.SendVideoCommand(1, Tellevio.Vision6Grabber.eVideoCommand.VC_Abweichung, Abweichung);
 
                 //Send Video Bildstabilistator
                 if (Bildstabilistator)
                 {
-                    Grabber.SendVideoCommand(1, Tellevio.Vision6Grabber.eVideoCommand.ImageStability, 1);
+                    Grabber.SendVideoCommand(1, Tellevio.Vision6Grabber.eVideoCommand.VC_Stabilisator, 1);
                 }
                 else
                 {
-                    Grabber.SendVideoCommand(1, Tellevio.Vision6Grabber.eVideoCommand.ImageStability, 0);
+                    Grabber.SendVideoCommand(1, Tellevio.Vision6Grabber.eVideoCommand.VC_Stabilisator, 0);
                 }
 
                 //Korrektur auf Kanal 0
                 if (p_Korrektur)
                 {
-                    Grabber.SendVideoCommand(1, Tellevio.Vision6Grabber.eVideoCommand.UnifyColor, 4);
+                    Grabber.SendVideoCommand(1, Tellevio.Vision6Grabber.eVideoCommand.VC_Correction, 4);
                 }
                 else
                 {
-                    Grabber.SendVideoCommand(1, Tellevio.Vision6Grabber.eVideoCommand.UnifyColor, 0);
+                    Grabber.SendVideoCommand(1, Tellevio.Vision6Grabber.eVideoCommand.VC_Correction, 0);
                 }
 
                 //Bildsteuerung
@@ -860,47 +860,47 @@ namespace Tellevio.Vision6
 
 
                 //Send2 Video Helligkeit
-                Grabber.SendVideoCommand(2, Tellevio.Vision6Grabber.eVideoCommand.BrightnessRealColor, Cam2_Helligkeit);
+                Grabber.SendVideoCommand(2, Tellevio.Vision6Grabber.eVideoCommand.VC_Helligkeit, Cam2_Helligkeit);
 
                 //Send2 Video Kontrast
-                Grabber.SendVideoCommand(2, Tellevio.Vision6Grabber.eVideoCommand.ContrastRealColor, Cam2_Kontrast);
+                Grabber.SendVideoCommand(2, Tellevio.Vision6Grabber.eVideoCommand.VC_Kontrast, Cam2_Kontrast);
 
                 //Send2 Video Pseudo_Helligkeit
-                Grabber.SendVideoCommand(2, Tellevio.Vision6Grabber.eVideoCommand.BrightnessPseudoColor, Cam2_Pseudo_Helligkeit);
+                Grabber.SendVideoCommand(2, Tellevio.Vision6Grabber.eVideoCommand.VC_Helligkeit_Pseudo, Cam2_Pseudo_Helligkeit);
 
                 //Send2 Video Pseudo_Kontrast
-                Grabber.SendVideoCommand(2, Tellevio.Vision6Grabber.eVideoCommand.ContrastPseudoColor, Cam2_Pseudo_Kontrast);
+                Grabber.SendVideoCommand(2, Tellevio.Vision6Grabber.eVideoCommand.VC_Kontrast_Pseudo, Cam2_Pseudo_Kontrast);
 
                 //Send2 Video Graustufen_Helligkeit
-                Grabber.SendVideoCommand(2, Tellevio.Vision6Grabber.eVideoCommand.BrightnessGrayScale, Cam2_Graustufen_Helligkeit);
+                Grabber.SendVideoCommand(2, Tellevio.Vision6Grabber.eVideoCommand.VC_Helligkeit_Graustufen, Cam2_Graustufen_Helligkeit);
 
                 //Send2 Video Graustufen_Kontrast
-                Grabber.SendVideoCommand(2, Tellevio.Vision6Grabber.eVideoCommand.ContrastGrayScale, Cam2_Graustufen_Kontrast);
+                Grabber.SendVideoCommand(2, Tellevio.Vision6Grabber.eVideoCommand.VC_Kontrast_Graustufen, Cam2_Graustufen_Kontrast);
 
                 //Send2 Video Toleranz
-                Grabber.SendVideoCommand(2, Tellevio.Vision6Grabber.eVideoCommand.ImageStabilityTolerance, Cam2_Toleranz);
+                Grabber.SendVideoCommand(2, Tellevio.Vision6Grabber.eVideoCommand.VC_Toleranz, Cam2_Toleranz);
 
                 //Send2 Video Abweichung
-                Grabber.SendVideoCommand(2, Tellevio.Vision6Grabber.eVideoCommand.ImageStabilityDeviation, Cam2_Abweichung);
+                Grabber.SendVideoCommand(2, Tellevio.Vision6Grabber.eVideoCommand.VC_Abweichung, Cam2_Abweichung);
 
                 //Send2 Video Bildstabilistator
                 if (Cam2_Bildstabilistator)
                 {
-                    Grabber.SendVideoCommand(2, Tellevio.Vision6Grabber.eVideoCommand.ImageStability, 1);
+                    Grabber.SendVideoCommand(2, Tellevio.Vision6Grabber.eVideoCommand.VC_Stabilisator, 1);
                 }
                 else
                 {
-                    Grabber.SendVideoCommand(2, Tellevio.Vision6Grabber.eVideoCommand.ImageStability, 0);
+                    Grabber.SendVideoCommand(2, Tellevio.Vision6Grabber.eVideoCommand.VC_Stabilisator, 0);
                 }
 
                 //Korrektur auf Kanal 0
                 if (p_Cam2_Korrektur)
                 {
-                    Grabber.SendVideoCommand(2, Tellevio.Vision6Grabber.eVideoCommand.UnifyColor, 4);
+                    Grabber.SendVideoCommand(2, Tellevio.Vision6Grabber.eVideoCommand.VC_Correction, 4);
                 }
                 else
                 {
-                    Grabber.SendVideoCommand(2, Tellevio.Vision6Grabber.eVideoCommand.UnifyColor, 0);
+                    Grabber.SendVideoCommand(2, Tellevio.Vision6Grabber.eVideoCommand.VC_Correction, 0);
                 }
 
                 //Bildsteuerung
@@ -916,47 +916,47 @@ namespace Tellevio.Vision6
             else
             {
                 //Send Video Helligkeit
-                Grabber.SendVideoCommand(Tellevio.Vision6Grabber.eVideoCommand.BrightnessRealColor, Helligkeit);
+                Grabber.SendVideoCommand(Tellevio.Vision6Grabber.eVideoCommand.VC_Helligkeit, Helligkeit);
 
                 //Send Video Kontrast
-                Grabber.SendVideoCommand(Tellevio.Vision6Grabber.eVideoCommand.ContrastRealColor, Kontrast);
+                Grabber.SendVideoCommand(Tellevio.Vision6Grabber.eVideoCommand.VC_Kontrast, Kontrast);
 
                 //Send Video Pseudo_Helligkeit
-                Grabber.SendVideoCommand(Tellevio.Vision6Grabber.eVideoCommand.BrightnessPseudoColor, Pseudo_Helligkeit);
+                Grabber.SendVideoCommand(Tellevio.Vision6Grabber.eVideoCommand.VC_Helligkeit_Pseudo, Pseudo_Helligkeit);
 
                 //Send Video Pseudo_Kontrast
-                Grabber.SendVideoCommand(Tellevio.Vision6Grabber.eVideoCommand.ContrastPseudoColor, Pseudo_Kontrast);
+                Grabber.SendVideoCommand(Tellevio.Vision6Grabber.eVideoCommand.VC_Kontrast_Pseudo, Pseudo_Kontrast);
 
                 //Send Video Graustufen_Helligkeit
-                Grabber.SendVideoCommand(Tellevio.Vision6Grabber.eVideoCommand.BrightnessGrayScale, Graustufen_Helligkeit);
+                Grabber.SendVideoCommand(Tellevio.Vision6Grabber.eVideoCommand.VC_Helligkeit_Graustufen, Graustufen_Helligkeit);
 
                 //Send Video Graustufen_Kontrast
-                Grabber.SendVideoCommand(Tellevio.Vision6Grabber.eVideoCommand.ContrastGrayScale, Graustufen_Kontrast);
+                Grabber.SendVideoCommand(Tellevio.Vision6Grabber.eVideoCommand.VC_Kontrast_Graustufen, Graustufen_Kontrast);
 
                 //Send Video Toleranz
-                Grabber.SendVideoCommand(Tellevio.Vision6Grabber.eVideoCommand.ImageStabilityTolerance, Toleranz);
+                Grabber.SendVideoCommand(Tellevio.Vision6Grabber.eVideoCommand.VC_Toleranz, Toleranz);
 
                 //Send Video Abweichung
-                Grabber.SendVideoCommand(Tellevio.Vision6Grabber.eVideoCommand.ImageStabilityDeviation, Abweichung);
+                Grabber.SendVideoCommand(Tellevio.Vision6Grabber.eVideoCommand.VC_Abweichung, Abweichung);
 
                 //Send Video Bildstabilistator
                 if (Bildstabilistator)
                 {
-                    Grabber.SendVideoCommand(Tellevio.Vision6Grabber.eVideoCommand.ImageStability, 1);
+                    Grabber.SendVideoCommand(Tellevio.Vision6Grabber.eVideoCommand.VC_Stabilisator, 1);
                 }
                 else
                 {
-                    Grabber.SendVideoCommand(Tellevio.Vision6Grabber.eVideoCommand.ImageStability, 0);
+                    Grabber.SendVideoCommand(Tellevio.Vision6Grabber.eVideoCommand.VC_Stabilisator, 0);
                 }
 
                 //Korrektur auf Kanal 0
                 if (Korrektur)
                 {
-                    Grabber.SendVideoCommand(Tellevio.Vision6Grabber.eVideoCommand.UnifyColor, 4);
+                    Grabber.SendVideoCommand(Tellevio.Vision6Grabber.eVideoCommand.VC_Correction, 4);
                 }
                 else
                 {
-                    Grabber.SendVideoCommand(Tellevio.Vision6Grabber.eVideoCommand.UnifyColor, 0);
+                    Grabber.SendVideoCommand(Tellevio.Vision6Grabber.eVideoCommand.VC_Correction, 0);
                 }
 
                 //Bildsteuerung
@@ -1042,7 +1042,7 @@ namespace Tellevio.Vision6
                         case e_Menupos.Helligkeit:
                             Menupos = e_Menupos.Farbe;
                             // CCU_MKII inserts Korrektur before Farbe on the Falschfarbe path.
-                            if (p_Device == Vision6Grabber.eDeviceType.CCU_MKII)
+                            if (p_Device == Vision6Grabber.eDeviceType.DT_CCU_MKII)
                             {
                                 Menupos = e_Menupos.Korrektur;
                             }
@@ -1073,7 +1073,7 @@ namespace Tellevio.Vision6
                             // MK1 and SWIFT end after Steilheit, skipping Belichtungszeit and
                             // Schaerfe. They continue to Abweichung only while the active device
                             // has Bildstabilistator on.
-                            if (p_Device == Vision6Grabber.eDeviceType.MK1 || p_Device == Vision6Grabber.eDeviceType.SWIFT)
+                            if (p_Device == Vision6Grabber.eDeviceType.DT_MK1 || p_Device == Vision6Grabber.eDeviceType.DT_SWIFT)
                             {
                                 #region Belichtungszeit
                                 Menupos = e_Menupos.None;
@@ -1094,7 +1094,7 @@ namespace Tellevio.Vision6
                             break;
                         case e_Menupos.Belichtungszeit:
                             Menupos = e_Menupos.Schaerfe;
-                            if (p_Device == Vision6Grabber.eDeviceType.MK1 || p_Device == Vision6Grabber.eDeviceType.SWIFT)
+                            if (p_Device == Vision6Grabber.eDeviceType.DT_MK1 || p_Device == Vision6Grabber.eDeviceType.DT_SWIFT)
                             {
                                 #region Belichtungszeit
                                 Menupos = e_Menupos.None;
@@ -1173,14 +1173,14 @@ namespace Tellevio.Vision6
 
                             // The CCU types skip Saettigung and Farbverstaerkung and go straight
                             // to Belichtungszeit.
-                            if (p_Device == Vision6Grabber.eDeviceType.CCU_MKII || p_Device == Vision6Grabber.eDeviceType.CCU_MKIII || p_Device == Vision6Grabber.eDeviceType.CCU_IV)
+                            if (p_Device == Vision6Grabber.eDeviceType.DT_CCU_MKII || p_Device == Vision6Grabber.eDeviceType.DT_CCU_MKIII || p_Device == Vision6Grabber.eDeviceType.DT_CCUIV)
                             {
                                 Menupos = e_Menupos.Belichtungszeit;
                             }
 
                             // MK1 and SWIFT get no further camera settings after Helligkeit.
                             // Without Bildstabilistator the menu closes here.
-                            if (p_Device == Vision6Grabber.eDeviceType.MK1 || p_Device == Vision6Grabber.eDeviceType.SWIFT)
+                            if (p_Device == Vision6Grabber.eDeviceType.DT_MK1 || p_Device == Vision6Grabber.eDeviceType.DT_SWIFT)
                             {
                                 #region Belichtungszeit
                                 Menupos = e_Menupos.None;
@@ -1201,12 +1201,12 @@ namespace Tellevio.Vision6
                             break;
                         case e_Menupos.Saettigung:
                             Menupos = e_Menupos.Farbverstaerkung;
-                            if (p_Device == Vision6Grabber.eDeviceType.CCU_MKII || p_Device == Vision6Grabber.eDeviceType.CCU_MKIII || p_Device == Vision6Grabber.eDeviceType.CCU_IV)
+                            if (p_Device == Vision6Grabber.eDeviceType.DT_CCU_MKII || p_Device == Vision6Grabber.eDeviceType.DT_CCU_MKIII || p_Device == Vision6Grabber.eDeviceType.DT_CCUIV)
                             {
                                 Menupos = e_Menupos.Belichtungszeit;
                             }
 
-                            if (p_Device == Vision6Grabber.eDeviceType.MK1 || p_Device == Vision6Grabber.eDeviceType.SWIFT)
+                            if (p_Device == Vision6Grabber.eDeviceType.DT_MK1 || p_Device == Vision6Grabber.eDeviceType.DT_SWIFT)
                             {
                                 #region Belichtungszeit
                                 Menupos = e_Menupos.None;
@@ -1229,7 +1229,7 @@ namespace Tellevio.Vision6
                             Menupos = e_Menupos.Belichtungszeit;
                             // CCU_IV is listed with MK1 and SWIFT here, so from Farbverstaerkung
                             // it ends or jumps to Abweichung instead of going to Belichtungszeit.
-                            if (p_Device == Vision6Grabber.eDeviceType.MK1 || p_Device == Vision6Grabber.eDeviceType.SWIFT || p_Device == Vision6Grabber.eDeviceType.CCU_IV)
+                            if (p_Device == Vision6Grabber.eDeviceType.DT_MK1 || p_Device == Vision6Grabber.eDeviceType.DT_SWIFT || p_Device == Vision6Grabber.eDeviceType.DT_CCUIV)
                             {
                                 #region Belichtungszeit
                                 Menupos = e_Menupos.None;
@@ -1251,7 +1251,7 @@ namespace Tellevio.Vision6
                         #endregion
                         case e_Menupos.Line:
                             Menupos = e_Menupos.Sprache;
-                            if (p_Device == Vision6Grabber.eDeviceType.MK1 || p_Device == Vision6Grabber.eDeviceType.SWIFT)
+                            if (p_Device == Vision6Grabber.eDeviceType.DT_MK1 || p_Device == Vision6Grabber.eDeviceType.DT_SWIFT)
                             {
                                 #region Belichtungszeit
                                 Menupos = e_Menupos.None;
@@ -1272,7 +1272,7 @@ namespace Tellevio.Vision6
                             break;
                         case e_Menupos.Sprache:
                             Menupos = e_Menupos.Belichtungszeit;
-                            if (p_Device == Vision6Grabber.eDeviceType.MK1 || p_Device == Vision6Grabber.eDeviceType.SWIFT)
+                            if (p_Device == Vision6Grabber.eDeviceType.DT_MK1 || p_Device == Vision6Grabber.eDeviceType.DT_SWIFT)
                             {
                                 #region Belichtungszeit
                                 Menupos = e_Menupos.None;
@@ -1293,7 +1293,7 @@ namespace Tellevio.Vision6
                             break;
                         case e_Menupos.Belichtungszeit:
                             Menupos = e_Menupos.Schaerfe;
-                            if (p_Device == Vision6Grabber.eDeviceType.MK1 || p_Device == Vision6Grabber.eDeviceType.SWIFT)
+                            if (p_Device == Vision6Grabber.eDeviceType.DT_MK1 || p_Device == Vision6Grabber.eDeviceType.DT_SWIFT)
                             {
                                 #region Belichtungszeit
                                 Menupos = e_Menupos.None;
@@ -1413,14 +1413,14 @@ namespace Tellevio.Vision6
                                 if (Cam2_Kontrast < Kontrast_max) Cam2_Kontrast += Kontrast_step;
 
                                 //Video senden
-                                Grabber.SendVideoCommand(Tellevio.Vision6Grabber.eVideoCommand.ContrastRealColor, Cam2_Kontrast);
+                                Grabber.SendVideoCommand(Tellevio.Vision6Grabber.eVideoCommand.VC_Kontrast, Cam2_Kontrast);
                             }
                             else
                             {
                                 if (Kontrast < Kontrast_max) Kontrast += Kontrast_step;
 
                                 //Video senden
-                                Grabber.SendVideoCommand(Tellevio.Vision6Grabber.eVideoCommand.ContrastRealColor, Kontrast);
+                                Grabber.SendVideoCommand(Tellevio.Vision6Grabber.eVideoCommand.VC_Kontrast, Kontrast);
                             }
                             break;
                         case e_Modus.Graustufen:
@@ -1429,14 +1429,14 @@ namespace Tellevio.Vision6
                                 if (Cam2_Graustufen_Kontrast < Kontrast_max) Cam2_Graustufen_Kontrast += Kontrast_step;
 
                                 //Video senden
-                                Grabber.SendVideoCommand(Tellevio.Vision6Grabber.eVideoCommand.ContrastGrayScale, Cam2_Graustufen_Kontrast);
+                                Grabber.SendVideoCommand(Tellevio.Vision6Grabber.eVideoCommand.VC_Kontrast_Graustufen, Cam2_Graustufen_Kontrast);
                             }
                             else
                             {
                                 if (Graustufen_Kontrast < Kontrast_max) Graustufen_Kontrast += Kontrast_step;
 
                                 //Video senden
-                                Grabber.SendVideoCommand(Tellevio.Vision6Grabber.eVideoCommand.ContrastGrayScale, Graustufen_Kontrast);
+                                Grabber.SendVideoCommand(Tellevio.Vision6Grabber.eVideoCommand.VC_Kontrast_Graustufen, Graustufen_Kontrast);
                             }
                             break;
                         case e_Modus.Falschfarbe:
@@ -1445,14 +1445,14 @@ namespace Tellevio.Vision6
                                 if (Cam2_Pseudo_Kontrast < Kontrast_max) Cam2_Pseudo_Kontrast += Kontrast_step;
 
                                 //Video senden
-                                Grabber.SendVideoCommand(Tellevio.Vision6Grabber.eVideoCommand.ContrastPseudoColor, Cam2_Pseudo_Kontrast);
+                                Grabber.SendVideoCommand(Tellevio.Vision6Grabber.eVideoCommand.VC_Kontrast_Pseudo, Cam2_Pseudo_Kontrast);
                             }
                             else
                             {
                                 if (Pseudo_Kontrast < Kontrast_max) Pseudo_Kontrast += Kontrast_step;
 
                                 //Video senden
-                                Grabber.SendVideoCommand(Tellevio.Vision6Grabber.eVideoCommand.ContrastPseudoColor, Pseudo_Kontrast);
+                                Grabber.SendVideoCommand(Tellevio.Vision6Grabber.eVideoCommand.VC_Kontrast_Pseudo, Pseudo_Kontrast);
                             }
                             break;
                     }
@@ -1468,19 +1468,19 @@ namespace Tellevio.Vision6
                                 if (Cam2_Helligkeit < Helligkeit_max) Cam2_Helligkeit += Helligkeit_step;
 
                                 //Video senden
-                                Grabber.SendVideoCommand(Tellevio.Vision6Grabber.eVideoCommand.BrightnessRealColor, Cam2_Helligkeit);
+                                Grabber.SendVideoCommand(Tellevio.Vision6Grabber.eVideoCommand.VC_Helligkeit, Cam2_Helligkeit);
                                 break;
                             case e_Modus.Graustufen:
                                 if (Cam2_Graustufen_Helligkeit < Helligkeit_max) Cam2_Graustufen_Helligkeit += Helligkeit_step;
 
                                 //Video senden
-                                Grabber.SendVideoCommand(Tellevio.Vision6Grabber.eVideoCommand.BrightnessGrayScale, Cam2_Graustufen_Helligkeit);
+                                Grabber.SendVideoCommand(Tellevio.Vision6Grabber.eVideoCommand.VC_Helligkeit_Graustufen, Cam2_Graustufen_Helligkeit);
                                 break;
                             case e_Modus.Falschfarbe:
                                 if (Cam2_Pseudo_Helligkeit < Helligkeit_max) Cam2_Pseudo_Helligkeit += Helligkeit_step;
 
                                 //Video senden
-                                Grabber.SendVideoCommand(Tellevio.Vision6Grabber.eVideoCommand.BrightnessPseudoColor, Cam2_Pseudo_Helligkeit);
+                                Grabber.SendVideoCommand(Tellevio.Vision6Grabber.eVideoCommand.VC_Helligkeit_Pseudo, Cam2_Pseudo_Helligkeit);
                                 break;
                         }
                     }
@@ -1492,19 +1492,19 @@ namespace Tellevio.Vision6
                                 if (Helligkeit < Helligkeit_max) Helligkeit += Helligkeit_step;
 
                                 //Video senden
-                                Grabber.SendVideoCommand(Tellevio.Vision6Grabber.eVideoCommand.BrightnessRealColor, Helligkeit);
+                                Grabber.SendVideoCommand(Tellevio.Vision6Grabber.eVideoCommand.VC_Helligkeit, Helligkeit);
                                 break;
                             case e_Modus.Graustufen:
                                 if (Graustufen_Helligkeit < Helligkeit_max) Graustufen_Helligkeit += Helligkeit_step;
 
                                 //Video senden
-                                Grabber.SendVideoCommand(Tellevio.Vision6Grabber.eVideoCommand.BrightnessGrayScale, Graustufen_Helligkeit);
+                                Grabber.SendVideoCommand(Tellevio.Vision6Grabber.eVideoCommand.VC_Helligkeit_Graustufen, Graustufen_Helligkeit);
                                 break;
                             case e_Modus.Falschfarbe:
                                 if (Pseudo_Helligkeit < Helligkeit_max) Pseudo_Helligkeit += Helligkeit_step;
 
                                 //Video senden
-                                Grabber.SendVideoCommand(Tellevio.Vision6Grabber.eVideoCommand.BrightnessPseudoColor, Pseudo_Helligkeit);
+                                Grabber.SendVideoCommand(Tellevio.Vision6Grabber.eVideoCommand.VC_Helligkeit_Pseudo, Pseudo_Helligkeit);
                                 break;
                         }
                     }
@@ -1520,7 +1520,7 @@ namespace Tellevio.Vision6
                         if (Cam2_Saettigung < Saettigung_max) Cam2_Saettigung++;
 
                         //Video senden
-                        Grabber.SendCamCommand(Tellevio.Vision6Grabber.eCamCommand.Sharpnes, Cam2_Saettigung);
+                        Grabber.SendCamCommand(Tellevio.Vision6Grabber.eCamCommand.CC_Saettigung, Cam2_Saettigung);
                     }
                     else
                     {
@@ -1528,7 +1528,7 @@ namespace Tellevio.Vision6
                         if (Saettigung < Saettigung_max) Saettigung++;
 
                         //Video senden
-                        Grabber.SendCamCommand(Tellevio.Vision6Grabber.eCamCommand.Sharpnes, Saettigung);
+                        Grabber.SendCamCommand(Tellevio.Vision6Grabber.eCamCommand.CC_Saettigung, Saettigung);
                     }
                     break;
                 #endregion
@@ -1539,14 +1539,14 @@ namespace Tellevio.Vision6
                         if (Cam2_Farbverstaerkung < Farbverstaerkung_max) Cam2_Farbverstaerkung++;
 
                         //Video senden
-                        Grabber.SendCamCommand(Tellevio.Vision6Grabber.eCamCommand.ColorGain, Cam2_Farbverstaerkung);
+                        Grabber.SendCamCommand(Tellevio.Vision6Grabber.eCamCommand.CC_Farbverstaerkung, Cam2_Farbverstaerkung);
                     }
                     else
                     {
                         if (Farbverstaerkung < Farbverstaerkung_max) Farbverstaerkung++;
 
                         //Video senden
-                        Grabber.SendCamCommand(Tellevio.Vision6Grabber.eCamCommand.ColorGain, Farbverstaerkung);
+                        Grabber.SendCamCommand(Tellevio.Vision6Grabber.eCamCommand.CC_Farbverstaerkung, Farbverstaerkung);
                     }
                     break;
                 #endregion
@@ -1571,7 +1571,7 @@ namespace Tellevio.Vision6
                             Cam2_Schwelle = ConvertSliderToSchwelle(ConvertSchwelleToSlider(Cam2_Schwelle) + 1);
                         }
                         //Video senden
-                        Grabber.SendVideoCommand(Tellevio.Vision6Grabber.eVideoCommand.PseudoColorThreshold, Cam2_Schwelle);
+                        Grabber.SendVideoCommand(Tellevio.Vision6Grabber.eVideoCommand.VC_Schwelle, Cam2_Schwelle);
                     }
                     else
                     {
@@ -1581,7 +1581,7 @@ namespace Tellevio.Vision6
                             Schwelle = ConvertSliderToSchwelle(ConvertSchwelleToSlider(Schwelle) + 1);
                         }
                         //Video senden
-                        Grabber.SendVideoCommand(Tellevio.Vision6Grabber.eVideoCommand.PseudoColorThreshold, Schwelle);
+                        Grabber.SendVideoCommand(Tellevio.Vision6Grabber.eVideoCommand.VC_Schwelle, Schwelle);
                     }
                     break;
                 case e_Menupos.Steilheit:
@@ -1590,7 +1590,7 @@ namespace Tellevio.Vision6
                         if (Cam2_Steilheit < Steilheit_max) Cam2_Steilheit++;
 
                         //Video senden
-                        Grabber.SendVideoCommand(Tellevio.Vision6Grabber.eVideoCommand.PseudoColorSlope, Cam2_Steilheit);
+                        Grabber.SendVideoCommand(Tellevio.Vision6Grabber.eVideoCommand.VC_Steilheit, Cam2_Steilheit);
                     }
                     else
                     {
@@ -1598,7 +1598,7 @@ namespace Tellevio.Vision6
                         if (Steilheit < Steilheit_max) Steilheit++;
 
                         //Video senden
-                        Grabber.SendVideoCommand(Tellevio.Vision6Grabber.eVideoCommand.PseudoColorSlope, Steilheit);
+                        Grabber.SendVideoCommand(Tellevio.Vision6Grabber.eVideoCommand.VC_Steilheit, Steilheit);
                     }
                     break;
                 case e_Menupos.Belichtungszeit:
@@ -1613,9 +1613,9 @@ namespace Tellevio.Vision6
                             // ControlDevice_Init does for any non-zero value. Higher values only
                             // send ShutterValue. At the maximum of 21 the value is re-sent
                             // unchanged.
-                            Grabber.SendCamCommand(Tellevio.Vision6Grabber.eCamCommand.AutoShutter, 0);
+                            Grabber.SendCamCommand(Tellevio.Vision6Grabber.eCamCommand.CC_AE_Shutter_Priority, 0);
                         }
-                        Grabber.SendCamCommand(Tellevio.Vision6Grabber.eCamCommand.ShutterValue, Cam2_Belichtungszeit);
+                        Grabber.SendCamCommand(Tellevio.Vision6Grabber.eCamCommand.CC_Shutter, Cam2_Belichtungszeit);
                     }
                     else
                     {
@@ -1625,9 +1625,9 @@ namespace Tellevio.Vision6
                         if (Belichtungszeit == 1)
                         {
                             // Same shutter handling as for the Cam2 branch above.
-                            Grabber.SendCamCommand(Tellevio.Vision6Grabber.eCamCommand.AutoShutter, 0);
+                            Grabber.SendCamCommand(Tellevio.Vision6Grabber.eCamCommand.CC_AE_Shutter_Priority, 0);
                         }
-                        Grabber.SendCamCommand(Tellevio.Vision6Grabber.eCamCommand.ShutterValue, Belichtungszeit);
+                        Grabber.SendCamCommand(Tellevio.Vision6Grabber.eCamCommand.CC_Shutter, Belichtungszeit);
                     }
                     break;
                 case e_Menupos.Schaerfe:
@@ -1636,7 +1636,7 @@ namespace Tellevio.Vision6
                         if (Cam2_Schaerfe < Schaerfe_max) Cam2_Schaerfe++;
 
                         //Video senden
-                        Grabber.SendCamCommand(Tellevio.Vision6Grabber.eCamCommand.Hue, Cam2_Schaerfe);
+                        Grabber.SendCamCommand(Tellevio.Vision6Grabber.eCamCommand.CC_Schaerfe, Cam2_Schaerfe);
                     }
                     else
                     {
@@ -1644,7 +1644,7 @@ namespace Tellevio.Vision6
                         if (Schaerfe < Schaerfe_max) Schaerfe++;
 
                         //Video senden
-                        Grabber.SendCamCommand(Tellevio.Vision6Grabber.eCamCommand.Hue, Schaerfe);
+                        Grabber.SendCamCommand(Tellevio.Vision6Grabber.eCamCommand.CC_Schaerfe, Schaerfe);
                     }
                     break;
                 case e_Menupos.Abweichung:
@@ -1653,13 +1653,13 @@ namespace Tellevio.Vision6
                         if (Cam2_Abweichung < Abweichung_max) Cam2_Abweichung++;
 
                         //Video senden
-                        Grabber.SendVideoCommand(Tellevio.Vision6Grabber.eVideoCommand.ImageStabilityDeviation, Cam2_Abweichung);
+                        Grabber.SendVideoCommand(Tellevio.Vision6Grabber.eVideoCommand.VC_Abweichung, Cam2_Abweichung);
                     }
                     else
                     {
                         if (Abweichung < Abweichung_max) Abweichung++;
 
-                        Grabber.SendVideoCommand(Tellevio.Vision6Grabber.eVideoCommand.ImageStabilityDeviation, Abweichung);
+                        Grabber.SendVideoCommand(Tellevio.Vision6Grabber.eVideoCommand.VC_Abweichung, Abweichung);
                     }
 
                     break;
@@ -1669,14 +1669,14 @@ namespace Tellevio.Vision6
                         if (Cam2_Toleranz < Toleranz_max) Cam2_Toleranz++;
 
                         //Video senden
-                        Grabber.SendVideoCommand(Tellevio.Vision6Grabber.eVideoCommand.ImageStabilityTolerance, Cam2_Toleranz);
+                        Grabber.SendVideoCommand(Tellevio.Vision6Grabber.eVideoCommand.VC_Toleranz, Cam2_Toleranz);
                     }
                     else
                     {
                         if (Toleranz < Toleranz_max) Toleranz++;
 
                         //Video senden
-                        Grabber.SendVideoCommand(Tellevio.Vision6Grabber.eVideoCommand.ImageStabilityTolerance, Toleranz);
+                        Grabber.SendVideoCommand(Tellevio.Vision6Grabber.eVideoCommand.VC_Toleranz, Toleranz);
                     }
                     break;
             }
@@ -1720,14 +1720,14 @@ namespace Tellevio.Vision6
                                 if (Cam2_Kontrast > Kontrast_min) Cam2_Kontrast -= Kontrast_step;
 
                                 //Video senden
-                                Grabber.SendVideoCommand(Tellevio.Vision6Grabber.eVideoCommand.ContrastRealColor, Cam2_Kontrast);
+                                Grabber.SendVideoCommand(Tellevio.Vision6Grabber.eVideoCommand.VC_Kontrast, Cam2_Kontrast);
                             }
                             else
                             {
                                 if (Kontrast > Kontrast_min) Kontrast -= Kontrast_step;
 
                                 //Video senden
-                                Grabber.SendVideoCommand(Tellevio.Vision6Grabber.eVideoCommand.ContrastRealColor, Kontrast);
+                                Grabber.SendVideoCommand(Tellevio.Vision6Grabber.eVideoCommand.VC_Kontrast, Kontrast);
                             }
                             break;
                         case e_Modus.Graustufen:
@@ -1736,14 +1736,14 @@ namespace Tellevio.Vision6
                                 if (Cam2_Graustufen_Kontrast > Kontrast_min) Cam2_Graustufen_Kontrast -= Kontrast_step;
 
                                 //Video senden
-                                Grabber.SendVideoCommand(Tellevio.Vision6Grabber.eVideoCommand.ContrastGrayScale, Cam2_Graustufen_Kontrast);
+                                Grabber.SendVideoCommand(Tellevio.Vision6Grabber.eVideoCommand.VC_Kontrast_Graustufen, Cam2_Graustufen_Kontrast);
                             }
                             else
                             {
                                 if (Graustufen_Kontrast > Kontrast_min) Graustufen_Kontrast -= Kontrast_step;
 
                                 //Video senden
-                                Grabber.SendVideoCommand(Tellevio.Vision6Grabber.eVideoCommand.ContrastGrayScale, Graustufen_Kontrast);
+                                Grabber.SendVideoCommand(Tellevio.Vision6Grabber.eVideoCommand.VC_Kontrast_Graustufen, Graustufen_Kontrast);
                             }
                             break;
                         case e_Modus.Falschfarbe:
@@ -1752,14 +1752,14 @@ namespace Tellevio.Vision6
                                 if (Cam2_Pseudo_Kontrast > Kontrast_min) Cam2_Pseudo_Kontrast -= Kontrast_step;
 
                                 //Video senden
-                                Grabber.SendVideoCommand(Tellevio.Vision6Grabber.eVideoCommand.ContrastPseudoColor, Cam2_Pseudo_Kontrast);
+                                Grabber.SendVideoCommand(Tellevio.Vision6Grabber.eVideoCommand.VC_Kontrast_Pseudo, Cam2_Pseudo_Kontrast);
                             }
                             else
                             {
                                 if (Pseudo_Kontrast > Kontrast_min) Pseudo_Kontrast -= Kontrast_step;
 
                                 //Video senden
-                                Grabber.SendVideoCommand(Tellevio.Vision6Grabber.eVideoCommand.ContrastPseudoColor, Pseudo_Kontrast);
+                                Grabber.SendVideoCommand(Tellevio.Vision6Grabber.eVideoCommand.VC_Kontrast_Pseudo, Pseudo_Kontrast);
                             }
                             break;
                     }
@@ -1775,19 +1775,19 @@ namespace Tellevio.Vision6
                                 if (Cam2_Helligkeit > Helligkeit_min) Cam2_Helligkeit -= Helligkeit_step;
 
                                 //Video senden
-                                Grabber.SendVideoCommand(Tellevio.Vision6Grabber.eVideoCommand.BrightnessRealColor, Cam2_Helligkeit);
+                                Grabber.SendVideoCommand(Tellevio.Vision6Grabber.eVideoCommand.VC_Helligkeit, Cam2_Helligkeit);
                                 break;
                             case e_Modus.Graustufen:
                                 if (Cam2_Graustufen_Helligkeit > Helligkeit_min) Cam2_Graustufen_Helligkeit -= Helligkeit_step;
 
                                 //Video senden
-                                Grabber.SendVideoCommand(Tellevio.Vision6Grabber.eVideoCommand.BrightnessGrayScale, Cam2_Graustufen_Helligkeit);
+                                Grabber.SendVideoCommand(Tellevio.Vision6Grabber.eVideoCommand.VC_Helligkeit_Graustufen, Cam2_Graustufen_Helligkeit);
                                 break;
                             case e_Modus.Falschfarbe:
                                 if (Cam2_Pseudo_Helligkeit > Helligkeit_min) Cam2_Pseudo_Helligkeit -= Helligkeit_step;
 
                                 //Video senden
-                                Grabber.SendVideoCommand(Tellevio.Vision6Grabber.eVideoCommand.BrightnessPseudoColor, Cam2_Pseudo_Helligkeit);
+                                Grabber.SendVideoCommand(Tellevio.Vision6Grabber.eVideoCommand.VC_Helligkeit_Pseudo, Cam2_Pseudo_Helligkeit);
                                 break;
                         }
                     }
@@ -1799,19 +1799,19 @@ namespace Tellevio.Vision6
                                 if (Helligkeit > Helligkeit_min) Helligkeit -= Helligkeit_step;
 
                                 //Video senden
-                                Grabber.SendVideoCommand(Tellevio.Vision6Grabber.eVideoCommand.BrightnessRealColor, Helligkeit);
+                                Grabber.SendVideoCommand(Tellevio.Vision6Grabber.eVideoCommand.VC_Helligkeit, Helligkeit);
                                 break;
                             case e_Modus.Graustufen:
                                 if (Graustufen_Helligkeit > Helligkeit_min) Graustufen_Helligkeit -= Helligkeit_step;
 
                                 //Video senden
-                                Grabber.SendVideoCommand(Tellevio.Vision6Grabber.eVideoCommand.BrightnessGrayScale, Graustufen_Helligkeit);
+                                Grabber.SendVideoCommand(Tellevio.Vision6Grabber.eVideoCommand.VC_Helligkeit_Graustufen, Graustufen_Helligkeit);
                                 break;
                             case e_Modus.Falschfarbe:
                                 if (Pseudo_Helligkeit > Helligkeit_min) Pseudo_Helligkeit -= Helligkeit_step;
 
                                 //Video senden
-                                Grabber.SendVideoCommand(Tellevio.Vision6Grabber.eVideoCommand.BrightnessPseudoColor, Pseudo_Helligkeit);
+                                Grabber.SendVideoCommand(Tellevio.Vision6Grabber.eVideoCommand.VC_Helligkeit_Pseudo, Pseudo_Helligkeit);
                                 break;
                         }
                     }
@@ -1824,7 +1824,7 @@ namespace Tellevio.Vision6
                         if (Cam2_Saettigung > Saettigung_min) Cam2_Saettigung--;
 
                         //Video senden
-                        Grabber.SendCamCommand(Tellevio.Vision6Grabber.eCamCommand.Sharpnes, Cam2_Saettigung);
+                        Grabber.SendCamCommand(Tellevio.Vision6Grabber.eCamCommand.CC_Saettigung, Cam2_Saettigung);
                     }
                     else
                     {
@@ -1832,7 +1832,7 @@ namespace Tellevio.Vision6
                         if (Saettigung > Saettigung_min) Saettigung--;
 
                         //Video senden
-                        Grabber.SendCamCommand(Tellevio.Vision6Grabber.eCamCommand.Sharpnes, Saettigung);
+                        Grabber.SendCamCommand(Tellevio.Vision6Grabber.eCamCommand.CC_Saettigung, Saettigung);
                     }
                     break;
                 #endregion
@@ -1843,7 +1843,7 @@ namespace Tellevio.Vision6
                         if (Cam2_Farbverstaerkung > Farbverstaerkung_min) Cam2_Farbverstaerkung--;
 
                         //Video senden
-                        Grabber.SendCamCommand(Tellevio.Vision6Grabber.eCamCommand.ColorGain, Cam2_Farbverstaerkung);
+                        Grabber.SendCamCommand(Tellevio.Vision6Grabber.eCamCommand.CC_Farbverstaerkung, Cam2_Farbverstaerkung);
                     }
                     else
                     {
@@ -1851,7 +1851,7 @@ namespace Tellevio.Vision6
                         if (Farbverstaerkung > Farbverstaerkung_min) Farbverstaerkung--;
 
                         //Video senden
-                        Grabber.SendCamCommand(Tellevio.Vision6Grabber.eCamCommand.ColorGain, Farbverstaerkung);
+                        Grabber.SendCamCommand(Tellevio.Vision6Grabber.eCamCommand.CC_Farbverstaerkung, Farbverstaerkung);
                     }
                     break;
                 #endregion
@@ -1873,7 +1873,7 @@ namespace Tellevio.Vision6
                             Cam2_Schwelle = ConvertSliderToSchwelle(ConvertSchwelleToSlider(Cam2_Schwelle) - 1);
                         }
                         //Video senden
-                        Grabber.SendVideoCommand(Tellevio.Vision6Grabber.eVideoCommand.PseudoColorThreshold, Cam2_Schwelle);
+                        Grabber.SendVideoCommand(Tellevio.Vision6Grabber.eVideoCommand.VC_Schwelle, Cam2_Schwelle);
                     }
                     else
                     {
@@ -1883,7 +1883,7 @@ namespace Tellevio.Vision6
                             Schwelle = ConvertSliderToSchwelle(ConvertSchwelleToSlider(Schwelle) - 1);
                         }
                         //Video senden
-                        Grabber.SendVideoCommand(Tellevio.Vision6Grabber.eVideoCommand.PseudoColorThreshold, Schwelle);
+                        Grabber.SendVideoCommand(Tellevio.Vision6Grabber.eVideoCommand.VC_Schwelle, Schwelle);
                     }
                     break;
                 case e_Menupos.Steilheit:
@@ -1892,7 +1892,7 @@ namespace Tellevio.Vision6
                         if (Cam2_Steilheit > Steilheit_min) Cam2_Steilheit--;
 
                         //Video senden
-                        Grabber.SendVideoCommand(Tellevio.Vision6Grabber.eVideoCommand.PseudoColorSlope, Cam2_Steilheit);
+                        Grabber.SendVideoCommand(Tellevio.Vision6Grabber.eVideoCommand.VC_Steilheit, Cam2_Steilheit);
                     }
                     else
                     {
@@ -1900,7 +1900,7 @@ namespace Tellevio.Vision6
                         if (Steilheit > Steilheit_min) Steilheit--;
 
                         //Video senden
-                        Grabber.SendVideoCommand(Tellevio.Vision6Grabber.eVideoCommand.PseudoColorSlope, Steilheit);
+                        Grabber.SendVideoCommand(Tellevio.Vision6Grabber.eVideoCommand.VC_Steilheit, Steilheit);
                     }
                     break;
                 case e_Menupos.Belichtungszeit:
@@ -1913,11 +1913,11 @@ namespace Tellevio.Vision6
                         {
                             // Reaching 0 sends LatchShutter in place of a value. The OSD then
                             // shows 0 as "Auto".
-                            Grabber.SendCamCommand(Tellevio.Vision6Grabber.eCamCommand.LatchShutter, 0);
+                            Grabber.SendCamCommand(Tellevio.Vision6Grabber.eCamCommand.CC_AE_Full_Auto, 0);
                         }
                         else
                         {
-                            Grabber.SendCamCommand(Tellevio.Vision6Grabber.eCamCommand.ShutterValue, Cam2_Belichtungszeit);
+                            Grabber.SendCamCommand(Tellevio.Vision6Grabber.eCamCommand.CC_Shutter, Cam2_Belichtungszeit);
                         }
                     }
                     else
@@ -1927,11 +1927,11 @@ namespace Tellevio.Vision6
                         //Video senden
                         if (Belichtungszeit == 0)
                         {
-                            Grabber.SendCamCommand(Tellevio.Vision6Grabber.eCamCommand.LatchShutter, 0);
+                            Grabber.SendCamCommand(Tellevio.Vision6Grabber.eCamCommand.CC_AE_Full_Auto, 0);
                         }
                         else
                         {
-                            Grabber.SendCamCommand(Tellevio.Vision6Grabber.eCamCommand.ShutterValue, Belichtungszeit);
+                            Grabber.SendCamCommand(Tellevio.Vision6Grabber.eCamCommand.CC_Shutter, Belichtungszeit);
                         }
                     }
                     break;
@@ -1941,7 +1941,7 @@ namespace Tellevio.Vision6
                         if (Cam2_Schaerfe > Schaerfe_min) Cam2_Schaerfe--;
 
                         //Video senden
-                        Grabber.SendCamCommand(Tellevio.Vision6Grabber.eCamCommand.Hue, Cam2_Schaerfe);
+                        Grabber.SendCamCommand(Tellevio.Vision6Grabber.eCamCommand.CC_Schaerfe, Cam2_Schaerfe);
                     }
                     else
                     {
@@ -1949,7 +1949,7 @@ namespace Tellevio.Vision6
                         if (Schaerfe > Schaerfe_min) Schaerfe--;
 
                         //Video senden
-                        Grabber.SendCamCommand(Tellevio.Vision6Grabber.eCamCommand.Hue, Schaerfe);
+                        Grabber.SendCamCommand(Tellevio.Vision6Grabber.eCamCommand.CC_Schaerfe, Schaerfe);
                     }
                     break;
                 case e_Menupos.Abweichung:
@@ -1958,12 +1958,12 @@ namespace Tellevio.Vision6
                         if (Cam2_Abweichung > Abweichung_min) Cam2_Abweichung--;
 
                         //Video senden
-                        Grabber.SendVideoCommand(Tellevio.Vision6Grabber.eVideoCommand.ImageStabilityDeviation, Cam2_Abweichung);
+                        Grabber.SendVideoCommand(Tellevio.Vision6Grabber.eVideoCommand.VC_Abweichung, Cam2_Abweichung);
                     }
                     else
                     {
                         if (Abweichung > Abweichung_min) Abweichung--;
-                        Grabber.SendVideoCommand(Tellevio.Vision6Grabber.eVideoCommand.ImageStabilityDeviation, Abweichung);
+                        Grabber.SendVideoCommand(Tellevio.Vision6Grabber.eVideoCommand.VC_Abweichung, Abweichung);
                     }
                     break;
                 case e_Menupos.Toleranz:
@@ -1972,14 +1972,14 @@ namespace Tellevio.Vision6
                         if (Cam2_Toleranz > Toleranz_min) Cam2_Toleranz--;
 
                         //Video senden
-                        Grabber.SendVideoCommand(Tellevio.Vision6Grabber.eVideoCommand.ImageStabilityTolerance, Cam2_Toleranz);
+                        Grabber.SendVideoCommand(Tellevio.Vision6Grabber.eVideoCommand.VC_Toleranz, Cam2_Toleranz);
                     }
                     else
                     {
                         if (Toleranz > Toleranz_min) Toleranz--;
 
                         //Video senden
-                        Grabber.SendVideoCommand(Tellevio.Vision6Grabber.eVideoCommand.ImageStabilityTolerance, Toleranz);
+                        Grabber.SendVideoCommand(Tellevio.Vision6Grabber.eVideoCommand.VC_Toleranz, Toleranz);
                     }
                     break;
             }
@@ -2328,11 +2328,11 @@ namespace Tellevio.Vision6
                 }
                 if (value == true)
                 {
-                    Grabber.SendVideoCommand(Tellevio.Vision6Grabber.eVideoCommand.UnifyColor, 4);
+                    Grabber.SendVideoCommand(Tellevio.Vision6Grabber.eVideoCommand.VC_Correction, 4);
                 }
                 else
                 {
-                    Grabber.SendVideoCommand(Tellevio.Vision6Grabber.eVideoCommand.UnifyColor, 0);
+                    Grabber.SendVideoCommand(Tellevio.Vision6Grabber.eVideoCommand.VC_Correction, 0);
                 }
             }
         }
@@ -2373,7 +2373,7 @@ namespace Tellevio.Vision6
                 p_CCU_Offset_Top = value;
                 // Convert.ToInt32 throws OverflowException for values above int.MaxValue. The
                 // offset is sent on every assignment, also from the constructor and Grabber_Init.
-                Grabber.SendVideoCommand(Tellevio.Vision6Grabber.eVideoCommand.CCU_Offset_Top, Convert.ToInt32(CCU_Offset_Top));
+                Grabber.SendVideoCommand(Tellevio.Vision6Grabber.eVideoCommand.VC_CCUOffsetTop, Convert.ToInt32(CCU_Offset_Top));
             }
         }
 
@@ -2383,7 +2383,7 @@ namespace Tellevio.Vision6
             set
             {
                 p_CCU_Offset_Left = value;
-                Grabber.SendVideoCommand(Tellevio.Vision6Grabber.eVideoCommand.CCU_Offset_Left, Convert.ToInt32(CCU_Offset_Left));
+                Grabber.SendVideoCommand(Tellevio.Vision6Grabber.eVideoCommand.VC_CCUOffsetLeft, Convert.ToInt32(CCU_Offset_Left));
             }
         }
 
@@ -2416,11 +2416,11 @@ namespace Tellevio.Vision6
                 //Send AutoFocus
                 if (Cam2_AutoFocus == true)
                 {
-                    Grabber.SendCamCommand(Tellevio.Vision6Grabber.eCamCommand.AutoAperture, 0);
+                    Grabber.SendCamCommand(Tellevio.Vision6Grabber.eCamCommand.CC_AutoFocus_On, 0);
                 }
                 else
                 {
-                    Grabber.SendCamCommand(Tellevio.Vision6Grabber.eCamCommand.AutoClose, 0);
+                    Grabber.SendCamCommand(Tellevio.Vision6Grabber.eCamCommand.CC_AutoFocus_Off, 0);
                 }
                 return Cam2_AutoFocus;
             }
@@ -2431,11 +2431,11 @@ namespace Tellevio.Vision6
                 //Send AutoFocus
                 if (AutoFocus == true)
                 {
-                    Grabber.SendCamCommand(Tellevio.Vision6Grabber.eCamCommand.AutoAperture, 0);
+                    Grabber.SendCamCommand(Tellevio.Vision6Grabber.eCamCommand.CC_AutoFocus_On, 0);
                 }
                 else
                 {
-                    Grabber.SendCamCommand(Tellevio.Vision6Grabber.eCamCommand.AutoClose, 0);
+                    Grabber.SendCamCommand(Tellevio.Vision6Grabber.eCamCommand.CC_AutoFocus_Off, 0);
                 }
                 return AutoFocus;
             }
@@ -2453,11 +2453,11 @@ namespace Tellevio.Vision6
             //Send AutoFocus
             if (value == true)
             {
-                Grabber.SendCamCommand(Tellevio.Vision6Grabber.eCamCommand.AutoAperture, 0);
+                Grabber.SendCamCommand(Tellevio.Vision6Grabber.eCamCommand.CC_AutoFocus_On, 0);
             }
             else
             {
-                Grabber.SendCamCommand(Tellevio.Vision6Grabber.eCamCommand.AutoClose, 0);
+                Grabber.SendCamCommand(Tellevio.Vision6Grabber.eCamCommand.CC_AutoFocus_Off, 0);
             }
         }
         /// <summary>
@@ -2477,11 +2477,11 @@ namespace Tellevio.Vision6
             //Send AutoFocus
             if (value == true)
             {
-                Grabber.SendCamCommand(Camid, Tellevio.Vision6Grabber.eCamCommand.AutoAperture, 0);
+                Grabber.SendCamCommand(Camid, Tellevio.Vision6Grabber.eCamCommand.CC_AutoFocus_On, 0);
             }
             else
             {
-                Grabber.SendCamCommand(Camid, Tellevio.Vision6Grabber.eCamCommand.AutoClose, 0);
+                Grabber.SendCamCommand(Camid, Tellevio.Vision6Grabber.eCamCommand.CC_AutoFocus_Off, 0);
             }
         }
         public bool isAutoFocus()
@@ -2555,20 +2555,20 @@ namespace Tellevio.Vision6
                 switch (Cam2_RotateType)
                 {
                     case e_Rotate.None:
-                        Grabber.SendVideoCommand(Tellevio.Vision6Grabber.eVideoCommand.DisplayInvert, 0);
-                        Grabber.SendVideoCommand(Tellevio.Vision6Grabber.eVideoCommand.DisplayMirror, 0);
+                        Grabber.SendVideoCommand(Tellevio.Vision6Grabber.eVideoCommand.VC_Spiegeln, 0);
+                        Grabber.SendVideoCommand(Tellevio.Vision6Grabber.eVideoCommand.VC_Kopfstellen, 0);
                         break;
                     case e_Rotate.Spiegeln:
-                        Grabber.SendVideoCommand(Tellevio.Vision6Grabber.eVideoCommand.DisplayInvert, 1);
-                        Grabber.SendVideoCommand(Tellevio.Vision6Grabber.eVideoCommand.DisplayMirror, 0);
+                        Grabber.SendVideoCommand(Tellevio.Vision6Grabber.eVideoCommand.VC_Spiegeln, 1);
+                        Grabber.SendVideoCommand(Tellevio.Vision6Grabber.eVideoCommand.VC_Kopfstellen, 0);
                         break;
                     case e_Rotate.Kopfstellen:
-                        Grabber.SendVideoCommand(Tellevio.Vision6Grabber.eVideoCommand.DisplayInvert, 0);
-                        Grabber.SendVideoCommand(Tellevio.Vision6Grabber.eVideoCommand.DisplayMirror, 1);
+                        Grabber.SendVideoCommand(Tellevio.Vision6Grabber.eVideoCommand.VC_Spiegeln, 0);
+                        Grabber.SendVideoCommand(Tellevio.Vision6Grabber.eVideoCommand.VC_Kopfstellen, 1);
                         break;
                     case e_Rotate.Spiegeln_Kopfstellen:
-                        Grabber.SendVideoCommand(Tellevio.Vision6Grabber.eVideoCommand.DisplayInvert, 1);
-                        Grabber.SendVideoCommand(Tellevio.Vision6Grabber.eVideoCommand.DisplayMirror, 1);
+                        Grabber.SendVideoCommand(Tellevio.Vision6Grabber.eVideoCommand.VC_Spiegeln, 1);
+                        Grabber.SendVideoCommand(Tellevio.Vision6Grabber.eVideoCommand.VC_Kopfstellen, 1);
                         break;
                 }
             }
@@ -2578,20 +2578,20 @@ namespace Tellevio.Vision6
                 switch (RotateType)
                 {
                     case e_Rotate.None:
-                        Grabber.SendVideoCommand(Tellevio.Vision6Grabber.eVideoCommand.DisplayInvert, 0);
-                        Grabber.SendVideoCommand(Tellevio.Vision6Grabber.eVideoCommand.DisplayMirror, 0);
+                        Grabber.SendVideoCommand(Tellevio.Vision6Grabber.eVideoCommand.VC_Spiegeln, 0);
+                        Grabber.SendVideoCommand(Tellevio.Vision6Grabber.eVideoCommand.VC_Kopfstellen, 0);
                         break;
                     case e_Rotate.Spiegeln:
-                        Grabber.SendVideoCommand(Tellevio.Vision6Grabber.eVideoCommand.DisplayInvert, 1);
-                        Grabber.SendVideoCommand(Tellevio.Vision6Grabber.eVideoCommand.DisplayMirror, 0);
+                        Grabber.SendVideoCommand(Tellevio.Vision6Grabber.eVideoCommand.VC_Spiegeln, 1);
+                        Grabber.SendVideoCommand(Tellevio.Vision6Grabber.eVideoCommand.VC_Kopfstellen, 0);
                         break;
                     case e_Rotate.Kopfstellen:
-                        Grabber.SendVideoCommand(Tellevio.Vision6Grabber.eVideoCommand.DisplayInvert, 0);
-                        Grabber.SendVideoCommand(Tellevio.Vision6Grabber.eVideoCommand.DisplayMirror, 1);
+                        Grabber.SendVideoCommand(Tellevio.Vision6Grabber.eVideoCommand.VC_Spiegeln, 0);
+                        Grabber.SendVideoCommand(Tellevio.Vision6Grabber.eVideoCommand.VC_Kopfstellen, 1);
                         break;
                     case e_Rotate.Spiegeln_Kopfstellen:
-                        Grabber.SendVideoCommand(Tellevio.Vision6Grabber.eVideoCommand.DisplayInvert, 1);
-                        Grabber.SendVideoCommand(Tellevio.Vision6Grabber.eVideoCommand.DisplayMirror, 1);
+                        Grabber.SendVideoCommand(Tellevio.Vision6Grabber.eVideoCommand.VC_Spiegeln, 1);
+                        Grabber.SendVideoCommand(Tellevio.Vision6Grabber.eVideoCommand.VC_Kopfstellen, 1);
                         break;
                 }
             }
@@ -2609,20 +2609,20 @@ namespace Tellevio.Vision6
             switch (value)
             {
                 case e_Rotate.None:
-                    Grabber.SendVideoCommand(Camid, Tellevio.Vision6Grabber.eVideoCommand.DisplayInvert, 0);
-                    Grabber.SendVideoCommand(Camid, Tellevio.Vision6Grabber.eVideoCommand.DisplayMirror, 0);
+                    Grabber.SendVideoCommand(Camid, Tellevio.Vision6Grabber.eVideoCommand.VC_Spiegeln, 0);
+                    Grabber.SendVideoCommand(Camid, Tellevio.Vision6Grabber.eVideoCommand.VC_Kopfstellen, 0);
                     break;
                 case e_Rotate.Spiegeln:
-                    Grabber.SendVideoCommand(Camid, Tellevio.Vision6Grabber.eVideoCommand.DisplayInvert, 1);
-                    Grabber.SendVideoCommand(Camid, Tellevio.Vision6Grabber.eVideoCommand.DisplayMirror, 0);
+                    Grabber.SendVideoCommand(Camid, Tellevio.Vision6Grabber.eVideoCommand.VC_Spiegeln, 1);
+                    Grabber.SendVideoCommand(Camid, Tellevio.Vision6Grabber.eVideoCommand.VC_Kopfstellen, 0);
                     break;
                 case e_Rotate.Kopfstellen:
-                    Grabber.SendVideoCommand(Camid, Tellevio.Vision6Grabber.eVideoCommand.DisplayInvert, 0);
-                    Grabber.SendVideoCommand(Camid, Tellevio.Vision6Grabber.eVideoCommand.DisplayMirror, 1);
+                    Grabber.SendVideoCommand(Camid, Tellevio.Vision6Grabber.eVideoCommand.VC_Spiegeln, 0);
+                    Grabber.SendVideoCommand(Camid, Tellevio.Vision6Grabber.eVideoCommand.VC_Kopfstellen, 1);
                     break;
                 case e_Rotate.Spiegeln_Kopfstellen:
-                    Grabber.SendVideoCommand(Camid, Tellevio.Vision6Grabber.eVideoCommand.DisplayInvert, 1);
-                    Grabber.SendVideoCommand(Camid, Tellevio.Vision6Grabber.eVideoCommand.DisplayMirror, 1);
+                    Grabber.SendVideoCommand(Camid, Tellevio.Vision6Grabber.eVideoCommand.VC_Spiegeln, 1);
+                    Grabber.SendVideoCommand(Camid, Tellevio.Vision6Grabber.eVideoCommand.VC_Kopfstellen, 1);
                     break;
             }
         }
@@ -2714,44 +2714,44 @@ namespace Tellevio.Vision6
                 {
                     case e_Modus.Echtfarbe:
                         //Send Video Bildparameter
-                        Grabber.SendVideoCommand(Tellevio.Vision6Grabber.eVideoCommand.BrightnessRealColor, Cam2_Helligkeit);
+                        Grabber.SendVideoCommand(Tellevio.Vision6Grabber.eVideoCommand.VC_Helligkeit, Cam2_Helligkeit);
 
-                        Grabber.SendVideoCommand(Tellevio.Vision6Grabber.eVideoCommand.ContrastRealColor, Cam2_Kontrast);
+                        Grabber.SendVideoCommand(Tellevio.Vision6Grabber.eVideoCommand.VC_Kontrast, Cam2_Kontrast);
 
                         // The flags per mode are: Echtfarbe MonochromeOutput 0 and Monochrom 0;
                         // Graustufen 1 and 1; Falschfarbe 0 and 1.
-                        Grabber.SendVideoCommand(Tellevio.Vision6Grabber.eVideoCommand.MonochromeOutput, 0);
+                        Grabber.SendVideoCommand(Tellevio.Vision6Grabber.eVideoCommand.VC_Graustufen, 0);
 
-                        Grabber.SendVideoCommand(Tellevio.Vision6Grabber.eVideoCommand.Monochrom, 0);
+                        Grabber.SendVideoCommand(Tellevio.Vision6Grabber.eVideoCommand.VC_PseudoColor, 0);
 
                         break;
                     case e_Modus.Graustufen:
-                        Grabber.SendVideoCommand(Tellevio.Vision6Grabber.eVideoCommand.BrightnessGrayScale, Cam2_Graustufen_Helligkeit);
+                        Grabber.SendVideoCommand(Tellevio.Vision6Grabber.eVideoCommand.VC_Helligkeit_Graustufen, Cam2_Graustufen_Helligkeit);
 
-                        Grabber.SendVideoCommand(Tellevio.Vision6Grabber.eVideoCommand.ContrastGrayScale, Cam2_Graustufen_Kontrast);
+                        Grabber.SendVideoCommand(Tellevio.Vision6Grabber.eVideoCommand.VC_Kontrast_Graustufen, Cam2_Graustufen_Kontrast);
 
-                        Grabber.SendVideoCommand(Tellevio.Vision6Grabber.eVideoCommand.MonochromeOutput, 1);
+                        Grabber.SendVideoCommand(Tellevio.Vision6Grabber.eVideoCommand.VC_Graustufen, 1);
 
-                        Grabber.SendVideoCommand(Tellevio.Vision6Grabber.eVideoCommand.Monochrom, 1);
+                        Grabber.SendVideoCommand(Tellevio.Vision6Grabber.eVideoCommand.VC_PseudoColor, 1);
 
                         break;
                     case e_Modus.Falschfarbe:
-                        Grabber.SendVideoCommand(Tellevio.Vision6Grabber.eVideoCommand.BrightnessPseudoColor, Cam2_Pseudo_Helligkeit);
+                        Grabber.SendVideoCommand(Tellevio.Vision6Grabber.eVideoCommand.VC_Helligkeit_Pseudo, Cam2_Pseudo_Helligkeit);
 
-                        Grabber.SendVideoCommand(Tellevio.Vision6Grabber.eVideoCommand.ContrastPseudoColor, Cam2_Pseudo_Kontrast);
+                        Grabber.SendVideoCommand(Tellevio.Vision6Grabber.eVideoCommand.VC_Kontrast_Pseudo, Cam2_Pseudo_Kontrast);
 
-                        Grabber.SendVideoCommand(Tellevio.Vision6Grabber.eVideoCommand.MonochromeOutput, 0);
+                        Grabber.SendVideoCommand(Tellevio.Vision6Grabber.eVideoCommand.VC_Graustufen, 0);
 
-                        Grabber.SendVideoCommand(Tellevio.Vision6Grabber.eVideoCommand.Monochrom, 1);
+                        Grabber.SendVideoCommand(Tellevio.Vision6Grabber.eVideoCommand.VC_PseudoColor, 1);
 
                         if (p_Cam2_Korrektur)
                         {
-                            Grabber.SendVideoCommand(Tellevio.Vision6Grabber.eVideoCommand.UnifyColor, 4);
+                            Grabber.SendVideoCommand(Tellevio.Vision6Grabber.eVideoCommand.VC_Correction, 4);
 
                         }
                         else
                         {
-                            Grabber.SendVideoCommand(Tellevio.Vision6Grabber.eVideoCommand.UnifyColor, 0);
+                            Grabber.SendVideoCommand(Tellevio.Vision6Grabber.eVideoCommand.VC_Correction, 0);
 
                         }
 
@@ -2767,40 +2767,40 @@ namespace Tellevio.Vision6
                 {
                     case e_Modus.Echtfarbe:
                         //Send Video Bildparameter
-                        Grabber.SendVideoCommand(Tellevio.Vision6Grabber.eVideoCommand.BrightnessRealColor, Helligkeit);
+                        Grabber.SendVideoCommand(Tellevio.Vision6Grabber.eVideoCommand.VC_Helligkeit, Helligkeit);
 
-                        Grabber.SendVideoCommand(Tellevio.Vision6Grabber.eVideoCommand.ContrastRealColor, Kontrast);
+                        Grabber.SendVideoCommand(Tellevio.Vision6Grabber.eVideoCommand.VC_Kontrast, Kontrast);
 
-                        Grabber.SendVideoCommand(Tellevio.Vision6Grabber.eVideoCommand.MonochromeOutput, 0);
+                        Grabber.SendVideoCommand(Tellevio.Vision6Grabber.eVideoCommand.VC_Graustufen, 0);
 
-                        Grabber.SendVideoCommand(Tellevio.Vision6Grabber.eVideoCommand.Monochrom, 0);
+                        Grabber.SendVideoCommand(Tellevio.Vision6Grabber.eVideoCommand.VC_PseudoColor, 0);
 
                         break;
                     case e_Modus.Graustufen:
-                        Grabber.SendVideoCommand(Tellevio.Vision6Grabber.eVideoCommand.BrightnessGrayScale, Graustufen_Helligkeit);
+                        Grabber.SendVideoCommand(Tellevio.Vision6Grabber.eVideoCommand.VC_Helligkeit_Graustufen, Graustufen_Helligkeit);
 
-                        Grabber.SendVideoCommand(Tellevio.Vision6Grabber.eVideoCommand.ContrastGrayScale, Graustufen_Kontrast);
+                        Grabber.SendVideoCommand(Tellevio.Vision6Grabber.eVideoCommand.VC_Kontrast_Graustufen, Graustufen_Kontrast);
 
-                        Grabber.SendVideoCommand(Tellevio.Vision6Grabber.eVideoCommand.MonochromeOutput, 1);
+                        Grabber.SendVideoCommand(Tellevio.Vision6Grabber.eVideoCommand.VC_Graustufen, 1);
 
-                        Grabber.SendVideoCommand(Tellevio.Vision6Grabber.eVideoCommand.Monochrom, 1);
+                        Grabber.SendVideoCommand(Tellevio.Vision6Grabber.eVideoCommand.VC_PseudoColor, 1);
                         break;
                     case e_Modus.Falschfarbe:
-                        Grabber.SendVideoCommand(Tellevio.Vision6Grabber.eVideoCommand.BrightnessPseudoColor, Pseudo_Helligkeit);
+                        Grabber.SendVideoCommand(Tellevio.Vision6Grabber.eVideoCommand.VC_Helligkeit_Pseudo, Pseudo_Helligkeit);
 
-                        Grabber.SendVideoCommand(Tellevio.Vision6Grabber.eVideoCommand.ContrastPseudoColor, Pseudo_Kontrast);
+                        Grabber.SendVideoCommand(Tellevio.Vision6Grabber.eVideoCommand.VC_Kontrast_Pseudo, Pseudo_Kontrast);
 
-                        Grabber.SendVideoCommand(Tellevio.Vision6Grabber.eVideoCommand.MonochromeOutput, 0);
+                        Grabber.SendVideoCommand(Tellevio.Vision6Grabber.eVideoCommand.VC_Graustufen, 0);
 
-                        Grabber.SendVideoCommand(Tellevio.Vision6Grabber.eVideoCommand.Monochrom, 1);
+                        Grabber.SendVideoCommand(Tellevio.Vision6Grabber.eVideoCommand.VC_PseudoColor, 1);
 
                         if (p_Korrektur)
                         {
-                            Grabber.SendVideoCommand(Tellevio.Vision6Grabber.eVideoCommand.UnifyColor, 4);
+                            Grabber.SendVideoCommand(Tellevio.Vision6Grabber.eVideoCommand.VC_Correction, 4);
                         }
                         else
                         {
-                            Grabber.SendVideoCommand(Tellevio.Vision6Grabber.eVideoCommand.UnifyColor, 0);
+                            Grabber.SendVideoCommand(Tellevio.Vision6Grabber.eVideoCommand.VC_Correction, 0);
                         }
                         Read_Line.Stroke = new System.Windows.Media.SolidColorBrush(System.Windows.Media.Color.FromArgb(ForeGroundColor.A, ForeGroundColor.R, ForeGroundColor.G, ForeGroundColor.B));
                         break;
@@ -2829,42 +2829,42 @@ namespace Tellevio.Vision6
                 {
                     case e_Modus.Echtfarbe:
                         //Send Video Bildparameter
-                        Grabber.SendVideoCommand(2, Tellevio.Vision6Grabber.eVideoCommand.BrightnessRealColor, Cam2_Helligkeit);
+                        Grabber.SendVideoCommand(2, Tellevio.Vision6Grabber.eVideoCommand.VC_Helligkeit, Cam2_Helligkeit);
 
-                        Grabber.SendVideoCommand(2, Tellevio.Vision6Grabber.eVideoCommand.ContrastRealColor, Cam2_Kontrast);
+                        Grabber.SendVideoCommand(2, Tellevio.Vision6Grabber.eVideoCommand.VC_Kontrast, Cam2_Kontrast);
 
-                        Grabber.SendVideoCommand(2, Tellevio.Vision6Grabber.eVideoCommand.MonochromeOutput, 0);
+                        Grabber.SendVideoCommand(2, Tellevio.Vision6Grabber.eVideoCommand.VC_Graustufen, 0);
 
-                        Grabber.SendVideoCommand(2, Tellevio.Vision6Grabber.eVideoCommand.Monochrom, 0);
+                        Grabber.SendVideoCommand(2, Tellevio.Vision6Grabber.eVideoCommand.VC_PseudoColor, 0);
 
                         break;
                     case e_Modus.Graustufen:
-                        Grabber.SendVideoCommand(2, Tellevio.Vision6Grabber.eVideoCommand.BrightnessGrayScale, Cam2_Graustufen_Helligkeit);
+                        Grabber.SendVideoCommand(2, Tellevio.Vision6Grabber.eVideoCommand.VC_Helligkeit_Graustufen, Cam2_Graustufen_Helligkeit);
 
-                        Grabber.SendVideoCommand(2, Tellevio.Vision6Grabber.eVideoCommand.ContrastGrayScale, Cam2_Graustufen_Kontrast);
+                        Grabber.SendVideoCommand(2, Tellevio.Vision6Grabber.eVideoCommand.VC_Kontrast_Graustufen, Cam2_Graustufen_Kontrast);
 
-                        Grabber.SendVideoCommand(2, Tellevio.Vision6Grabber.eVideoCommand.MonochromeOutput, 1);
+                        Grabber.SendVideoCommand(2, Tellevio.Vision6Grabber.eVideoCommand.VC_Graustufen, 1);
 
-                        Grabber.SendVideoCommand(2, Tellevio.Vision6Grabber.eVideoCommand.Monochrom, 1);
+                        Grabber.SendVideoCommand(2, Tellevio.Vision6Grabber.eVideoCommand.VC_PseudoColor, 1);
 
                         break;
                     case e_Modus.Falschfarbe:
-                        Grabber.SendVideoCommand(2, Tellevio.Vision6Grabber.eVideoCommand.BrightnessPseudoColor, Cam2_Pseudo_Helligkeit);
+                        Grabber.SendVideoCommand(2, Tellevio.Vision6Grabber.eVideoCommand.VC_Helligkeit_Pseudo, Cam2_Pseudo_Helligkeit);
 
-                        Grabber.SendVideoCommand(2, Tellevio.Vision6Grabber.eVideoCommand.ContrastPseudoColor, Cam2_Pseudo_Kontrast);
+                        Grabber.SendVideoCommand(2, Tellevio.Vision6Grabber.eVideoCommand.VC_Kontrast_Pseudo, Cam2_Pseudo_Kontrast);
 
-                        Grabber.SendVideoCommand(2, Tellevio.Vision6Grabber.eVideoCommand.MonochromeOutput, 0);
+                        Grabber.SendVideoCommand(2, Tellevio.Vision6Grabber.eVideoCommand.VC_Graustufen, 0);
 
-                        Grabber.SendVideoCommand(2, Tellevio.Vision6Grabber.eVideoCommand.Monochrom, 1);
+                        Grabber.SendVideoCommand(2, Tellevio.Vision6Grabber.eVideoCommand.VC_PseudoColor, 1);
 
                         if (p_Cam2_Korrektur)
                         {
-                            Grabber.SendVideoCommand(2, Tellevio.Vision6Grabber.eVideoCommand.UnifyColor, 4);
+                            Grabber.SendVideoCommand(2, Tellevio.Vision6Grabber.eVideoCommand.VC_Correction, 4);
 
                         }
                         else
                         {
-                            Grabber.SendVideoCommand(2, Tellevio.Vision6Grabber.eVideoCommand.UnifyColor, 0);
+                            Grabber.SendVideoCommand(2, Tellevio.Vision6Grabber.eVideoCommand.VC_Correction, 0);
 
                         }
 
@@ -2880,41 +2880,41 @@ namespace Tellevio.Vision6
                 {
                     case e_Modus.Echtfarbe:
                         //Send Video Bildparameter
-                        Grabber.SendVideoCommand(1, Tellevio.Vision6Grabber.eVideoCommand.BrightnessRealColor, Helligkeit);
+                        Grabber.SendVideoCommand(1, Tellevio.Vision6Grabber.eVideoCommand.VC_Helligkeit, Helligkeit);
 
-                        Grabber.SendVideoCommand(1, Tellevio.Vision6Grabber.eVideoCommand.ContrastRealColor, Kontrast);
+                        Grabber.SendVideoCommand(1, Tellevio.Vision6Grabber.eVideoCommand.VC_Kontrast, Kontrast);
 
-                        Grabber.SendVideoCommand(1, Tellevio.Vision6Grabber.eVideoCommand.MonochromeOutput, 0);
+                        Grabber.SendVideoCommand(1, Tellevio.Vision6Grabber.eVideoCommand.VC_Graustufen, 0);
 
-                        Grabber.SendVideoCommand(1, Tellevio.Vision6Grabber.eVideoCommand.Monochrom, 0);
+                        Grabber.SendVideoCommand(1, Tellevio.Vision6Grabber.eVideoCommand.VC_PseudoColor, 0);
 
                         break;
                     case e_Modus.Graustufen:
-                        Grabber.SendVideoCommand(1, Tellevio.Vision6Grabber.eVideoCommand.BrightnessGrayScale, Graustufen_Helligkeit);
+                        Grabber.SendVideoCommand(1, Tellevio.Vision6Grabber.eVideoCommand.VC_Helligkeit_Graustufen, Graustufen_Helligkeit);
 
-                        Grabber.SendVideoCommand(1, Tellevio.Vision6Grabber.eVideoCommand.ContrastGrayScale, Graustufen_Kontrast);
+                        Grabber.SendVideoCommand(1, Tellevio.Vision6Grabber.eVideoCommand.VC_Kontrast_Graustufen, Graustufen_Kontrast);
 
-                        Grabber.SendVideoCommand(1, Tellevio.Vision6Grabber.eVideoCommand.MonochromeOutput, 1);
+                        Grabber.SendVideoCommand(1, Tellevio.Vision6Grabber.eVideoCommand.VC_Graustufen, 1);
 
-                        Grabber.SendVideoCommand(1, Tellevio.Vision6Grabber.eVideoCommand.Monochrom, 1);
+                        Grabber.SendVideoCommand(1, Tellevio.Vision6Grabber.eVideoCommand.VC_PseudoColor, 1);
 
                         break;
                     case e_Modus.Falschfarbe:
-                        Grabber.SendVideoCommand(1, Tellevio.Vision6Grabber.eVideoCommand.BrightnessPseudoColor, Pseudo_Helligkeit);
+                        Grabber.SendVideoCommand(1, Tellevio.Vision6Grabber.eVideoCommand.VC_Helligkeit_Pseudo, Pseudo_Helligkeit);
 
-                        Grabber.SendVideoCommand(1, Tellevio.Vision6Grabber.eVideoCommand.ContrastPseudoColor, Pseudo_Kontrast);
+                        Grabber.SendVideoCommand(1, Tellevio.Vision6Grabber.eVideoCommand.VC_Kontrast_Pseudo, Pseudo_Kontrast);
 
-                        Grabber.SendVideoCommand(1, Tellevio.Vision6Grabber.eVideoCommand.MonochromeOutput, 0);
+                        Grabber.SendVideoCommand(1, Tellevio.Vision6Grabber.eVideoCommand.VC_Graustufen, 0);
 
-                        Grabber.SendVideoCommand(1, Tellevio.Vision6Grabber.eVideoCommand.Monochrom, 1);
+                        Grabber.SendVideoCommand(1, Tellevio.Vision6Grabber.eVideoCommand.VC_PseudoColor, 1);
 
                         if (p_Korrektur)
                         {
-                            Grabber.SendVideoCommand(1, Tellevio.Vision6Grabber.eVideoCommand.UnifyColor, 4);
+                            Grabber.SendVideoCommand(1, Tellevio.Vision6Grabber.eVideoCommand.VC_Correction, 4);
                         }
                         else
                         {
-                            Grabber.SendVideoCommand(1, Tellevio.Vision6Grabber.eVideoCommand.UnifyColor, 0);
+                            Grabber.SendVideoCommand(1, Tellevio.Vision6Grabber.eVideoCommand.VC_Correction, 0);
                         }
                         Read_Line.Stroke = new System.Windows.Media.SolidColorBrush(System.Windows.Media.Color.FromArgb(ForeGroundColor.A, ForeGroundColor.R, ForeGroundColor.G, ForeGroundColor.B));
                         break;
@@ -2964,7 +2964,7 @@ namespace Tellevio.Vision6
                 Cam2_Schwelle = value;
 
                 //Video senden
-                Grabber.SendVideoCommand(Tellevio.Vision6Grabber.eVideoCommand.PseudoColorThreshold, Cam2_Schwelle);
+                Grabber.SendVideoCommand(Tellevio.Vision6Grabber.eVideoCommand.VC_Schwelle, Cam2_Schwelle);
             }
             else
             {
@@ -2972,7 +2972,7 @@ namespace Tellevio.Vision6
                 Schwelle = value;
 
                 //Video senden
-                Grabber.SendVideoCommand(Tellevio.Vision6Grabber.eVideoCommand.PseudoColorThreshold, Schwelle);
+                Grabber.SendVideoCommand(Tellevio.Vision6Grabber.eVideoCommand.VC_Schwelle, Schwelle);
             }
         }
         public void SetSchwelle(byte Camid, byte value)
@@ -2982,14 +2982,14 @@ namespace Tellevio.Vision6
                 Cam2_Schwelle = value;
 
                 //Video senden
-                Grabber.SendVideoCommand(2, Tellevio.Vision6Grabber.eVideoCommand.PseudoColorThreshold, Cam2_Schwelle);
+                Grabber.SendVideoCommand(2, Tellevio.Vision6Grabber.eVideoCommand.VC_Schwelle, Cam2_Schwelle);
             }
             else
             {
                 Schwelle = value;
 
                 //Video senden
-                Grabber.SendVideoCommand(1, Tellevio.Vision6Grabber.eVideoCommand.PseudoColorThreshold, Schwelle);
+                Grabber.SendVideoCommand(1, Tellevio.Vision6Grabber.eVideoCommand.VC_Schwelle, Schwelle);
             }
         }
         public void SetSteilheit(byte value)
@@ -2999,14 +2999,14 @@ namespace Tellevio.Vision6
                 Cam2_Steilheit = value;
 
                 //Video senden
-                Grabber.SendVideoCommand(Tellevio.Vision6Grabber.eVideoCommand.PseudoColorSlope, Cam2_Steilheit);
+                Grabber.SendVideoCommand(Tellevio.Vision6Grabber.eVideoCommand.VC_Steilheit, Cam2_Steilheit);
             }
             else
             {
                 Steilheit = value;
 
                 //Video senden
-                Grabber.SendVideoCommand(Tellevio.Vision6Grabber.eVideoCommand.PseudoColorSlope, Steilheit);
+                Grabber.SendVideoCommand(Tellevio.Vision6Grabber.eVideoCommand.VC_Steilheit, Steilheit);
             }
         }
         public void SetSteilheit(byte Camid, byte value)
@@ -3016,14 +3016,14 @@ namespace Tellevio.Vision6
                 Cam2_Steilheit = value;
                 
                 //Video senden
-                Grabber.SendVideoCommand(2, Tellevio.Vision6Grabber.eVideoCommand.PseudoColorSlope, Cam2_Steilheit);
+                Grabber.SendVideoCommand(2, Tellevio.Vision6Grabber.eVideoCommand.VC_Steilheit, Cam2_Steilheit);
             }
             else
             {
                 Steilheit = value;
 
                 //Video senden
-                Grabber.SendVideoCommand(1, Tellevio.Vision6Grabber.eVideoCommand.PseudoColorSlope, Steilheit);
+                Grabber.SendVideoCommand(1, Tellevio.Vision6Grabber.eVideoCommand.VC_Steilheit, Steilheit);
             }
         }
         public OSDMenu.e_Modus GetModus()
@@ -3069,19 +3069,19 @@ namespace Tellevio.Vision6
                         Cam2_Helligkeit = value;
 
                         //Video senden
-                        Grabber.SendVideoCommand(Tellevio.Vision6Grabber.eVideoCommand.BrightnessRealColor, Cam2_Helligkeit);
+                        Grabber.SendVideoCommand(Tellevio.Vision6Grabber.eVideoCommand.VC_Helligkeit, Cam2_Helligkeit);
                         break;
                     case e_Modus.Graustufen:
                         Cam2_Graustufen_Helligkeit = value;
 
                         //Video senden
-                        Grabber.SendVideoCommand(Tellevio.Vision6Grabber.eVideoCommand.BrightnessGrayScale, Cam2_Graustufen_Helligkeit);
+                        Grabber.SendVideoCommand(Tellevio.Vision6Grabber.eVideoCommand.VC_Helligkeit_Graustufen, Cam2_Graustufen_Helligkeit);
                         break;
                     case e_Modus.Falschfarbe:
                         Cam2_Pseudo_Helligkeit = value;
 
                         //Video senden
-                        Grabber.SendVideoCommand(Tellevio.Vision6Grabber.eVideoCommand.BrightnessPseudoColor, Cam2_Pseudo_Helligkeit);
+                        Grabber.SendVideoCommand(Tellevio.Vision6Grabber.eVideoCommand.VC_Helligkeit_Pseudo, Cam2_Pseudo_Helligkeit);
                         break;
                 }
                 #endregion
@@ -3094,19 +3094,19 @@ namespace Tellevio.Vision6
                         Helligkeit = value;
 
                         //Video senden
-                        Grabber.SendVideoCommand(Tellevio.Vision6Grabber.eVideoCommand.BrightnessRealColor, Helligkeit);
+                        Grabber.SendVideoCommand(Tellevio.Vision6Grabber.eVideoCommand.VC_Helligkeit, Helligkeit);
                         break;
                     case e_Modus.Graustufen:
                         Graustufen_Helligkeit = value;
 
                         //Video senden
-                        Grabber.SendVideoCommand(Tellevio.Vision6Grabber.eVideoCommand.BrightnessGrayScale, Graustufen_Helligkeit);
+                        Grabber.SendVideoCommand(Tellevio.Vision6Grabber.eVideoCommand.VC_Helligkeit_Graustufen, Graustufen_Helligkeit);
                         break;
                     case e_Modus.Falschfarbe:
                         Pseudo_Helligkeit = value;
 
                         //Video senden
-                        Grabber.SendVideoCommand(Tellevio.Vision6Grabber.eVideoCommand.BrightnessPseudoColor, Pseudo_Helligkeit);
+                        Grabber.SendVideoCommand(Tellevio.Vision6Grabber.eVideoCommand.VC_Helligkeit_Pseudo, Pseudo_Helligkeit);
                         break;
                 }
             }
@@ -3125,19 +3125,19 @@ namespace Tellevio.Vision6
                         Cam2_Kontrast = value;
 
                         //Video senden
-                        Grabber.SendVideoCommand(Tellevio.Vision6Grabber.eVideoCommand.ContrastRealColor, Cam2_Kontrast);
+                        Grabber.SendVideoCommand(Tellevio.Vision6Grabber.eVideoCommand.VC_Kontrast, Cam2_Kontrast);
                         break;
                     case e_Modus.Graustufen:
                         Cam2_Graustufen_Kontrast = value;
 
                         //Video senden
-                        Grabber.SendVideoCommand(Tellevio.Vision6Grabber.eVideoCommand.ContrastGrayScale, Cam2_Graustufen_Kontrast);
+                        Grabber.SendVideoCommand(Tellevio.Vision6Grabber.eVideoCommand.VC_Kontrast_Graustufen, Cam2_Graustufen_Kontrast);
                         break;
                     case e_Modus.Falschfarbe:
                         Cam2_Pseudo_Kontrast = value;
 
                         //Video senden
-                        Grabber.SendVideoCommand(Tellevio.Vision6Grabber.eVideoCommand.ContrastPseudoColor, Cam2_Pseudo_Kontrast);
+                        Grabber.SendVideoCommand(Tellevio.Vision6Grabber.eVideoCommand.VC_Kontrast_Pseudo, Cam2_Pseudo_Kontrast);
                         break;
                 }
                 #endregion
@@ -3150,21 +3150,21 @@ namespace Tellevio.Vision6
                         Kontrast = value;
 
                         //Video senden
-                        Grabber.SendVideoCommand(Tellevio.Vision6Grabber.eVideoCommand.ContrastRealColor, Kontrast);
+                        Grabber.SendVideoCommand(Tellevio.Vision6Grabber.eVideoCommand.VC_Kontrast, Kontrast);
 
                         break;
                     case e_Modus.Graustufen:
                         Graustufen_Kontrast = value;
 
                         //Video senden
-                        Grabber.SendVideoCommand(Tellevio.Vision6Grabber.eVideoCommand.ContrastGrayScale, Graustufen_Kontrast);
+                        Grabber.SendVideoCommand(Tellevio.Vision6Grabber.eVideoCommand.VC_Kontrast_Graustufen, Graustufen_Kontrast);
 
                         break;
                     case e_Modus.Falschfarbe:
                         Pseudo_Kontrast = value;
 
                         //Video senden
-                        Grabber.SendVideoCommand(Tellevio.Vision6Grabber.eVideoCommand.ContrastPseudoColor, Pseudo_Kontrast);
+                        Grabber.SendVideoCommand(Tellevio.Vision6Grabber.eVideoCommand.VC_Kontrast_Pseudo, Pseudo_Kontrast);
 
                         break;
                 }
@@ -3181,14 +3181,14 @@ namespace Tellevio.Vision6
                 Cam2_Belichtungszeit = value;
 
                 //Video senden
-                Grabber.SendCamCommand(Tellevio.Vision6Grabber.eCamCommand.ShutterValue, Cam2_Belichtungszeit);
+                Grabber.SendCamCommand(Tellevio.Vision6Grabber.eCamCommand.CC_Shutter, Cam2_Belichtungszeit);
             }
             else
             {
                 Belichtungszeit = value;
 
                 //Video senden
-                Grabber.SendCamCommand(Tellevio.Vision6Grabber.eCamCommand.ShutterValue, Belichtungszeit);
+                Grabber.SendCamCommand(Tellevio.Vision6Grabber.eCamCommand.CC_Shutter, Belichtungszeit);
             }
         }
         public void SetBelichtungszeit(byte Camid, byte value)
@@ -3198,14 +3198,14 @@ namespace Tellevio.Vision6
                 Cam2_Belichtungszeit = value;
 
                 //Video senden
-                Grabber.SendCamCommand(2, Tellevio.Vision6Grabber.eCamCommand.ShutterValue, Cam2_Belichtungszeit);
+                Grabber.SendCamCommand(2, Tellevio.Vision6Grabber.eCamCommand.CC_Shutter, Cam2_Belichtungszeit);
             }
             else
             {
                 Belichtungszeit = value;
 
                 //Video senden
-                Grabber.SendCamCommand(1, Tellevio.Vision6Grabber.eCamCommand.ShutterValue, Belichtungszeit);
+                Grabber.SendCamCommand(1, Tellevio.Vision6Grabber.eCamCommand.CC_Shutter, Belichtungszeit);
             }
         }
         public void SetSchaerfe(byte value)
@@ -3215,14 +3215,14 @@ namespace Tellevio.Vision6
                 Cam2_Schaerfe = value;
 
                 //Video senden
-                Grabber.SendCamCommand(Tellevio.Vision6Grabber.eCamCommand.Hue, Cam2_Schaerfe);
+                Grabber.SendCamCommand(Tellevio.Vision6Grabber.eCamCommand.CC_Schaerfe, Cam2_Schaerfe);
             }
             else
             {
                 Schaerfe = value;
 
                 //Video senden
-                Grabber.SendCamCommand(Tellevio.Vision6Grabber.eCamCommand.Hue, Schaerfe);
+                Grabber.SendCamCommand(Tellevio.Vision6Grabber.eCamCommand.CC_Schaerfe, Schaerfe);
             }
         }
         public void SetSchaerfe(byte Camid, byte value)
@@ -3232,14 +3232,14 @@ namespace Tellevio.Vision6
                 Cam2_Schaerfe = value;
 
                 //Video senden
-                Grabber.SendCamCommand(2, Tellevio.Vision6Grabber.eCamCommand.Hue, Cam2_Schaerfe);
+                Grabber.SendCamCommand(2, Tellevio.Vision6Grabber.eCamCommand.CC_Schaerfe, Cam2_Schaerfe);
             }
             else
             {
                 Schaerfe = value;
 
                 //Video senden
-                Grabber.SendCamCommand(1, Tellevio.Vision6Grabber.eCamCommand.Hue, Schaerfe);
+                Grabber.SendCamCommand(1, Tellevio.Vision6Grabber.eCamCommand.CC_Schaerfe, Schaerfe);
             }
         }
         public void SetSaettigung(byte value)
@@ -3249,14 +3249,14 @@ namespace Tellevio.Vision6
                 Cam2_Saettigung = value;
 
                 //Video senden
-                Grabber.SendCamCommand(Tellevio.Vision6Grabber.eCamCommand.Sharpnes, Cam2_Saettigung);
+                Grabber.SendCamCommand(Tellevio.Vision6Grabber.eCamCommand.CC_Saettigung, Cam2_Saettigung);
             }
             else
             {
                 Saettigung = value;
 
                 //Video senden
-                Grabber.SendCamCommand(Tellevio.Vision6Grabber.eCamCommand.Sharpnes, Saettigung);
+                Grabber.SendCamCommand(Tellevio.Vision6Grabber.eCamCommand.CC_Saettigung, Saettigung);
             }
         }
         public void SetSaettigung(byte Camid, byte value)
@@ -3267,14 +3267,14 @@ namespace Tellevio.Vision6
                 Cam2_Saettigung = value;
 
                 //Video senden
-                Grabber.SendCamCommand(2, Tellevio.Vision6Grabber.eCamCommand.Sharpnes, Cam2_Saettigung);
+                Grabber.SendCamCommand(2, Tellevio.Vision6Grabber.eCamCommand.CC_Saettigung, Cam2_Saettigung);
             }
             else
             {
                 Saettigung = value;
 
                 //Video senden
-                Grabber.SendCamCommand(1, Tellevio.Vision6Grabber.eCamCommand.Sharpnes, Saettigung);
+                Grabber.SendCamCommand(1, Tellevio.Vision6Grabber.eCamCommand.CC_Saettigung, Saettigung);
             }
         }
         public void SetFarbverstaerkung(byte value)
@@ -3284,14 +3284,14 @@ namespace Tellevio.Vision6
                 Cam2_Farbverstaerkung = value;
 
                 //Video senden
-                Grabber.SendCamCommand(Tellevio.Vision6Grabber.eCamCommand.ColorGain, Cam2_Farbverstaerkung);
+                Grabber.SendCamCommand(Tellevio.Vision6Grabber.eCamCommand.CC_Farbverstaerkung, Cam2_Farbverstaerkung);
             }
             else
             {
                 Farbverstaerkung = value;
 
                 //Video senden
-                Grabber.SendCamCommand(Tellevio.Vision6Grabber.eCamCommand.ColorGain, Farbverstaerkung);
+                Grabber.SendCamCommand(Tellevio.Vision6Grabber.eCamCommand.CC_Farbverstaerkung, Farbverstaerkung);
             }
         }
         public void SetFarbverstaerkung(byte Camid, byte value)
@@ -3301,14 +3301,14 @@ namespace Tellevio.Vision6
                 Cam2_Farbverstaerkung = value;
 
                 //Video senden
-                Grabber.SendCamCommand(2, Tellevio.Vision6Grabber.eCamCommand.ColorGain, Cam2_Farbverstaerkung);
+                Grabber.SendCamCommand(2, Tellevio.Vision6Grabber.eCamCommand.CC_Farbverstaerkung, Cam2_Farbverstaerkung);
             }
             else
             {
                 Farbverstaerkung = value;
 
                 //Video senden
-                Grabber.SendCamCommand(1, Tellevio.Vision6Grabber.eCamCommand.ColorGain, Farbverstaerkung);
+                Grabber.SendCamCommand(1, Tellevio.Vision6Grabber.eCamCommand.CC_Farbverstaerkung, Farbverstaerkung);
             }
         }
         public bool isBildstabilistaor()
@@ -3333,14 +3333,14 @@ namespace Tellevio.Vision6
                 Cam2_Bildstabilistator = value;
 
                 //Video senden
-                Grabber.SendVideoCommand(Tellevio.Vision6Grabber.eVideoCommand.ImageStability, Convert.ToInt32(Cam2_Bildstabilistator));
+                Grabber.SendVideoCommand(Tellevio.Vision6Grabber.eVideoCommand.VC_Stabilisator, Convert.ToInt32(Cam2_Bildstabilistator));
             }
             else
             {
                 Bildstabilistator = value;
 
                 //Video senden
-                Grabber.SendVideoCommand(Tellevio.Vision6Grabber.eVideoCommand.ImageStability, Convert.ToInt32(Bildstabilistator));
+                Grabber.SendVideoCommand(Tellevio.Vision6Grabber.eVideoCommand.VC_Stabilisator, Convert.ToInt32(Bildstabilistator));
             }
         }
         public void SetBildstabilisator(byte Camid, bool value)
@@ -3350,14 +3350,14 @@ namespace Tellevio.Vision6
                 Cam2_Bildstabilistator = value;
 
                 //Video senden
-                Grabber.SendVideoCommand(2, Tellevio.Vision6Grabber.eVideoCommand.ImageStability, Convert.ToInt32(Cam2_Bildstabilistator));
+                Grabber.SendVideoCommand(2, Tellevio.Vision6Grabber.eVideoCommand.VC_Stabilisator, Convert.ToInt32(Cam2_Bildstabilistator));
             }
             else
             {
                 Bildstabilistator = value;
 
                 //Video senden
-                Grabber.SendVideoCommand(1, Tellevio.Vision6Grabber.eVideoCommand.ImageStability, Convert.ToInt32(Bildstabilistator));
+                Grabber.SendVideoCommand(1, Tellevio.Vision6Grabber.eVideoCommand.VC_Stabilisator, Convert.ToInt32(Bildstabilistator));
             }
         }
         public void SetAbweichung(byte value)
@@ -3365,12 +3365,12 @@ namespace Tellevio.Vision6
             if (p_DeviceID > 1 && Grabber.is2PreviewSystem() == true)
             {
                 Cam2_Abweichung = value;
-                Grabber.SendVideoCommand(Tellevio.Vision6Grabber.eVideoCommand.ImageStabilityDeviation, Cam2_Abweichung);
+                Grabber.SendVideoCommand(Tellevio.Vision6Grabber.eVideoCommand.VC_Abweichung, Cam2_Abweichung);
             }
             else
             {
                 Abweichung = value;
-                Grabber.SendVideoCommand(Tellevio.Vision6Grabber.eVideoCommand.ImageStabilityDeviation, Abweichung);
+                Grabber.SendVideoCommand(Tellevio.Vision6Grabber.eVideoCommand.VC_Abweichung, Abweichung);
             }
         }
         public void SetAbweichung(byte Camid, byte value)
@@ -3378,12 +3378,12 @@ namespace Tellevio.Vision6
             if (Camid == 2)
             {
                 Cam2_Abweichung = value;
-                Grabber.SendVideoCommand(2, Tellevio.Vision6Grabber.eVideoCommand.ImageStabilityDeviation, Cam2_Abweichung);
+                Grabber.SendVideoCommand(2, Tellevio.Vision6Grabber.eVideoCommand.VC_Abweichung, Cam2_Abweichung);
             }
             else
             {
                 Abweichung = value;
-                Grabber.SendVideoCommand(1, Tellevio.Vision6Grabber.eVideoCommand.ImageStabilityDeviation, Abweichung);
+                Grabber.SendVideoCommand(1, Tellevio.Vision6Grabber.eVideoCommand.VC_Abweichung, Abweichung);
             }
         }
         public void SetToleranz(byte value)
@@ -3392,13 +3392,13 @@ namespace Tellevio.Vision6
             {
                 Cam2_Toleranz = value;
                 //Video senden
-                Grabber.SendVideoCommand(Tellevio.Vision6Grabber.eVideoCommand.ImageStabilityTolerance, Cam2_Toleranz);
+                Grabber.SendVideoCommand(Tellevio.Vision6Grabber.eVideoCommand.VC_Toleranz, Cam2_Toleranz);
             }
             else
             {
                 Toleranz = value;
                 //Video senden
-                Grabber.SendVideoCommand(Tellevio.Vision6Grabber.eVideoCommand.ImageStabilityTolerance, Toleranz);
+                Grabber.SendVideoCommand(Tellevio.Vision6Grabber.eVideoCommand.VC_Toleranz, Toleranz);
             }
         }
         public void SetToleranz(byte Camid, byte value)
@@ -3407,13 +3407,13 @@ namespace Tellevio.Vision6
             {
                 Cam2_Toleranz = value;
                 //Video senden
-                Grabber.SendVideoCommand(2, Tellevio.Vision6Grabber.eVideoCommand.ImageStabilityTolerance, Cam2_Toleranz);
+                Grabber.SendVideoCommand(2, Tellevio.Vision6Grabber.eVideoCommand.VC_Toleranz, Cam2_Toleranz);
             }
             else
             {
                 Toleranz = value;
                 //Video senden
-                Grabber.SendVideoCommand(1, Tellevio.Vision6Grabber.eVideoCommand.ImageStabilityTolerance, Toleranz);
+                Grabber.SendVideoCommand(1, Tellevio.Vision6Grabber.eVideoCommand.VC_Toleranz, Toleranz);
             }
         }
         /// <summary>
@@ -3519,7 +3519,7 @@ namespace Tellevio.Vision6
                             // -30. The index is not checked against 0..50, so 60 yields 350.
                             value *= Helligkeit_step;
                             Helligkeit = value;
-                            Grabber.SendVideoCommand(1, Tellevio.Vision6Grabber.eVideoCommand.BrightnessRealColor, Helligkeit);
+                            Grabber.SendVideoCommand(1, Tellevio.Vision6Grabber.eVideoCommand.VC_Helligkeit, Helligkeit);
 
                             value = item.Picture.RealColor.Contrast - 25;
                             // Contrast uses a literal 5, which equals Kontrast_step. SaveProfil
@@ -3527,29 +3527,29 @@ namespace Tellevio.Vision6
                             // and load to round-trip, e.g. index 30 -> 25 -> 30.
                             value *= 5;
                             Kontrast = value;
-                            Grabber.SendVideoCommand(1, Tellevio.Vision6Grabber.eVideoCommand.ContrastRealColor, Kontrast);
+                            Grabber.SendVideoCommand(1, Tellevio.Vision6Grabber.eVideoCommand.VC_Kontrast, Kontrast);
                             #endregion
                             #region GrayScale
                             value = item.Picture.Grayscale.Brightnes - 25;
                             value *= Helligkeit_step;
                             Graustufen_Helligkeit = value;
-                            Grabber.SendVideoCommand(1, Tellevio.Vision6Grabber.eVideoCommand.BrightnessGrayScale, Graustufen_Helligkeit);
+                            Grabber.SendVideoCommand(1, Tellevio.Vision6Grabber.eVideoCommand.VC_Helligkeit_Graustufen, Graustufen_Helligkeit);
 
                             value = item.Picture.Grayscale.Contrast - 25;
                             value *= 5;
                             Graustufen_Kontrast = value;
-                            Grabber.SendVideoCommand(1, Tellevio.Vision6Grabber.eVideoCommand.ContrastGrayScale, Graustufen_Kontrast);
+                            Grabber.SendVideoCommand(1, Tellevio.Vision6Grabber.eVideoCommand.VC_Kontrast_Graustufen, Graustufen_Kontrast);
                             #endregion
                             #region PseudoColor
                             value = item.Picture.PseudoColor.Brightnes - 25;
                             value *= Helligkeit_step;
                             Pseudo_Helligkeit = value;
-                            Grabber.SendVideoCommand(1, Tellevio.Vision6Grabber.eVideoCommand.BrightnessPseudoColor, Pseudo_Helligkeit);
+                            Grabber.SendVideoCommand(1, Tellevio.Vision6Grabber.eVideoCommand.VC_Helligkeit_Pseudo, Pseudo_Helligkeit);
 
                             value = item.Picture.PseudoColor.Contrast - 25;
                             value *= 5;
                             Pseudo_Kontrast = value;
-                            Grabber.SendVideoCommand(1, Tellevio.Vision6Grabber.eVideoCommand.ContrastPseudoColor, Pseudo_Kontrast);
+                            Grabber.SendVideoCommand(1, Tellevio.Vision6Grabber.eVideoCommand.VC_Kontrast_Pseudo, Pseudo_Kontrast);
                             #endregion
                             Rotate(1, (e_Rotate)item.Picture.Rotation);
                             ChangeModus(1, (e_Modus)item.Picture.Modus);
@@ -3562,11 +3562,11 @@ namespace Tellevio.Vision6
                             p_Korrektur = item.PseudoColor_Options.Correction;
                             if (p_Korrektur)
                             {
-                                Grabber.SendVideoCommand(1, Vision6Grabber.eVideoCommand.UnifyColor, 1);
+                                Grabber.SendVideoCommand(1, Vision6Grabber.eVideoCommand.VC_Correction, 1);
                             }
                             else
                             {
-                                Grabber.SendVideoCommand(1, Vision6Grabber.eVideoCommand.UnifyColor, 0);
+                                Grabber.SendVideoCommand(1, Vision6Grabber.eVideoCommand.VC_Correction, 0);
                             }
                             //Camera
                             ChangeAutoFocus(1, item.Camera.AutoFocus);
@@ -3575,7 +3575,7 @@ namespace Tellevio.Vision6
                             // still sends ShutterValue 0.
                             if (item.Camera.Shutter == 0)
                             {
-                                Grabber.SendCamCommand(1, Vision6Grabber.eCamCommand.LatchShutter, 0);
+                                Grabber.SendCamCommand(1, Vision6Grabber.eCamCommand.CC_AE_Full_Auto, 0);
                             }
                             SetBelichtungszeit(1, item.Camera.Shutter);
                             SetSaettigung(1, item.Camera.ColorHue);
@@ -3586,34 +3586,34 @@ namespace Tellevio.Vision6
                             value = item.Cam2_Picture.RealColor.Brightnes - 25;
                             value *= Helligkeit_step;
                             Cam2_Helligkeit = value;
-                            Grabber.SendVideoCommand(2, Tellevio.Vision6Grabber.eVideoCommand.BrightnessRealColor, Cam2_Helligkeit);
+                            Grabber.SendVideoCommand(2, Tellevio.Vision6Grabber.eVideoCommand.VC_Helligkeit, Cam2_Helligkeit);
 
                             value = item.Cam2_Picture.RealColor.Contrast - 25;
                             value *= 5;
                             Cam2_Kontrast = value;
-                            Grabber.SendVideoCommand(2, Tellevio.Vision6Grabber.eVideoCommand.ContrastRealColor, Cam2_Kontrast);
+                            Grabber.SendVideoCommand(2, Tellevio.Vision6Grabber.eVideoCommand.VC_Kontrast, Cam2_Kontrast);
                             #endregion
                             #region GrayScale
                             value = item.Cam2_Picture.Grayscale.Brightnes - 25;
                             value *= Helligkeit_step;
                             Cam2_Graustufen_Helligkeit = value;
-                            Grabber.SendVideoCommand(2, Tellevio.Vision6Grabber.eVideoCommand.BrightnessGrayScale, Cam2_Graustufen_Helligkeit);
+                            Grabber.SendVideoCommand(2, Tellevio.Vision6Grabber.eVideoCommand.VC_Helligkeit_Graustufen, Cam2_Graustufen_Helligkeit);
 
                             value = item.Cam2_Picture.Grayscale.Contrast - 25;
                             value *= 5;
                             Cam2_Graustufen_Kontrast = value;
-                            Grabber.SendVideoCommand(2, Tellevio.Vision6Grabber.eVideoCommand.ContrastGrayScale, Cam2_Graustufen_Kontrast);
+                            Grabber.SendVideoCommand(2, Tellevio.Vision6Grabber.eVideoCommand.VC_Kontrast_Graustufen, Cam2_Graustufen_Kontrast);
                             #endregion
                             #region PseudoColor
                             value = item.Cam2_Picture.PseudoColor.Brightnes - 25;
                             value *= Helligkeit_step;
                             Cam2_Pseudo_Helligkeit = value;
-                            Grabber.SendVideoCommand(2, Tellevio.Vision6Grabber.eVideoCommand.BrightnessPseudoColor, Cam2_Pseudo_Helligkeit);
+                            Grabber.SendVideoCommand(2, Tellevio.Vision6Grabber.eVideoCommand.VC_Helligkeit_Pseudo, Cam2_Pseudo_Helligkeit);
 
                             value = item.Cam2_Picture.PseudoColor.Contrast - 25;
                             value *= 5;
                             Cam2_Pseudo_Kontrast = value;
-                            Grabber.SendVideoCommand(2, Tellevio.Vision6Grabber.eVideoCommand.ContrastPseudoColor, Cam2_Pseudo_Kontrast);
+                            Grabber.SendVideoCommand(2, Tellevio.Vision6Grabber.eVideoCommand.VC_Kontrast_Pseudo, Cam2_Pseudo_Kontrast);
                             #endregion
                             Rotate(2, (e_Rotate)item.Cam2_Picture.Rotation);
                             ChangeModus(2, (e_Modus)item.Cam2_Picture.Modus);
@@ -3626,18 +3626,18 @@ namespace Tellevio.Vision6
                             p_Cam2_Korrektur = item.Cam2_PseudoColor_Options.Correction;
                             if (p_Cam2_Korrektur)
                             {
-                                Grabber.SendVideoCommand(2, Vision6Grabber.eVideoCommand.UnifyColor, 1);
+                                Grabber.SendVideoCommand(2, Vision6Grabber.eVideoCommand.VC_Correction, 1);
                             }
                             else
                             {
-                                Grabber.SendVideoCommand(2, Vision6Grabber.eVideoCommand.UnifyColor, 0);
+                                Grabber.SendVideoCommand(2, Vision6Grabber.eVideoCommand.VC_Correction, 0);
                             }
                             //Camera
                             ChangeAutoFocus(2, item.Cam2_Camera.AutoFocus);
                             SetSchaerfe(2, item.Cam2_Camera.Adture);
                             if (item.Cam2_Camera.Shutter == 0)
                             {
-                                Grabber.SendCamCommand(2, Vision6Grabber.eCamCommand.LatchShutter, 0);
+                                Grabber.SendCamCommand(2, Vision6Grabber.eCamCommand.CC_AE_Full_Auto, 0);
                             }
                             SetBelichtungszeit(2, item.Cam2_Camera.Shutter);
                             SetSaettigung(2, item.Cam2_Camera.ColorHue);
@@ -3656,34 +3656,34 @@ namespace Tellevio.Vision6
                             value = item.Picture.RealColor.Brightnes - 25;
                             value *= Helligkeit_step;
                             Helligkeit = value;
-                            Grabber.SendVideoCommand(Tellevio.Vision6Grabber.eVideoCommand.BrightnessRealColor, Helligkeit);
+                            Grabber.SendVideoCommand(Tellevio.Vision6Grabber.eVideoCommand.VC_Helligkeit, Helligkeit);
 
                             value = item.Picture.RealColor.Contrast - 25;
                             value *= 5;
                             Kontrast = value;
-                            Grabber.SendVideoCommand(Tellevio.Vision6Grabber.eVideoCommand.ContrastRealColor, Kontrast);
+                            Grabber.SendVideoCommand(Tellevio.Vision6Grabber.eVideoCommand.VC_Kontrast, Kontrast);
                             #endregion
                             #region GrayScale
                             value = item.Picture.Grayscale.Brightnes - 25;
                             value *= Helligkeit_step;
                             Graustufen_Helligkeit = value;
-                            Grabber.SendVideoCommand(Tellevio.Vision6Grabber.eVideoCommand.BrightnessGrayScale, Graustufen_Helligkeit);
+                            Grabber.SendVideoCommand(Tellevio.Vision6Grabber.eVideoCommand.VC_Helligkeit_Graustufen, Graustufen_Helligkeit);
 
                             value = item.Picture.Grayscale.Contrast - 25;
                             value *= 5;
                             Graustufen_Kontrast = value;
-                            Grabber.SendVideoCommand(Tellevio.Vision6Grabber.eVideoCommand.ContrastGrayScale, Graustufen_Kontrast);
+                            Grabber.SendVideoCommand(Tellevio.Vision6Grabber.eVideoCommand.VC_Kontrast_Graustufen, Graustufen_Kontrast);
                             #endregion
                             #region PseudoColor
                             value = item.Picture.PseudoColor.Brightnes - 25;
                             value *= Helligkeit_step;
                             Pseudo_Helligkeit = value;
-                            Grabber.SendVideoCommand(Tellevio.Vision6Grabber.eVideoCommand.BrightnessPseudoColor, Pseudo_Helligkeit);
+                            Grabber.SendVideoCommand(Tellevio.Vision6Grabber.eVideoCommand.VC_Helligkeit_Pseudo, Pseudo_Helligkeit);
 
                             value = item.Picture.PseudoColor.Contrast - 25;
                             value *= 5;
                             Pseudo_Kontrast = value;
-                            Grabber.SendVideoCommand(Tellevio.Vision6Grabber.eVideoCommand.ContrastPseudoColor, Pseudo_Kontrast);
+                            Grabber.SendVideoCommand(Tellevio.Vision6Grabber.eVideoCommand.VC_Kontrast_Pseudo, Pseudo_Kontrast);
                             #endregion
                             Rotate((e_Rotate)item.Picture.Rotation);
                             ChangeModus((e_Modus)item.Picture.Modus);
@@ -3696,18 +3696,18 @@ namespace Tellevio.Vision6
                             p_Korrektur = item.PseudoColor_Options.Correction;
                             if (p_Korrektur)
                             {
-                                Grabber.SendVideoCommand(Vision6Grabber.eVideoCommand.UnifyColor, 1);
+                                Grabber.SendVideoCommand(Vision6Grabber.eVideoCommand.VC_Correction, 1);
                             }
                             else
                             {
-                                Grabber.SendVideoCommand(Vision6Grabber.eVideoCommand.UnifyColor, 0);
+                                Grabber.SendVideoCommand(Vision6Grabber.eVideoCommand.VC_Correction, 0);
                             }
                             //Camera
                             ChangeAutoFocus(item.Camera.AutoFocus);
                             SetSchaerfe(item.Camera.Adture);
                             if (item.Camera.Shutter == 0)
                             {
-                                Grabber.SendCamCommand(Vision6Grabber.eCamCommand.LatchShutter, 0);
+                                Grabber.SendCamCommand(Vision6Grabber.eCamCommand.CC_AE_Full_Auto, 0);
                             }
                             SetBelichtungszeit(item.Camera.Shutter);
                             SetSaettigung(item.Camera.ColorHue);

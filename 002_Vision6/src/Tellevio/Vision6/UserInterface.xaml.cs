@@ -291,15 +291,15 @@ namespace Tellevio.Vision6
                 // over BMP). With none checked, the format is unchanged.
                 if (RB_IF_BMP.IsChecked == true)
                 {
-                    MyMenu.Save_Image_Format = Tellevio.Vision6Grabber.Grabber.ImageFormat.BMP;
+                    MyMenu.Save_Image_Format = Tellevio.Vision6Grabber.Grabber.ImageFormat.IF_BMP;
                 }
                 if (RB_IF_JPG.IsChecked == true)
                 {
-                    MyMenu.Save_Image_Format = Tellevio.Vision6Grabber.Grabber.ImageFormat.JPG;
+                    MyMenu.Save_Image_Format = Tellevio.Vision6Grabber.Grabber.ImageFormat.IF_JPG;
                 }
                 if (RB_IF_PNG.IsChecked == true)
                 {
-                    MyMenu.Save_Image_Format = Tellevio.Vision6Grabber.Grabber.ImageFormat.PNG;
+                    MyMenu.Save_Image_Format = Tellevio.Vision6Grabber.Grabber.ImageFormat.IF_PNG;
                 }
             }
         }
@@ -356,16 +356,16 @@ namespace Tellevio.Vision6
             // There is no default, so an unlisted position leaves the buttons as they were.
             switch (MyMenu.PiP_Position)
             {
-                case eKT_PIP.TopLeft:
+                case eKT_PIP.PIP_Left_Top:
                     RB_PIP_TopLeft.IsChecked = true;
                     break;
-                case eKT_PIP.BottomLeft:
+                case eKT_PIP.PIP_Left_Bottom:
                     RB_PIP_BottomLeft.IsChecked = true;
                     break;
-                case eKT_PIP.TopRight:
+                case eKT_PIP.PIP_Right_Top:
                     RB_PIP_TopRight.IsChecked = true;
                     break;
-                case eKT_PIP.BottomRight:
+                case eKT_PIP.PIP_Right_Bottom:
                     RB_PIP_BottomRight.IsChecked = true;
                     break;
             }
@@ -388,10 +388,10 @@ namespace Tellevio.Vision6
             if (Init_Done)
             {
                 // Later checks override earlier ones if more than one is checked.
-                if (RB_PIP_TopLeft.IsChecked == true) { MyMenu.PiP_Position = eKT_PIP.TopLeft; }
-                if (RB_PIP_TopRight.IsChecked == true) { MyMenu.PiP_Position = eKT_PIP.TopRight; }
-                if (RB_PIP_BottomRight.IsChecked == true) { MyMenu.PiP_Position = eKT_PIP.BottomRight; }
-                if (RB_PIP_BottomLeft.IsChecked == true) { MyMenu.PiP_Position = eKT_PIP.BottomLeft; }
+                if (RB_PIP_TopLeft.IsChecked == true) { MyMenu.PiP_Position = eKT_PIP.PIP_Left_Top; }
+                if (RB_PIP_TopRight.IsChecked == true) { MyMenu.PiP_Position = eKT_PIP.PIP_Right_Top; }
+                if (RB_PIP_BottomRight.IsChecked == true) { MyMenu.PiP_Position = eKT_PIP.PIP_Right_Bottom; }
+                if (RB_PIP_BottomLeft.IsChecked == true) { MyMenu.PiP_Position = eKT_PIP.PIP_Left_Bottom; }
             }
         }
         private void RB_PIP_Size_Checked(object sender, RoutedEventArgs e)
