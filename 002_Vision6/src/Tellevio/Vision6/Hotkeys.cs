@@ -10,6 +10,38 @@ using System.Windows.Threading;
 
 namespace Tellevio.Vision6
 {
+    /// <summary>
+    /// The hotkey ids: each is the id of its entry in Hotkeys.xml and the id it is registered
+    /// under, which WM_HOTKEY hands back to MainWindow.ExcuteHotkeyFunktion.
+    /// </summary>
+    public enum eHotkey_ID
+    {
+        Focus,
+        Zoom_Plus,
+        Zoom_Minus,
+        AutoFocus,
+        ChangeCam,
+        ChangeMode,
+        InverseImage,
+        TurnImage,
+        SaveImage_Direct,
+        SaveImage,
+        Copy_Zwischenablage,
+        Profil_1,
+        Profil_2,
+        Profil_3,
+        SplitScreen_Off,
+        SplitScreen_Top,
+        SplitScreen_Bottom,
+        SplitScreen_Links,
+        SplitScreen_Rechts,
+        SplitScreen_Voll,
+        SplitScreen_SecFull,
+        SplitScreen_Change_Pos,
+        AuflApp,
+        CloseVision
+    }
+
     class Hotkeys
     {
         private Vision6_Hotkeys MyHotkeys;

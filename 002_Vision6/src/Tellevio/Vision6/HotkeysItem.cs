@@ -5,6 +5,24 @@ using System.ComponentModel;
 namespace Tellevio.Vision6
 {
     /// <summary>
+    /// The modifier combinations a hotkey can have: each value is the sum of the Win32
+    /// RegisterHotKey flags (Alt 0x1, Strg 0x2, Shift 0x4, Win 0x8), as Hotkeys casts it.
+    /// </summary>
+    public enum HK_PrimKeys
+    {
+        Alt = 0x1,
+        Strg = 0x2,
+        Alt_Strg = 0x3,
+        Shift = 0x4,
+        Alt_Shift = 0x5,
+        Strg_Shift = 0x6,
+        Win = 0x8,
+        Alt_Win = 0x9,
+        Strg_Win = 0xA,
+        Win_Shift = 0xC
+    }
+
+    /// <summary>
     /// One editable hotkey row. Primkeys, Key and Activated notify only on a real change. Name and
     /// ID notify on every assignment, even when the value is the same.
     /// </summary>
@@ -31,7 +49,7 @@ namespace Tellevio.Vision6
                 if (_PrimKeys != value)
                 {
                     _PrimKeys = value;
-                    NotifyPropertyChanged("PrimKeys");
+                    NotifyPropertyChanged("Primkeys");
                 }
             }
         }

@@ -321,7 +321,7 @@ namespace Tellevio.Vision6
             // AutoFocus_Auto_Funktion and a USB video control type, left gives one push and right
             // toggles; with the other control types these are swapped. Changes made here need to
             // be mirrored in AutoFocus_RightClick.
-            if (MyMenu.getMenuPos() == eMenuMain.Image)
+            if (MyMenu.getMenuPos() == OSDMenu.e_Menupos.None)
             {
                 // soll mit der linken Maustaste die Fokusart geändert werden?
                 if (MyMenu.AutoFocus_Auto_Funktion)
@@ -380,7 +380,7 @@ namespace Tellevio.Vision6
                 return;
             }
 
-            if (MyMenu.getMenuPos() == eMenuMain.Image)
+            if (MyMenu.getMenuPos() == OSDMenu.e_Menupos.None)
             {
                 if (MyMenu.AutoFocus_Auto_Funktion)
                 {
@@ -549,7 +549,7 @@ namespace Tellevio.Vision6
                 return;
             }
 
-            if (MyMenu.getMenuPos() == eMenuMain.Image)
+            if (MyMenu.getMenuPos() == OSDMenu.e_Menupos.None)
             {
                 MyMenu.Rotate();
                 Value_Change = true;
@@ -589,7 +589,7 @@ namespace Tellevio.Vision6
         /// </summary>
         private void Read_Line_On_Off()
         {
-            if (MyMenu.getMenuPos() == eMenuMain.Image)
+            if (MyMenu.getMenuPos() == OSDMenu.e_Menupos.None)
             {
                 MyMenu.Read_Line_On_Off = !MyMenu.Read_Line_On_Off;
                 ImageSourceConverter ISC = new ImageSourceConverter();
@@ -696,7 +696,7 @@ namespace Tellevio.Vision6
                 return;
             }
 
-            if (MyMenu.getMenuPos() != eMenuMain.Image)
+            if (MyMenu.getMenuPos() != OSDMenu.e_Menupos.None)
             {
                 MyMenu.Plus();
                 // Stop before Start makes the repeat wait begin anew. The tick repeats Plus for as
@@ -795,7 +795,7 @@ namespace Tellevio.Vision6
                 return;
             }
 
-            if (MyMenu.getMenuPos() != eMenuMain.Image)
+            if (MyMenu.getMenuPos() != OSDMenu.e_Menupos.None)
             {
                 MyMenu.Minus();
                 Menu_Minus_Timer.Stop();
@@ -880,7 +880,7 @@ namespace Tellevio.Vision6
                 MyCCTV_Control.bt_Minus_Up();
                 MyCCTV_Control.bt_Plus_Up();
             }
-            else if (MyMenu.getMenuPos() == eMenuMain.Image)
+            else if (MyMenu.getMenuPos() == OSDMenu.e_Menupos.None)
             {
                 Grabber.SendCamCommand(eCamCommand.PushZoom, 0);
             }
@@ -993,7 +993,7 @@ namespace Tellevio.Vision6
                 return;
             }
 
-            if (MyMenu.getMenuPos() == eMenuMain.Image)
+            if (MyMenu.getMenuPos() == OSDMenu.e_Menupos.None)
             {
                 MyMenu.ChangeModus();
                 Value_Change = true;
@@ -1051,7 +1051,7 @@ namespace Tellevio.Vision6
                 return;
             }
 
-            if (MyMenu.getMenuPos() == eMenuMain.Image)
+            if (MyMenu.getMenuPos() == OSDMenu.e_Menupos.None)
             {
                 // Profiles are numbered from 1 to Max_Profiles and wrap around. Example: with
                 // Max_Profiles 3, the sequence is 1, 2, 3, 1. A value above the maximum also goes
@@ -1104,7 +1104,7 @@ namespace Tellevio.Vision6
         {
             // Unlike the other buttons, the menu position is checked before the panel check, so
             // the panel only gets this input while in the image view.
-            if (MyMenu.getMenuPos() == eMenuMain.Image)
+            if (MyMenu.getMenuPos() == OSDMenu.e_Menupos.None)
             {
                 // using usb3 CCTV and Control Panel is open
                 // pass the input to the panel
@@ -1319,7 +1319,7 @@ namespace Tellevio.Vision6
         /// </summary>
         private void SaveImage_Click()
         {
-            if (MyMenu.getMenuPos() == eMenuMain.Image)
+            if (MyMenu.getMenuPos() == OSDMenu.e_Menupos.None)
             {
                 // The name has a resolution of seconds, and the month is abbreviated in the
                 // current culture. Two saves within the same second get the same name. No

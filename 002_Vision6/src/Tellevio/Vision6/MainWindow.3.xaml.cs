@@ -11,12 +11,8 @@ using System.Windows.Input;
 using System.Windows.Media.Animation;
 
 using Tellevio.Vision6Grabber;
-using Tellevio.CCU;
 using Tellevio.Update;
 using Tellevio.Message;
-using Tellevio.Compress;
-using Tellevio.Vision6.Properties;
-using Tellevio.Vision6.FileHandler;
 
 using System.Runtime.Versioning;
 

@@ -16,7 +16,6 @@ using Tellevio.Update;
 using Tellevio.Message;
 using Tellevio.Vision6;
 
-using Vision6Grabber;
 
 namespace Tellevio.Vision6
 {

@@ -4,15 +4,10 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Shapes;
 using Microsoft.Win32;
-using Hyper;
-using Tellevio.Vision6.Utils;
 using System.Windows.Controls.Primitives;
-using SharpDX.Direct3D9;
 using Tellevio.Update;
 using System.Windows.Interop;
 using System.Windows.Threading;
-using Expert;
-using Tellevio.Vision6.Resources;
 using System.Windows.Forms;
 using Application = System.Windows.Application;
 using Button = System.Windows.Controls.Button;
@@ -35,7 +30,6 @@ using System.Windows.Media.Animation;
 using System.Management;
 using LogicNP.ShellObjects;
 using Microsoft.VisualBasic.ApplicationServices;
-using YawlFoundation.Yawl.Grabber;
 
 namespace Tellevio.Vision6
 {

@@ -13,8 +13,6 @@ namespace Tellevio.Vision6
 {
     public partial class MainWindow : System.Windows.Window, ITellevioUpdateable, ITellevioMessage
     {
-        private delegate void Delegate_AppClose();
-
         public enum e_Splitscreen_Position
         {
             /// <summary>
@@ -55,16 +53,6 @@ namespace Tellevio.Vision6
                 str += DeviceId;
                 return str;
             }
-        }
-
-        private delegate void Delegate_ShowFPS(string message);
-
-        private enum TaskBarLocation
-        {
-            TOP,
-            BOTTOM,
-            LEFT,
-            RIGHT
         }
     }
 }

@@ -10,6 +10,7 @@ using System.Windows.Controls;
 using System.Windows.Media;
 using WinInterop = System.Windows.Interop;
 using Tellevio.Vision6Grabber;
+using Tellevio.Vision6.Win32;
 using System.Windows.Threading;
 using System.Windows.Input;
 using TrackBar = System.Windows.Controls.Slider;
@@ -153,11 +154,11 @@ namespace Tellevio.Vision6
         /// <returns>The return value specifies the result of the message processing and depends on the message sent.</returns>
         private IntPtr hwndSourceHook(IntPtr hwnd, int msg, IntPtr wParam, IntPtr lParam, ref bool handled)
         {
-            if (msg == (int)eWMSG.WM_DEVICECHANGE)
+            if (msg == (int)Device_Message.WM_DEVICECHANGE)
             {
                 switch ((Int32)wParam)
                 {
-                    case (int)eDEVICECHANGE.DBT_DEVICEREMOVECOMPLETE:
+                    case (int)Device_Message.DBT_DEVICEREMOVECOMPLETE:
                         if (Grabber.CheckDeviceLost((lParam)))
                         {
                             LisViewAdd("MyDeviceRemove();");

@@ -383,7 +383,7 @@ namespace Tellevio.Vision6
                     MyOptions.Profil[i].Window.Width = 640;
                     MyOptions.Profil[i].Window.Height = 480;
                     MyOptions.Profil[i].Window.WindowState = (byte)System.Windows.WindowState.Normal;
-                    MyOptions.Profil[i].Window.SplitScreen_Position = (byte)MainWindow.e_Splitscreen_Position.Off;
+                    MyOptions.Profil[i].Window.SplitScreen_Position = (byte)MainWindow.e_Splitscreen_Position.Ss_Off;
                     MyOptions.Profil[i].Window.Read_Line = false;
                     MyOptions.Profil[i].Window.Read_Line_Pos = 5;
                 }
@@ -4682,7 +4682,7 @@ namespace Tellevio.Vision6
                         item.Window.Left = 0;
                         item.Window.Top = 0;
                         item.Window.WindowState = (byte)System.Windows.WindowState.Normal;
-                        item.Window.SplitScreen_Position = (byte)MainWindow.e_Splitscreen_Position.Off;
+                        item.Window.SplitScreen_Position = (byte)MainWindow.e_Splitscreen_Position.Ss_Off;
                     }
                     #endregion
                     #region Profil.Camera
