@@ -641,6 +641,16 @@ namespace Tellevio.Vision6
             DG_Hotkeys.Columns.Add(DGC_Hotkeys_mod);
             DG_Hotkeys.Columns.Add(DGC_Hotkeys_key);
             DG_Hotkeys.Columns.Add(DGC_Hotkeys_aktiv);
+            // The rows are the HotkeysItems of Hotkeys.MyHotkeyList; InitGrabber makes Hotkeys
+            // the window's DataContext.
+            DG_Hotkeys.AutoGenerateColumns = false;
+            DG_Hotkeys.SetBinding(DataGrid.ItemsSourceProperty, new System.Windows.Data.Binding("MyHotkeyList"));
+            DGC_Hotkeys_name.Binding = new System.Windows.Data.Binding("Name");
+            DGC_Hotkeys_mod.ItemsSource = System.Enum.GetValues(typeof(HK_PrimKeys));
+            DGC_Hotkeys_mod.SelectedItemBinding = new System.Windows.Data.Binding("Primkeys");
+            DGC_Hotkeys_key.ItemsSource = System.Enum.GetValues(typeof(System.Windows.Input.Key));
+            DGC_Hotkeys_key.SelectedItemBinding = new System.Windows.Data.Binding("Key");
+            DGC_Hotkeys_aktiv.Binding = new System.Windows.Data.Binding("Activated");
             BT_SaveHotkeys = new Button();
             BT_SaveHotkeys.Click += BT_SaveHotkeys_Click;
             TB_Hotkey = new TextBlock();
