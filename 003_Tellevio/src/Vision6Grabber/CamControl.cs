@@ -296,6 +296,16 @@ namespace Tellevio.Vision6Grabber
                         }
                     }
                     break;
+                case eDeviceType.DT_CCU41:
+                    foreach (sCCU41_Device sDevice in CCU41_Devices.ToArray())
+                    {
+                        if (Open(sDevice.DevicePath))
+                        {
+                            ReturnValue = true;
+                            return ReturnValue;
+                        }
+                    }
+                    break;
             }
             ReturnValue = false;
             return ReturnValue;
@@ -1622,7 +1632,7 @@ namespace Tellevio.Vision6Grabber
                 if (ResultStr.Length == 14)
                     if (ResultStr.StartsWith("9050"))
                     {
-                        ColorGain += ResultStr[12].ToString();
+                        ColorGain += ResultStr[11].ToString();
 
                         return Convert.ToByte(ColorGain, 16);
                     }
@@ -1688,10 +1698,10 @@ namespace Tellevio.Vision6Grabber
                 if (ResultStr.Length == 20)
                     if (ResultStr.StartsWith("90500020"))
                     {
+                        Result += ResultStr[8].ToString();
                         Result += ResultStr[9].ToString();
                         Result += ResultStr[10].ToString();
                         Result += ResultStr[11].ToString();
-                        Result += ResultStr[12].ToString();
 
                         return Convert.ToUInt16(Result, 16);
                     }
@@ -1725,10 +1735,10 @@ namespace Tellevio.Vision6Grabber
                 if (ResultStr.Length == 20)
                     if (ResultStr.StartsWith("90500020"))
                     {
+                        Result += ResultStr[12].ToString();
                         Result += ResultStr[13].ToString();
                         Result += ResultStr[14].ToString();
                         Result += ResultStr[15].ToString();
-                        Result += ResultStr[16].ToString();
 
                         return Convert.ToUInt16(Result, 16);
                     }
@@ -2912,6 +2922,8 @@ namespace Tellevio.Vision6Grabber
 
         private String SendCommand(List<Byte> Command, Int32 Receive_Message_Length)
         {
+            if ((Receive_Message_Length > 0) && (Command.Count > 0))
+                SendCommand(new List<Byte>(), 10);      // first read the replies that earlier commands left unread
             switch (MyDevice)
             {
                 case eDeviceType.DT_CCUIV:
