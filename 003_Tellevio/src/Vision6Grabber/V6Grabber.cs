@@ -160,6 +160,83 @@ namespace Tellevio.Vision6Grabber
 
             }
         }
+        // The CCTV Commander is the FTDI device whose description names it; CTRL_index is its index.
+        public unsafe bool LookForCCTV()
+        {
+            UInt32 num = 0;
+            byte* desc = stackalloc byte[64];
+            if (Module1.FT_ListDevices(&num, null, Module1.FT_LIST_NUMBER_ONLY) == 0)
+            {
+                for (int i = 0; i < num; i++)
+                {
+                    if ((Module1.FT_ListDevices((void*)i, desc, Module1.FT_LIST_BY_INDEX | Module1.FT_OPEN_BY_DESCRIPTION) == 0)
+                        && new String((sbyte*)desc).Contains("CCTV"))
+                    {
+                        CTRL_index = i;
+                        return true;
+                    }
+                }
+            }
+            CTRL_index = -1;
+            return false;
+        }
+        public unsafe bool OpenCCTV()
+        {
+            void* handle = null;
+            if (FT_CTRL_Port != null)
+            {
+                return true;
+            }
+            if (LookForCCTV() && (Module1.FT_Open(CTRL_index, &handle) == 0))
+            {
+                FT_CTRL_Port = handle;
+                Module1.FT_SetBaudRate(handle, 9600);
+                Module1.FT_SetDataCharacteristics(handle, 8, 0, 0);
+                Module1.FT_SetTimeouts(handle, 500, 500);
+                return true;
+            }
+            write("CCTV Commander not found");
+            return false;
+        }
+        // A device that was pulled no longer reports its queue: the port is closed, to be opened again.
+        public unsafe bool CheckConnection()
+        {
+            UInt32 rx = 0;
+            if ((FT_CTRL_Port != null) && (Module1.FT_GetQueueStatus(FT_CTRL_Port, &rx) != 0))
+            {
+                CloseCCTV();
+            }
+            return FT_CTRL_Port != null;
+        }
+        // Sends an ASCII command such as "k7;1\r" and logs what the commander answers.
+        public unsafe bool SendCommand(string command)
+        {
+            byte[] data = System.Text.Encoding.ASCII.GetBytes(command);
+            UInt32 written = 0, rx = 0, read = 0;
+            if (FT_CTRL_Port == null)
+            {
+                return false;
+            }
+            fixed (byte* p = data)
+            {
+                if ((Module1.FT_Write(FT_CTRL_Port, p, (uint)data.Length, &written) != 0) || (written != data.Length))
+                {
+                    write("CCTV Commander: sending " + command.Trim() + " failed");
+                    return false;
+                }
+            }
+            Module1.Sleep(50);
+            if ((Module1.FT_GetQueueStatus(FT_CTRL_Port, &rx) == 0) && (rx > 0))
+            {
+                byte[] reply = new byte[rx];
+                fixed (byte* p = reply)
+                {
+                    Module1.FT_Read(FT_CTRL_Port, p, rx, &read);
+                }
+                write("CCTV Commander: " + System.Text.Encoding.ASCII.GetString(reply, 0, (int)read).Trim());
+            }
+            return true;
+        }
         public delegate void WriteLine(string Msg);
     }
 }
