@@ -44,10 +44,10 @@ namespace Tellevio.Vision6Grabber
             }
             catch (Exception e)
             {
-                if (WriteLine != null) WriteLine("CheckLicense: " + e.Message);
+                if (WriteLine != null) WriteLine("CheckLicense: " + e.GetType().Name);
                 return false;
             }
-            return License != null && String.Compare(License, Key) == 0;
+            return License != null && String.CompareOrdinal(License, Key) == 0;
         }
 
         private static String DeriveLicense()
