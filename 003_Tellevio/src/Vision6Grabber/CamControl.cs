@@ -297,7 +297,7 @@ namespace Tellevio.Vision6Grabber
                     }
                     break;
                 case eDeviceType.DT_CCU41:
-                    foreach (sCCU41_Device sDevice in CCU41_Devices.ToArray())
+                    foreach (sCCU41_Device sDevice in CCU41_Devices)
                     {
                         if (Open(sDevice.DevicePath))
                         {
