@@ -4,15 +4,10 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Shapes;
 using Microsoft.Win32;
-using Hyper;
-using Tellevio.Vision6.Utils;
 using System.Windows.Controls.Primitives;
-using SharpDX.Direct3D9;
 using Tellevio.Update;
 using System.Windows.Interop;
 using System.Windows.Threading;
-using Expert;
-using Tellevio.Vision6.Resources;
 using System.Windows.Forms;
 using Application = System.Windows.Application;
 using Button = System.Windows.Controls.Button;
@@ -35,7 +30,6 @@ using System.Windows.Media.Animation;
 using System.Management;
 using LogicNP.ShellObjects;
 using Microsoft.VisualBasic.ApplicationServices;
-using YawlFoundation.Yawl.Grabber;
 
 namespace Tellevio.Vision6
 {
@@ -647,6 +641,16 @@ namespace Tellevio.Vision6
             DG_Hotkeys.Columns.Add(DGC_Hotkeys_mod);
             DG_Hotkeys.Columns.Add(DGC_Hotkeys_key);
             DG_Hotkeys.Columns.Add(DGC_Hotkeys_aktiv);
+            // The rows are the HotkeysItems of Hotkeys.MyHotkeyList; InitGrabber makes Hotkeys
+            // the window's DataContext.
+            DG_Hotkeys.AutoGenerateColumns = false;
+            DG_Hotkeys.SetBinding(DataGrid.ItemsSourceProperty, new System.Windows.Data.Binding("MyHotkeyList"));
+            DGC_Hotkeys_name.Binding = new System.Windows.Data.Binding("Name");
+            DGC_Hotkeys_mod.ItemsSource = System.Enum.GetValues(typeof(HK_PrimKeys));
+            DGC_Hotkeys_mod.SelectedItemBinding = new System.Windows.Data.Binding("Primkeys");
+            DGC_Hotkeys_key.ItemsSource = System.Enum.GetValues(typeof(System.Windows.Input.Key));
+            DGC_Hotkeys_key.SelectedItemBinding = new System.Windows.Data.Binding("Key");
+            DGC_Hotkeys_aktiv.Binding = new System.Windows.Data.Binding("Activated");
             BT_SaveHotkeys = new Button();
             BT_SaveHotkeys.Click += BT_SaveHotkeys_Click;
             TB_Hotkey = new TextBlock();

@@ -10,6 +10,7 @@ using System.Windows.Controls;
 using System.Windows.Media;
 using WinInterop = System.Windows.Interop;
 using Tellevio.Vision6Grabber;
+using Tellevio.Vision6.Win32;
 using System.Windows.Threading;
 using System.Windows.Input;
 using TrackBar = System.Windows.Controls.Slider;
@@ -76,7 +77,7 @@ namespace Tellevio.Vision6
 
             this.LisViewAdd("Vision6 Version " + AppInfo.Info.Version.ToString());
             this.LisViewAdd(System.DateTime.Now.ToString("d.MMM yyyy HH:mm:ss"));
-            this.Grabber = new Tellevio.Vision6Grabber.Grabber(this.createLizence(), null);
+            this.Grabber = new Tellevio.Vision6Grabber.Grabber(this.createLizence(), this.LisViewAdd, null);
             this.MyMenu = new OSDMenu(Grabber, this.OSDLabel,this.PB_OSDValue, Read_Line, this.ApplyProfilChange, this.LisViewAdd);
             this.MyMenu.ChangeModusEvent += new OSDMenu.OnChangeModusEventHandler(this.Tellevio_Message_SendPictureMode);
             this.FPS_Timer = new System.Threading.Timer(this.FPS_Timer_Tick, null, 1000, Timeout.Infinite);
@@ -153,11 +154,11 @@ namespace Tellevio.Vision6
         /// <returns>The return value specifies the result of the message processing and depends on the message sent.</returns>
         private IntPtr hwndSourceHook(IntPtr hwnd, int msg, IntPtr wParam, IntPtr lParam, ref bool handled)
         {
-            if (msg == (int)eWMSG.WM_DEVICECHANGE)
+            if (msg == (int)Device_Message.WM_DEVICECHANGE)
             {
                 switch ((Int32)wParam)
                 {
-                    case (int)eDEVICECHANGE.DBT_DEVICEREMOVECOMPLETE:
+                    case (int)Device_Message.DBT_DEVICEREMOVECOMPLETE:
                         if (Grabber.CheckDeviceLost((lParam)))
                         {
                             LisViewAdd("MyDeviceRemove();");
@@ -228,13 +229,13 @@ namespace Tellevio.Vision6
             switch (id)
             {
                 case (int)eHotkey_ID.Focus:
-                    this.Grabber.SendCamCommand(eCamCommand.Focus, 0);
+                    this.Grabber.SendCamCommand(eCamCommand.CC_AutoFocus_On, 0);
                     break;
                 case (int)eHotkey_ID.Zoom_Plus:
                     if (!this.Hotkey_Zoom)
                     {
                         this.Hotkey_Zoom = true;
-                        this.Grabber.SendCamCommand(eCamCommand.ZoomPlusOn, 0);
+                        this.Grabber.SendCamCommand(eCamCommand.CC_Zoom_In, 0);
                     }
                     this.Hotkey_ZoomStop_Timer.Stop();
                     this.Hotkey_ZoomStop_Timer.Start();
@@ -243,7 +244,7 @@ namespace Tellevio.Vision6
                     if (!this.Hotkey_Zoom)
                     {
                         this.Hotkey_Zoom = true;
-                        this.Grabber.SendCamCommand(eCamCommand.ZoomMinusOn, 0);
+                        this.Grabber.SendCamCommand(eCamCommand.CC_Zoom_Out, 0);
                     }
                     this.Hotkey_ZoomStop_Timer.Stop();
                     this.Hotkey_ZoomStop_Timer.Start();
@@ -365,7 +366,7 @@ namespace Tellevio.Vision6
         {
             this.Hotkey_ZoomStop_Timer.Stop();
             this.Hotkey_Zoom = false;
-            this.Grabber.SendCamCommand(eCamCommand.ZoomStop, 0);
+            this.Grabber.SendCamCommand(eCamCommand.CC_Zoom_Stop, 0);
         }
 
         #endregion
@@ -412,7 +413,7 @@ namespace Tellevio.Vision6
                     string path;
                     path = Environment.GetFolderPath(System.Environment.SpecialFolder.Personal);
                     path += @"\Tellevio\Vision6\Export\picture";
-                    Grabber.SaveImage(path, Grabber.ImageFormat.Format_jpg, false);
+                    Grabber.SaveImage(path, Grabber.ImageFormat.IF_JPG, false);
                 }
 
                 Tellevio_Message_SendPictureMode();
@@ -428,7 +429,7 @@ namespace Tellevio.Vision6
                 path += @"\Tellevio\Vision6\Export\picture";
                 this.OfficeHD_SaveImageForOCR = true;
                 this.OfficeHD_SaveImage = false;
-                Grabber.SaveImage(path, Grabber.ImageFormat.Format_jpg, false);
+                Grabber.SaveImage(path, Grabber.ImageFormat.IF_JPG, false);
             }
             else if (msg == "OCR done")
             {
@@ -442,7 +443,7 @@ namespace Tellevio.Vision6
                 path = msg.Remove(0, 10);
                 this.OfficeHD_SaveImageForOCR = false;
                 this.OfficeHD_SaveImage = true;
-                Grabber.SaveImage(path, Grabber.ImageFormat.Format_jpg, false);
+                Grabber.SaveImage(path, Grabber.ImageFormat.IF_JPG, false);
                 
                 // Aufnahme Sound abspielen
                 if (this.MyMenu.CamSound)
