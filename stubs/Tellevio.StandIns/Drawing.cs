@@ -229,10 +229,10 @@ public static unsafe partial class Drawing
     public static int IsMultiMonitorOverlaySupported(DrawDevice* d) => 0;
     public static void ZoomTextOnOff(DrawDevice* d, int on, byte camid) { d->Cam(camid)->ZoomText = on; }
     public static void SuperNovaOnOff(DrawDevice* d, int on, byte camid) { d->Cam(camid)->SuperNova = on; }
+    // the overlay follows the magnifier, whichever camera it was switched on for
     public static int OverlayType(DrawDevice* d)
     {
-        DrawDevice.Camera* c = d->Cam(d->ActiveCam);
-        return c->ZoomText != 0 ? 1 : c->SuperNova != 0 ? 2 : 0;
+        return (d->Cam1.ZoomText | d->Cam2.ZoomText) != 0 ? 1 : (d->Cam1.SuperNova | d->Cam2.SuperNova) != 0 ? 2 : 0;
     }
 
     // ---- still image: a plain grey image of the camera's frame size ----
