@@ -256,7 +256,7 @@ public static unsafe partial class Drawing
             // the callers hand a name without extension (the format's is added) or one with it
             string path = new string(filename);
             if (!path.EndsWith(ext, StringComparison.OrdinalIgnoreCase)) path += ext;
-            System.IO.File.WriteAllBytes(path, data);
+            if (memcopy == 0) System.IO.File.WriteAllBytes(path, data);   // memcopy: to the clipboard, which this stand-in has not
             Interlocked.Exchange(ref d->StillTaken, 1);
             return S_OK;
         }
