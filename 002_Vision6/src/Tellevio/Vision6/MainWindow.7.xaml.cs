@@ -340,18 +340,25 @@ namespace Tellevio.Vision6
 
             // Picture mode bar
             CM_SS_Off = new MenuItem();
+            CM_SS_Off.Name = "CM_SS_Off";
             CM_SS_Off.Click += CM_SS_Click;
             CM_SS_Full = new MenuItem();
+            CM_SS_Full.Name = "CM_SS_Full";
             CM_SS_Full.Click += CM_SS_Click;
             CM_SS_Top = new MenuItem();
+            CM_SS_Top.Name = "CM_SS_Top";
             CM_SS_Top.Click += CM_SS_Click;
             CM_SS_Bottom = new MenuItem();
+            CM_SS_Bottom.Name = "CM_SS_Bottom";
             CM_SS_Bottom.Click += CM_SS_Click;
             CM_SS_Left = new MenuItem();
+            CM_SS_Left.Name = "CM_SS_Left";
             CM_SS_Left.Click += CM_SS_Click;
             CM_SS_Right = new MenuItem();
+            CM_SS_Right.Name = "CM_SS_Right";
             CM_SS_Right.Click += CM_SS_Click;
             CM_SS_SecFull = new MenuItem();
+            CM_SS_SecFull.Name = "CM_SS_SecFull";
             CM_SS_SecFull.Click += CM_SS_Click;
             CM_SplittScreen = new ContextMenu();
             CM_SplittScreen.Items.Add(CM_SS_Off);
@@ -367,12 +374,16 @@ namespace Tellevio.Vision6
             BT_SplitScreen.ContextMenu = CM_SplittScreen;
 
             CM_KT_None = new MenuItem();
+            CM_KT_None.Name = "CM_KT_None";
             CM_KT_None.Click += CM_KT_Click;
             CM_KT_Horizontal = new MenuItem();
+            CM_KT_Horizontal.Name = "CM_KT_Horizontal";
             CM_KT_Horizontal.Click += CM_KT_Click;
             CM_KT_Vertical = new MenuItem();
+            CM_KT_Vertical.Name = "CM_KT_Vertical";
             CM_KT_Vertical.Click += CM_KT_Click;
             CM_KT_PIP = new MenuItem();
+            CM_KT_PIP.Name = "CM_KT_PIP";
             CM_KT_PIP.Click += CM_KT_Click;
             CM_KameraTeilung = new ContextMenu();
             CM_KameraTeilung.Items.Add(CM_KT_None);
