@@ -413,12 +413,16 @@ namespace Tellevio.Vision6
             GB_Rotation_Column1 = new ColumnDefinition();
             GB_Rotation_Column2 = new ColumnDefinition();
             RB_Rotate_None = new RadioButton();
+            RB_Rotate_None.GroupName = "Rotation";
             RB_Rotate_None.Checked += RB_Rotate_Checked;
             RB_Rotate_Mirror = new RadioButton();
+            RB_Rotate_Mirror.GroupName = "Rotation";
             RB_Rotate_Mirror.Checked += RB_Rotate_Checked;
             RB_Rotate_Flip = new RadioButton();
+            RB_Rotate_Flip.GroupName = "Rotation";
             RB_Rotate_Flip.Checked += RB_Rotate_Checked;
             RB_Rotate_MirrorFlip = new RadioButton();
+            RB_Rotate_MirrorFlip.GroupName = "Rotation";
             RB_Rotate_MirrorFlip.Checked += RB_Rotate_Checked;
             var rotationGrid = new Grid();
             rotationGrid.ColumnDefinitions.Add(GB_Rotation_Column1);
