@@ -403,10 +403,12 @@ namespace Tellevio.Vision6
             // Tab: picture
             L_Helligkeit = new Label();
             Sl_Helligkeit = new Slider();
+            Sl_Helligkeit.Maximum = 50;
             Sl_Helligkeit.ValueChanged += Sl_Helligkeit_ValueChanged;
             L_Helligkeit_value = new Label();
             L_Kontrast = new Label();
             Sl_Kontrast = new Slider();
+            Sl_Kontrast.Maximum = 50;
             Sl_Kontrast.ValueChanged += Sl_Kontrast_ValueChanged;
             L_Kontrast_value = new Label();
 
@@ -479,10 +481,12 @@ namespace Tellevio.Vision6
             ChB_Picture_stabilizer.Unchecked += ChB_Picture_stabilizer_Unchecked;
             L_Abweichung = new Label();
             Sl_Abweichung = new Slider();
+            Sl_Abweichung.Maximum = 40;
             Sl_Abweichung.ValueChanged += Sl_Abweichung_ValueChanged;
             L_Abweichung_value = new Label();
             L_Toleranz = new Label();
             Sl_Toleranz = new Slider();
+            Sl_Toleranz.Maximum = 50;
             Sl_Toleranz.ValueChanged += Sl_Toleranz_ValueChanged;
             L_Toleranz_value = new Label();
 
@@ -525,10 +529,12 @@ namespace Tellevio.Vision6
                 RB_FF_6, RB_FF_7, RB_FF_8, RB_FF_9, RB_FF_10);
             L_Schwelle = new Label();
             Sl_Schwelle = new Slider();
+            Sl_Schwelle.Maximum = 117;
             Sl_Schwelle.ValueChanged += Sl_Schwelle_ValueChanged;
             L_Schwelle_value = new Label();
             L_Breite = new Label();
             Sl_Breite = new Slider();
+            Sl_Breite.Maximum = 35;
             Sl_Breite.ValueChanged += Sl_Breite_ValueChanged;
             L_Breite_value = new Label();
             ChB_Korrektur = new CheckBox();
@@ -549,18 +555,22 @@ namespace Tellevio.Vision6
             ChB_AutoFocus.Unchecked += ChB_AutoFocus_Unchecked;
             L_Belichtungszeit = new Label();
             Sl_Belichtungszeit = new Slider();
+            Sl_Belichtungszeit.Maximum = 21;
             Sl_Belichtungszeit.ValueChanged += Sl_Belichtungszeit_ValueChanged;
             L_Belichtungszeit_value = new Label();
             L_Schaerfe = new Label();
             Sl_Schaerfe = new Slider();
+            Sl_Schaerfe.Maximum = 15;
             Sl_Schaerfe.ValueChanged += Sl_Schaerfe_ValueChanged;
             L_Schaerfe_value = new Label();
             L_Saettigung = new Label();
             Sl_Saettigung = new Slider();
+            Sl_Saettigung.Maximum = 14;
             Sl_Saettigung.ValueChanged += Sl_Saettigung_ValueChanged;
             L_Saettigung_value = new Label();
             L_Farbverstaerkung = new Label();
             Sl_Farbverstaerkung = new Slider();
+            Sl_Farbverstaerkung.Maximum = 14;
             Sl_Farbverstaerkung.ValueChanged += Sl_Farbverstaerkung_ValueChanged;
             L_Farbverstaerkung_value = new Label();
 
@@ -599,14 +609,19 @@ namespace Tellevio.Vision6
             // Tab: options
             L_Opacity = new Label();
             Sl_Opacity = new Slider();
+            Sl_Opacity.Maximum = 100;
             Sl_Opacity.ValueChanged += Sl_Opacity_ValueChanged;
             L_Opacity_value = new Label();
             L_Size = new Label();
             Sl_Size = new Slider();
+            Sl_Size.Minimum = 10;
+            Sl_Size.Maximum = 15;
             Sl_Size.ValueChanged += Sl_Size_ValueChanged;
             L_Size_value = new Label();
             L_Profiles = new Label();
             Sl_Profiles = new Slider();
+            Sl_Profiles.Minimum = 1;
+            Sl_Profiles.Maximum = 6;
             Sl_Profiles.ValueChanged += Sl_Profiles_ValueChanged;
             L_Profiles_value = new Label();
 
