@@ -340,18 +340,25 @@ namespace Tellevio.Vision6
 
             // Picture mode bar
             CM_SS_Off = new MenuItem();
+            CM_SS_Off.Name = "CM_SS_Off";
             CM_SS_Off.Click += CM_SS_Click;
             CM_SS_Full = new MenuItem();
+            CM_SS_Full.Name = "CM_SS_Full";
             CM_SS_Full.Click += CM_SS_Click;
             CM_SS_Top = new MenuItem();
+            CM_SS_Top.Name = "CM_SS_Top";
             CM_SS_Top.Click += CM_SS_Click;
             CM_SS_Bottom = new MenuItem();
+            CM_SS_Bottom.Name = "CM_SS_Bottom";
             CM_SS_Bottom.Click += CM_SS_Click;
             CM_SS_Left = new MenuItem();
+            CM_SS_Left.Name = "CM_SS_Left";
             CM_SS_Left.Click += CM_SS_Click;
             CM_SS_Right = new MenuItem();
+            CM_SS_Right.Name = "CM_SS_Right";
             CM_SS_Right.Click += CM_SS_Click;
             CM_SS_SecFull = new MenuItem();
+            CM_SS_SecFull.Name = "CM_SS_SecFull";
             CM_SS_SecFull.Click += CM_SS_Click;
             CM_SplittScreen = new ContextMenu();
             CM_SplittScreen.Items.Add(CM_SS_Off);
@@ -367,12 +374,16 @@ namespace Tellevio.Vision6
             BT_SplitScreen.ContextMenu = CM_SplittScreen;
 
             CM_KT_None = new MenuItem();
+            CM_KT_None.Name = "CM_KT_None";
             CM_KT_None.Click += CM_KT_Click;
             CM_KT_Horizontal = new MenuItem();
+            CM_KT_Horizontal.Name = "CM_KT_Horizontal";
             CM_KT_Horizontal.Click += CM_KT_Click;
             CM_KT_Vertical = new MenuItem();
+            CM_KT_Vertical.Name = "CM_KT_Vertical";
             CM_KT_Vertical.Click += CM_KT_Click;
             CM_KT_PIP = new MenuItem();
+            CM_KT_PIP.Name = "CM_KT_PIP";
             CM_KT_PIP.Click += CM_KT_Click;
             CM_KameraTeilung = new ContextMenu();
             CM_KameraTeilung.Items.Add(CM_KT_None);
@@ -392,22 +403,28 @@ namespace Tellevio.Vision6
             // Tab: picture
             L_Helligkeit = new Label();
             Sl_Helligkeit = new Slider();
+            Sl_Helligkeit.Maximum = 50;
             Sl_Helligkeit.ValueChanged += Sl_Helligkeit_ValueChanged;
             L_Helligkeit_value = new Label();
             L_Kontrast = new Label();
             Sl_Kontrast = new Slider();
+            Sl_Kontrast.Maximum = 50;
             Sl_Kontrast.ValueChanged += Sl_Kontrast_ValueChanged;
             L_Kontrast_value = new Label();
 
             GB_Rotation_Column1 = new ColumnDefinition();
             GB_Rotation_Column2 = new ColumnDefinition();
             RB_Rotate_None = new RadioButton();
+            RB_Rotate_None.GroupName = "Rotation";
             RB_Rotate_None.Checked += RB_Rotate_Checked;
             RB_Rotate_Mirror = new RadioButton();
+            RB_Rotate_Mirror.GroupName = "Rotation";
             RB_Rotate_Mirror.Checked += RB_Rotate_Checked;
             RB_Rotate_Flip = new RadioButton();
+            RB_Rotate_Flip.GroupName = "Rotation";
             RB_Rotate_Flip.Checked += RB_Rotate_Checked;
             RB_Rotate_MirrorFlip = new RadioButton();
+            RB_Rotate_MirrorFlip.GroupName = "Rotation";
             RB_Rotate_MirrorFlip.Checked += RB_Rotate_Checked;
             var rotationGrid = new Grid();
             rotationGrid.ColumnDefinitions.Add(GB_Rotation_Column1);
@@ -464,10 +481,12 @@ namespace Tellevio.Vision6
             ChB_Picture_stabilizer.Unchecked += ChB_Picture_stabilizer_Unchecked;
             L_Abweichung = new Label();
             Sl_Abweichung = new Slider();
+            Sl_Abweichung.Maximum = 40;
             Sl_Abweichung.ValueChanged += Sl_Abweichung_ValueChanged;
             L_Abweichung_value = new Label();
             L_Toleranz = new Label();
             Sl_Toleranz = new Slider();
+            Sl_Toleranz.Maximum = 50;
             Sl_Toleranz.ValueChanged += Sl_Toleranz_ValueChanged;
             L_Toleranz_value = new Label();
 
@@ -510,10 +529,12 @@ namespace Tellevio.Vision6
                 RB_FF_6, RB_FF_7, RB_FF_8, RB_FF_9, RB_FF_10);
             L_Schwelle = new Label();
             Sl_Schwelle = new Slider();
+            Sl_Schwelle.Maximum = 117;
             Sl_Schwelle.ValueChanged += Sl_Schwelle_ValueChanged;
             L_Schwelle_value = new Label();
             L_Breite = new Label();
             Sl_Breite = new Slider();
+            Sl_Breite.Maximum = 35;
             Sl_Breite.ValueChanged += Sl_Breite_ValueChanged;
             L_Breite_value = new Label();
             ChB_Korrektur = new CheckBox();
@@ -534,18 +555,22 @@ namespace Tellevio.Vision6
             ChB_AutoFocus.Unchecked += ChB_AutoFocus_Unchecked;
             L_Belichtungszeit = new Label();
             Sl_Belichtungszeit = new Slider();
+            Sl_Belichtungszeit.Maximum = 21;
             Sl_Belichtungszeit.ValueChanged += Sl_Belichtungszeit_ValueChanged;
             L_Belichtungszeit_value = new Label();
             L_Schaerfe = new Label();
             Sl_Schaerfe = new Slider();
+            Sl_Schaerfe.Maximum = 15;
             Sl_Schaerfe.ValueChanged += Sl_Schaerfe_ValueChanged;
             L_Schaerfe_value = new Label();
             L_Saettigung = new Label();
             Sl_Saettigung = new Slider();
+            Sl_Saettigung.Maximum = 14;
             Sl_Saettigung.ValueChanged += Sl_Saettigung_ValueChanged;
             L_Saettigung_value = new Label();
             L_Farbverstaerkung = new Label();
             Sl_Farbverstaerkung = new Slider();
+            Sl_Farbverstaerkung.Maximum = 14;
             Sl_Farbverstaerkung.ValueChanged += Sl_Farbverstaerkung_ValueChanged;
             L_Farbverstaerkung_value = new Label();
 
@@ -584,14 +609,19 @@ namespace Tellevio.Vision6
             // Tab: options
             L_Opacity = new Label();
             Sl_Opacity = new Slider();
+            Sl_Opacity.Maximum = 100;
             Sl_Opacity.ValueChanged += Sl_Opacity_ValueChanged;
             L_Opacity_value = new Label();
             L_Size = new Label();
             Sl_Size = new Slider();
+            Sl_Size.Minimum = 10;
+            Sl_Size.Maximum = 15;
             Sl_Size.ValueChanged += Sl_Size_ValueChanged;
             L_Size_value = new Label();
             L_Profiles = new Label();
             Sl_Profiles = new Slider();
+            Sl_Profiles.Minimum = 1;
+            Sl_Profiles.Maximum = 6;
             Sl_Profiles.ValueChanged += Sl_Profiles_ValueChanged;
             L_Profiles_value = new Label();
 
