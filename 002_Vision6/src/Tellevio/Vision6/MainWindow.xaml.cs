@@ -519,7 +519,6 @@ namespace Tellevio.Vision6
                         ActivateCamWindow.ShowDialog();
                         if (ActivateCamWindow.getResult() == ActivateCam.e_Result.Cam_aktivated)
                         {
-                            MyMenu.Protokoll = Convert.ToUInt32(tstampDays.TotalDays);
                             return true;
                         }
                     }
