@@ -120,6 +120,22 @@ namespace Vision6.Tests
         }
 
         [Fact]
+        public void MiniCamZoom_RisesWhileZoomingIn_HoldsAfterStop_FallsOnZoomOut()
+        {
+            Assert.NotEqual(IntPtr.Zero, vc.StartCapture(Webcam, null, null, null));
+            vc.SendCamCommand(1, eCamCommand.CC_Zoom_In, 0);
+            Assert.True(SpinWait.SpinUntil(() => Draw->Cam(1)->ZoomLevel >= 3, 5000));
+            vc.SendCamCommand(1, eCamCommand.CC_Zoom_Stop, 0);
+            Thread.Sleep(150);                      // a timer tick already under way may still land
+            int held = Draw->Cam(1)->ZoomLevel;
+            Thread.Sleep(400);
+            Assert.Equal(held, Draw->Cam(1)->ZoomLevel);
+
+            vc.SendCamCommand(1, eCamCommand.CC_Zoom_Out, 0);
+            Assert.True(SpinWait.SpinUntil(() => Draw->Cam(1)->ZoomLevel < held - 1, 5000));
+        }
+
+        [Fact]
         public void Rendering_TellsOfNewFramesAndStills_AndResetHandsBackTheSurface()
         {
             StartTwo();

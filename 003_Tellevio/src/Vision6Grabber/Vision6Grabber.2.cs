@@ -94,10 +94,7 @@ namespace Tellevio.Vision6Grabber
         DT_TCPIP = 18,
         DT_KLV_Victor = 19,
         DT_onvif = 20,
-        DT_Kyocera = 21,
-        DT_CCTVUSBcam720pUSB3 = 22,
-        DT_CCTVUSBcam1080p = 23,
-        DT_CCTVUSBcam1080p_2 = 24
+        DT_Kyocera = 21
     }
     public enum eKT_PIP
     {

@@ -171,9 +171,9 @@ namespace Tellevio.Vision6
                 }
                 else
                 {
-                    if (MyDevice.type == eDeviceType.DT_CCTVUSBcam1080p_2 && AllowMK1 == false)
+                    if (MyDevice.type == eDeviceType.DT_MiniCam_930 && AllowMK1 == false)
                         BT_ActivateMK1.Visibility = Visibility.Visible;
-                    if (MyDevice.type == eDeviceType.DT_CCTVUSBcam720pUSB3 || MyDevice.type == eDeviceType.DT_CCTVUSBcam1080p_2 || MyDevice.type == eDeviceType.DT_CCTVUSBcam1080p)
+                    if (MyDevice.type == eDeviceType.DT_MiniCam_920 || MyDevice.type == eDeviceType.DT_MiniCam_930 || MyDevice.type == eDeviceType.DT_MiniCam_922)
                     {
                         // CCTV cameras never shift the PC camera into the OCR slot. With a USB
                         // control unit they only fill an empty OCR slot.
@@ -270,13 +270,13 @@ namespace Tellevio.Vision6
                             // stalled tick and a limit of 5 on the 6th.
                             Device_NoImageGrabed_Limit = 5;
                             break;
-                        case eDeviceType.DT_CCTVUSBcam720pUSB3:
+                        case eDeviceType.DT_MiniCam_920:
                             SubtypeString = "MJPG 1280x720 30";
                             break;
-                        case eDeviceType.DT_CCTVUSBcam1080p:
+                        case eDeviceType.DT_MiniCam_922:
                             SubtypeString = "MJPG 1280x720 30";
                             break;
-                        case eDeviceType.DT_CCTVUSBcam1080p_2:
+                        case eDeviceType.DT_MiniCam_930:
                             // 1920x1080 is only requested in the MKI high-resolution mode.
                             if (MyMenu.HighResMode_MKI)
                                 SubtypeString = "MJPG 1920x1080 30";
@@ -369,17 +369,17 @@ namespace Tellevio.Vision6
                             SubtypeString = "";
                             Device_NoImageGrabed_Limit = 5;
                             break;
-                        case eDeviceType.DT_CCTVUSBcam720pUSB3:
+                        case eDeviceType.DT_MiniCam_920:
                             // As an OCR camera this type uses RGB24, while the PC camera branch
                             // uses MJPG.
                             SubtypeString = "RGB24 1280x720 30";
                             break;
-                        case eDeviceType.DT_CCTVUSBcam1080p:
+                        case eDeviceType.DT_MiniCam_922:
                             {
                                 SubtypeString = "MJPG 1280x720 30";
                              }
                             break;
-                        case eDeviceType.DT_CCTVUSBcam1080p_2:
+                        case eDeviceType.DT_MiniCam_930:
                             if (MyMenu.HighResMode_MKI)
                                 SubtypeString = "MJPG 1920x1080 30";
                             else
