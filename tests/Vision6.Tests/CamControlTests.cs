@@ -72,6 +72,39 @@ namespace Vision6.Tests
             Assert.InRange(back, 0x0100, 0x3FFF);
         }
 
+        // Two stand-in cameras behind a CCU IV: its FTDI UART goes to the port the CBUS pins choose (the FTDI stand-in).
+        [Fact]
+        public void TwoCameraCCUIVZoomsTheChosenCameraAndCheckCamIDAsksBoth()
+        {
+            using var cam1 = new ViscaCamera();
+            using var cam2 = new ViscaCamera();
+            Environment.SetEnvironmentVariable("FTDI_DEVICES", "CCU IV=" + cam1.PortName + "," + cam2.PortName);
+            var video = new VideoControl(_ => { }, new IntPtr(0x4C05), null);
+            int index = CaptureDevice.All.FindIndex(d => d.VID == 0xEB1A && d.PID == 0x2820);
+            var device = new sDevice { IMF = CaptureDevice.Activate(index), name = CaptureDevice.All[index].Name, index = index, type = eDeviceType.DT_CCUIV };
+            Assert.Contains(video.CheckForContolDevices(), d => d.Type == eDeviceType.DT_CCUIV);
+            Assert.True(video.OpenContolDevice(eDeviceType.DT_CCUIV));
+            Assert.NotEqual(IntPtr.Zero, video.StartCapture(device, null, null, null, false));
+            Assert.True(video.is2CamCCUIV());
+
+            video.WriteCamID(eCamType.TK4);                            // camera 1 only
+            int id = video.CheckCamID();
+            video.ChangeCam(2);
+            video.SendCamCommand(eCamCommand.CC_Zoom_In, 0);
+            Thread.Sleep(300);
+            video.SendCamCommand(eCamCommand.CC_Zoom_Stop, 0);
+            UInt16 zoom2 = video.GetCamSettings().ZoomPosition;
+            video.ChangeCam(1);
+            UInt16 zoom1 = video.GetCamSettings().ZoomPosition;
+            video.Stop_Capture();
+            video.CloseDevice();
+            Environment.SetEnvironmentVariable("FTDI_DEVICES", null);
+
+            Assert.Equal(2, id);                                       // camera 2's ID is unknown
+            Assert.InRange(zoom2, 0x0100, 0x3FFF);
+            Assert.Equal(0, zoom1);
+        }
+
         [Fact]
         public void CheckCamIDRefusesAnUnknownIDAndAcceptsAWrittenKnownOne()
         {

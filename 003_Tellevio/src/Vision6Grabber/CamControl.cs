@@ -2411,7 +2411,6 @@ namespace Tellevio.Vision6Grabber
                 if (Erg1 && Erg2)
                 {
                     TowCamSystem = true;
-                    AktCam = 2;
                     WriteLine("2 Kameras erkannt!");
                     return true;
                 }
