@@ -67,7 +67,7 @@ public unsafe struct DrawDevice
     public int Created;
     public byte ActiveCam;
     public int OverlayWidth, OverlayHeight, OverlayLeft, OverlayTop, OverlayMonitor, OverlayCreated, OverlayEnabled;
-    public int Rendered, FirstFrameTick, StillTaken;
+    public int StillTaken;
     public long AllFrames, FramesAtRender;
 
     public Camera* Cam(byte camid)
@@ -113,8 +113,6 @@ public struct CPreview
         public IntPtr Buffer;
         public bool Started;
         public int Fps;
-        public uint LastCommand;
-        public int LastValue;
     }
 
     internal Source Get() => State == IntPtr.Zero ? null : (Source)GCHandle.FromIntPtr(State).Target;
@@ -139,7 +137,6 @@ public static unsafe partial class Drawing
     public static int RenderFrame(DrawDevice* d, byte camid)
     {
         if (d->Created == 0) return E_FAIL;
-        d->Rendered++;
         // 1: a new frame since the last render, 2: and a still image taken since then, 0: no new frame
         long frames = Interlocked.Read(ref d->AllFrames);
         if (frames == d->FramesAtRender) return S_OK;
@@ -160,7 +157,7 @@ public static unsafe partial class Drawing
         DrawDevice.Camera* c = d->Cam(camid);
         c->Width = width;
         c->Height = height;
-        if (Interlocked.Increment(ref d->AllFrames) == 1) d->FirstFrameTick = Environment.TickCount;
+        Interlocked.Increment(ref d->AllFrames);
         Interlocked.Increment(ref c->Frames);
         return S_OK;
     }
@@ -369,14 +366,7 @@ public static unsafe partial class Drawing
     }
 
     // Camera controls of the capture device (zoom and the like): the listed devices have none.
-    public static bool SendCamCommand(CPreview* p, uint deviceType, uint command, int value)
-    {
-        CPreview.Source s = p->Get();
-        if (s == null) return false;
-        s.LastCommand = command;
-        s.LastValue = value;
-        return false;
-    }
+    public static bool SendCamCommand(CPreview* p, uint deviceType, uint command, int value) => false;
 
     // ---- device enumeration ----
     public static int EnumDevices(IMFActivate*** pppDevices, uint* pCount)

@@ -6,15 +6,14 @@ using System.Threading;
 
 namespace VidGrabNoForm
 {
-    public enum TVideoSource { vs_VideoCaptureDevice, vs_ScreenRecording, vs_VideoFileOrURL, vs_IPCamera }
-    public enum TFrameCaptureDest { fc_TBitmap, fc_BmpFile, fc_JpegFile, fc_None }
+    public enum TVideoSource { vs_VideoCaptureDevice, vs_IPCamera }
+    public enum TFrameCaptureDest { fc_TBitmap }
 
     public class TFrameBitmapEventArgs : EventArgs
     {
         public IntPtr frameBitmapHandle;
         public int bitmapWidth;
         public int bitmapHeight;
-        public long frameNumber;
     }
 
     public delegate void OnFrameBitmapEventHandler(object sender, TFrameBitmapEventArgs e);
@@ -39,7 +38,6 @@ namespace VidGrabNoForm
         public TFrameCaptureDest BurstType { get; set; }
         public bool BurstMode { get; set; }
         public string IPCameraURL { get; set; }
-        public long FramesRaised;
         Timer timer;
 
         CaptureDevice Device => VideoDevice >= 0 && VideoDevice < CaptureDevice.All.Count ? CaptureDevice.All[VideoDevice] : null;
@@ -81,13 +79,11 @@ namespace VidGrabNoForm
                 if (fps <= 0) fps = Format.Fps;
             }
             if (fps <= 0) fps = 25;
-            long n = 0;
             timer = new Timer(_ =>
             {
                 if (BurstMode && BurstType == TFrameCaptureDest.fc_TBitmap)
                 {
-                    Interlocked.Increment(ref FramesRaised);
-                    OnFrameBitmap?.Invoke(this, new TFrameBitmapEventArgs { bitmapWidth = w, bitmapHeight = h, frameNumber = ++n });
+                    OnFrameBitmap?.Invoke(this, new TFrameBitmapEventArgs { bitmapWidth = w, bitmapHeight = h });
                 }
             }, null, 0, (int)(1000 / fps));
             return true;

@@ -1,6 +1,6 @@
 // Stand-in for the Windows WLAN service wrapper (Tellevio.Wireless / Tellevio.Wireless.Wlan): one plain wireless
-// interface that scans (and reports the scan as done), lists the networks in wlan-networks.txt beside this assembly
-// (or where WLAN_NETWORKS points), keeps the profiles it is given and connects with one when its key matches the
+// interface that scans (and reports the scan as done), lists the networks in wlan-networks.txt beside this assembly,
+// keeps the profiles it is given and connects with one when its key matches the
 // network's, and disconnects. Like the machine's adapter, its connection and profiles are one for all clients.
 using System;
 using System.Collections.Generic;
@@ -11,18 +11,9 @@ using Tellevio.Wireless.Wlan;
 
 namespace Tellevio.Wireless.Wlan
 {
-    public enum WlanNotificationSource { None = 0, OneX = 0x04, ACM = 0x08, MSM = 0x10, Security = 0x20, IHV = 0x40 }
-    public enum WlanNotificationCodeAcm
-    {
-        AutoconfEnabled = 1, AutoconfDisabled, BackgroundScanEnabled, BackgroundScanDisabled, BssTypeChange, PowerSettingChange,
-        ScanComplete, ScanFail, ConnectionStart, ConnectionComplete, ConnectionAttemptFail, FilterListChange, InterfaceArrival,
-        InterfaceRemoval, ProfileChange, ProfileNameChange, ProfilesExhausted, NetworkNotAvailable, NetworkAvailable, Disconnecting, Disconnected,
-    }
-    public enum WlanNotificationCodeMsm
-    {
-        Associating = 1, Associated, Authenticating, Connected, RoamingStart, RoamingEnd, RadioStateChange, SignalQualityChange,
-        Disassociating, Disconnected, PeerJoin, PeerLeave, AdapterRemoval, AdapterOperationModeChange,
-    }
+    public enum WlanNotificationSource { ACM = 0x08, MSM = 0x10 }
+    public enum WlanNotificationCodeAcm { ScanComplete = 7, ScanFail = 8, ConnectionAttemptFail = 11 }     // WLANCam reads 11 as a number
+    public enum WlanNotificationCodeMsm { Connected = 4, Disconnected = 10 }
 
     public enum WlanConnectionMode { Profile = 0 }
     public enum Dot11BssType { Any = 3 }
@@ -31,9 +22,7 @@ namespace Tellevio.Wireless.Wlan
 
     public struct WlanAvailableNetwork
     {
-        public string profileName;
         public Dot11Ssid dot11Ssid;
-        public bool networkConnectable;
     }
 
     public struct Dot11Ssid
@@ -46,7 +35,6 @@ namespace Tellevio.Wireless.Wlan
     {
         public WlanNotificationSource notificationSource;
         public int notificationCode;
-        public Guid interfaceGuid;
     }
 
     public struct WlanAssociationAttributes
@@ -56,13 +44,11 @@ namespace Tellevio.Wireless.Wlan
 
     public struct WlanConnectionAttributes
     {
-        public string profileName;
         public WlanAssociationAttributes wlanAssociationAttributes;
     }
 
     public struct WlanConnectionNotificationData
     {
-        public string profileName;
         public Dot11Ssid dot11Ssid;
     }
 }
@@ -82,7 +68,6 @@ namespace Tellevio.Wireless
             public event WlanNotificationEventHandler WlanNotification;
             public event WlanConnectionNotificationEventHandler WlanConnectionNotification;
 
-            public Guid InterfaceGuid { get; } = Guid.NewGuid();
             static bool connected;
             static WlanConnectionAttributes current;
             static readonly Dictionary<string, string> profiles = new Dictionary<string, string>();
@@ -99,7 +84,7 @@ namespace Tellevio.Wireless
             public void Scan()
             {
                 ThreadPool.QueueUserWorkItem(_ => WlanNotification?.Invoke(new WlanNotificationData
-                { notificationSource = WlanNotificationSource.ACM, notificationCode = (int)WlanNotificationCodeAcm.ScanComplete, interfaceGuid = InterfaceGuid }));
+                { notificationSource = WlanNotificationSource.ACM, notificationCode = (int)WlanNotificationCodeAcm.ScanComplete }));
             }
 
             public WlanAvailableNetwork[] GetAvailableNetworkList(WlanGetAvailableNetworkFlags flags)
@@ -108,8 +93,7 @@ namespace Tellevio.Wireless
                 foreach (string[] n in Networks())
                 {
                     byte[] ssid = System.Text.Encoding.ASCII.GetBytes(n[0]);
-                    list.Add(new WlanAvailableNetwork { profileName = ProfileFor(n[0]), networkConnectable = true,
-                        dot11Ssid = new Dot11Ssid { SSID = ssid, SSIDLength = (uint)ssid.Length } });
+                    list.Add(new WlanAvailableNetwork { dot11Ssid = new Dot11Ssid { SSID = ssid, SSIDLength = (uint)ssid.Length } });
                 }
                 return list.ToArray();
             }
@@ -137,23 +121,15 @@ namespace Tellevio.Wireless
                 string[] network = Networks().Find(n => n[0] == ssidName);
                 byte[] ssid = System.Text.Encoding.ASCII.GetBytes(ssidName ?? "");
                 var dot11 = new Dot11Ssid { SSID = ssid, SSIDLength = (uint)ssid.Length };
-                var n = new WlanNotificationData { notificationSource = WlanNotificationSource.ACM, notificationCode = (int)WlanNotificationCodeAcm.ConnectionAttemptFail, interfaceGuid = InterfaceGuid };
+                var n = new WlanNotificationData { notificationSource = WlanNotificationSource.ACM, notificationCode = (int)WlanNotificationCodeAcm.ConnectionAttemptFail };
                 if (network != null && network[1] == key)
                 {
                     connected = true;
-                    current = new WlanConnectionAttributes { profileName = profile, wlanAssociationAttributes = new WlanAssociationAttributes { dot11Ssid = dot11 } };
+                    current = new WlanConnectionAttributes { wlanAssociationAttributes = new WlanAssociationAttributes { dot11Ssid = dot11 } };
                     n.notificationSource = WlanNotificationSource.MSM;
                     n.notificationCode = (int)WlanNotificationCodeMsm.Connected;
                 }
-                ThreadPool.QueueUserWorkItem(_ => WlanConnectionNotification?.Invoke(n, new WlanConnectionNotificationData { profileName = profile, dot11Ssid = dot11 }));
-            }
-
-            static string ProfileFor(string ssid)
-            {
-                lock (profiles)
-                    foreach (var p in profiles)
-                        if (Element(p.Value, "SSID") == ssid) return p.Key;
-                return "";
+                ThreadPool.QueueUserWorkItem(_ => WlanConnectionNotification?.Invoke(n, new WlanConnectionNotificationData { dot11Ssid = dot11 }));
             }
 
             // The text of the first element with that local name (for SSID: its name child).
@@ -168,8 +144,7 @@ namespace Tellevio.Wireless
 
             static List<string[]> Networks()
             {
-                string file = Environment.GetEnvironmentVariable("WLAN_NETWORKS")
-                    ?? Path.Combine(Path.GetDirectoryName(typeof(WlanClient).Assembly.Location), "wlan-networks.txt");
+                string file = Path.Combine(Path.GetDirectoryName(typeof(WlanClient).Assembly.Location), "wlan-networks.txt");
                 var list = new List<string[]>();
                 foreach (string line in File.ReadAllLines(file))
                 {
@@ -184,8 +159,8 @@ namespace Tellevio.Wireless
             {
                 if (!connected) return;
                 connected = false;
-                var n = new WlanNotificationData { notificationSource = WlanNotificationSource.MSM, notificationCode = (int)WlanNotificationCodeMsm.Disconnected, interfaceGuid = InterfaceGuid };
-                WlanConnectionNotification?.Invoke(n, new WlanConnectionNotificationData { profileName = current.profileName, dot11Ssid = current.wlanAssociationAttributes.dot11Ssid });
+                var n = new WlanNotificationData { notificationSource = WlanNotificationSource.MSM, notificationCode = (int)WlanNotificationCodeMsm.Disconnected };
+                WlanConnectionNotification?.Invoke(n, new WlanConnectionNotificationData { dot11Ssid = current.wlanAssociationAttributes.dot11Ssid });
             }
         }
     }

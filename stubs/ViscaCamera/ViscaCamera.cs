@@ -2,7 +2,7 @@
 // It opens a pseudo-terminal, whose slave path serves as the serial port, and answers the packets
 // CamControl sends: address set (88 30 01 FF -> 88 30 02 FF), commands 81 01 04 xx .. FF
 // (ACK 90 41 FF, completion 90 51 FF) and inquiries 81 09 04 xx FF / 81 09 00 02 FF (90 50 .. FF),
-// from its own registers. Start by hand: dotnet run --project stubs/ViscaCamera (prints the port).
+// from its own registers.
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
@@ -32,7 +32,6 @@ namespace StandIns
         public readonly string PortName;
         public UInt16 Model = 0x0456, RomVersion = 0x0123;
         public bool Silent;                                   // reads, never answers
-        public readonly List<string> Received = new List<string>();
 
         // register per command byte of 81 01 04 xx: the argument bytes as last set, replied to inquiries
         readonly Dictionary<byte, byte[]> regs = new Dictionary<byte, byte[]>();
@@ -87,7 +86,6 @@ namespace StandIns
 
         byte[] Answer(byte[] pk)
         {
-            lock (Received) Received.Add(BitConverter.ToString(pk).Replace("-", ""));
             if (Silent) return null;
             if (pk.Length == 4 && pk[0] == 0x88 && pk[1] == 0x30)                 // address set: next address
                 return new byte[] { 0x88, 0x30, (byte)(pk[2] + 1), 0xFF };
@@ -159,19 +157,6 @@ namespace StandIns
             Thread.Sleep(150);
             close(slave);
             close(master);
-        }
-
-        static void Main()
-        {
-            var cam = new ViscaCamera();
-            Console.WriteLine(cam.PortName);
-            Console.WriteLine("VISCA stand-in camera on " + cam.PortName + ", 9600 8N1. Ctrl-C ends it.");
-            int shown = 0;
-            while (true)
-            {
-                Thread.Sleep(200);
-                lock (cam.Received) for (; shown < cam.Received.Count; shown++) Console.WriteLine("<- " + cam.Received[shown]);
-            }
         }
     }
 }

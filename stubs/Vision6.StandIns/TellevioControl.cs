@@ -1,6 +1,6 @@
 // Stand-in for Tellevio.Control, the Tellevio USB keypad with LEDs; only the members Vision6
 // calls. A device, so a plain stand-in: there is no keypad here, so no key is ever reported, and
-// the LED status it is set to is only kept.
+// there are no LEDs to set.
 using System;
 
 namespace Tellevio.Control
@@ -39,23 +39,16 @@ namespace Tellevio.Control
         public event KeyPressedEventHandler KeyPressed;
 #pragma warning restore 67
 
-        private readonly eApp application;
-        private eLED led;
-
         public TellevioUSB(eApp application, eLED led)
         {
-            this.application = application;
-            this.led = led;
         }
 
         public void setLEDStatus(eLED led)
         {
-            this.led = led;
         }
 
         public void Dispose()
         {
-            led = eLED.NoLED;
         }
     }
 }

@@ -2,7 +2,6 @@
 // on a loopback address it answers the SSDP search (M-SEARCH), serves the device description that WLANCam parses
 // and takes the JSON-RPC calls of the camera service (actZoom, setShootMode, setZoomSetting ...), keeping each
 // search and call it received so that a caller can read back what reached it.
-// Start: dotnet run --project stubs/WlanCamera [ssdp-port] [friendly-name]
 using System.Net;
 using System.Net.Sockets;
 using System.Text;
@@ -142,15 +141,6 @@ namespace WlanCameraStandIn
         {
             Ssdp.Dispose();
             Http.Close();
-        }
-
-        public static void Main(string[] args)
-        {
-            int port = args.Length > 0 ? int.Parse(args[0]) : 0;
-            using WlanCamera camera = new WlanCamera(args.Length > 1 ? args[1] : "WLAN stand-in camera", port);
-            Console.WriteLine("SSDP " + camera.SearchEndPoint + ", description http://127.0.0.1:" + camera.HttpPort + "/dd.xml; Enter ends");
-            Console.ReadLine();
-            lock (camera.Calls) foreach (var call in camera.Calls) Console.WriteLine(call.Method + " " + call.Params);
         }
     }
 }

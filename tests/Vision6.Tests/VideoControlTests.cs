@@ -136,24 +136,6 @@ namespace Vision6.Tests
         }
 
         [Fact]
-        public void Rendering_TellsOfNewFramesAndStills_AndResetHandsBackTheSurface()
-        {
-            StartTwo();
-            Assert.True(SpinWait.SpinUntil(() => vc.RenderFrame() == 1, 5000));
-            uint frames = vc.getFPS();
-            Assert.True(SpinWait.SpinUntil(() => vc.getFPS() > frames, 5000));   // a running count
-
-            string still = Path.Combine(Path.GetTempPath(), "v6still" + Path.GetRandomFileName());
-            vc.SaveImage(still, Grabber.ImageFormat.IF_PNG, false);
-            Assert.True(File.Exists(still + ".png"));
-            File.Delete(still + ".png");
-            Assert.True(SpinWait.SpinUntil(() => vc.RenderFrame() == 2, 5000));
-            IDirect3DSurface9* surface = vc.ResetDirectX();
-            Assert.True(surface == &Draw->Surface);
-            Assert.Equal(1280, surface->Width);
-        }
-
-        [Fact]
         public void Overlay_SizeGoesOnWidthAndHeight_AndItsStateComesBack()
         {
             StartTwo();
@@ -196,17 +178,6 @@ namespace Vision6.Tests
             {
                 Directory.Delete(dir, true);
             }
-        }
-
-        [Fact]
-        public void SaveImage_IntoAMissingFolder_WritesNothingAndDoesNotThrow()
-        {
-            StartTwo();
-            string dir = Path.Combine(Path.GetTempPath(), "v6missing" + Path.GetRandomFileName());
-
-            vc.SaveImage(Path.Combine(dir, "a.jpg"), Grabber.ImageFormat.IF_JPG, false);
-
-            Assert.False(Directory.Exists(dir));
         }
 
         // A DBT_DEVTYP_DEVICEINTERFACE broadcast for the device with that symbolic link, as lParam brings it

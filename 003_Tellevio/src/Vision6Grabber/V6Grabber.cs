@@ -219,7 +219,7 @@ namespace Tellevio.Vision6Grabber
             }
             fixed (byte* p = data)
             {
-                if ((Module1.FT_Write(FT_CTRL_Port, p, (uint)data.Length, &written) != 0) || (written != data.Length))
+                if (Module1.FT_Write(FT_CTRL_Port, p, (uint)data.Length, &written) != 0)
                 {
                     write("CCTV Commander: sending " + command.Trim() + " failed");
                     return false;

@@ -44,7 +44,7 @@ namespace Tellevio.Vision6Grabber
             }
             catch (Exception e)
             {
-                if (WriteLine != null) WriteLine("CheckLicense: " + e.GetType().Name);
+                WriteLine("CheckLicense: " + e.GetType().Name);
                 return false;
             }
             return License != null && String.CompareOrdinal(License, Key) == 0;

@@ -713,7 +713,8 @@ namespace Tellevio.Vision6
                         MyMenu.HighResMode_MKI = true;
                         break;
                     case eDeviceType.DT_WDMv1: //CCU -> geht sowohl mit WDMv1 als auch CCU funktioniert
-                    case eDeviceType.DT_CCUIV: case eDeviceType.DT_CCU41:
+                    case eDeviceType.DT_CCUIV:
+                    case eDeviceType.DT_CCU41:
                         MyMenu.HighResMode_CCU = true;
                         break;
                     default:
@@ -731,7 +732,8 @@ namespace Tellevio.Vision6
                         MyMenu.HighResMode_MKI = false;
                         break;
                     case eDeviceType.DT_WDMv1: //CCU -> geht sowohl mit WDMv1 als auch CCU funktioniert
-                    case eDeviceType.DT_CCUIV: case eDeviceType.DT_CCU41:
+                    case eDeviceType.DT_CCUIV:
+                    case eDeviceType.DT_CCU41:
                         MyMenu.HighResMode_CCU = false;
                         break;
                     default:
@@ -750,7 +752,8 @@ namespace Tellevio.Vision6
             if(Grabber != null)
             switch (Grabber.getControlType())
                     {
-                        case eDeviceType.DT_CCUIV: case eDeviceType.DT_CCU41:
+                        case eDeviceType.DT_CCUIV:
+                        case eDeviceType.DT_CCU41:
                         case eDeviceType.DT_WDMv1:
                             // Hidden rather than Collapsed keeps the layout space of the
                             // high-resolution and PAL/NTSC controls.
