@@ -22,13 +22,17 @@ namespace SetVideoInput
                     {
                         try
                         {
-                            RegistryKey SubKey1 = BaseRegistryKey.OpenSubKey(i.ToString("0000"));
-                            if (string.Compare(SubKey1.GetValue("MatchingDeviceId").ToString(), "usb\\vid_eb1a&pid_2820") == 0)
+                            using (RegistryKey SubKey1 = BaseRegistryKey.OpenSubKey(i.ToString("0000")))
                             {
-                                Console.WriteLine("Device: " + i.ToString());
-                                RegistryKey SubKey2 = SubKey1.OpenSubKey(@"settings\CommonProperties", true);
-                                //write value
-                                SubKey2.SetValue("VideoInput", 3, RegistryValueKind.DWord);
+                                if (string.Compare(SubKey1.GetValue("MatchingDeviceId").ToString(), "usb\\vid_eb1a&pid_2820") == 0)
+                                {
+                                    Console.WriteLine("Device: " + i.ToString());
+                                    using (RegistryKey SubKey2 = SubKey1.OpenSubKey(@"settings\CommonProperties", true))
+                                    {
+                                        //write value
+                                        SubKey2.SetValue("VideoInput", 3, RegistryValueKind.DWord);
+                                    }
+                                }
                             }
                         }
                         catch (Exception ex)
@@ -37,6 +41,7 @@ namespace SetVideoInput
                             Console.WriteLine();
                         }
                     }
+                    BaseRegistryKey.Close();
                 }
                 catch (Exception ex)
                 {
@@ -52,13 +57,17 @@ namespace SetVideoInput
                     {
                         try
                         {
-                            RegistryKey SubKey1 = BaseRegistryKey.OpenSubKey(i.ToString("0000"));
-                            if (string.Compare(SubKey1.GetValue("MatchingDeviceId").ToString(), "usb\\vid_eb1a&pid_2820") == 0)
+                            using (RegistryKey SubKey1 = BaseRegistryKey.OpenSubKey(i.ToString("0000")))
                             {
-                                Console.WriteLine("Device: " + i.ToString());
-                                RegistryKey SubKey2 = SubKey1.OpenSubKey(@"settings\CommonProperties", true);
-                                //write value
-                                SubKey2.SetValue("VideoInput", 3, RegistryValueKind.DWord);
+                                if (string.Compare(SubKey1.GetValue("MatchingDeviceId").ToString(), "usb\\vid_eb1a&pid_2820") == 0)
+                                {
+                                    Console.WriteLine("Device: " + i.ToString());
+                                    using (RegistryKey SubKey2 = SubKey1.OpenSubKey(@"settings\CommonProperties", true))
+                                    {
+                                        //write value
+                                        SubKey2.SetValue("VideoInput", 3, RegistryValueKind.DWord);
+                                    }
+                                }
                             }
                         }
                         catch (Exception ex)
@@ -67,6 +76,7 @@ namespace SetVideoInput
                             Console.WriteLine();
                         }
                     }
+                    BaseRegistryKey.Close();
                 }
                 catch (Exception ex)
                 {

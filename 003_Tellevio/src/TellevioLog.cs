@@ -40,12 +40,14 @@ namespace Tellevio
             }
             try
             {
-                s = new StreamWriter(path + filename, append);
-                for (int i = 0; i < Msg.Count; i++)
+                using (s = new StreamWriter(path + filename, append))
                 {
-                    s.WriteLine(Msg[i]);
+                    for (int i = 0; i < Msg.Count; i++)
+                    {
+                        s.WriteLine(Msg[i]);
+                    }
+                    s.Close();
                 }
-                s.Close();
             }
             catch (Exception e)
             {
@@ -65,9 +67,11 @@ namespace Tellevio
             StreamWriter s = null;
             try
             {
-                s = new StreamWriter(path + filename, true);
-                s.WriteLine(Line);
-                s.Close();
+                using (s = new StreamWriter(path + filename, true))
+                {
+                    s.WriteLine(Line);
+                    s.Close();
+                }
             }
             catch (Exception e)
             {

@@ -45,7 +45,8 @@ namespace VidGrabNoForm
 
         // The device IDs of the listed devices, one a line, without '&' as the component writes them.
         public string VideoDevicesId => string.Join("\n", CaptureDevice.All.ConvertAll(d => d.DeviceID.Replace("&", "")).ToArray());
-        public string VideoDeviceName => Device?.Name ?? "";
+        // The open device's interface name, which VideoControl compares with a removal's dbcc_name.
+        public string VideoDeviceName => Device?.SymbolicLink ?? "";
         public int VideoWidth => VideoSource == TVideoSource.vs_IPCamera ? (timer != null ? 640 : 0) : Format?.Width ?? 0;
         public int VideoHeight => VideoSource == TVideoSource.vs_IPCamera ? (timer != null ? 480 : 0) : Format?.Height ?? 0;
 

@@ -36,6 +36,7 @@ namespace Vision6.Tests
             var dev = new sDevice { IMF = devices[index], index = index, type = type,
                 name = Drawing.GetFriendlyName(devices[index]), SYMBOLIC_LINK = Drawing.GetSymbolicLink(devices[index]) };
             dev.DevicePath = dev.SYMBOLIC_LINK;
+            dev.DeviceID = CaptureDevice.All[index].DeviceID;
             Drawing.FreeDevices(devices);
             return dev;
         }
@@ -203,6 +204,16 @@ namespace Vision6.Tests
             IntPtr inUse = Removal(Integrated.SYMBOLIC_LINK), other = Removal(Cctv.SYMBOLIC_LINK);
             try
             {
+                Assert.True(vc.CheckDeviceLost(inUse));
+                Assert.False(vc.CheckDeviceLost(other));
+
+                // a USB 2 camera runs through the capture component instead of the renderer's preview
+                vc.Stop_Capture();
+                vc.CloseDevice();
+                sDevice usb2 = Device(0, eDeviceType.DT_USB2CamAivion);
+                Assert.NotEqual(IntPtr.Zero, vc.StartCapture(usb2, null, null, null));
+                Marshal.FreeHGlobal(inUse);
+                inUse = Removal(usb2.SYMBOLIC_LINK);
                 Assert.True(vc.CheckDeviceLost(inUse));
                 Assert.False(vc.CheckDeviceLost(other));
             }

@@ -70,6 +70,13 @@ namespace Vision6.Tests
                     Assert.Equal("[\"still\"]", camera.Calls[1].Params);
                     Assert.Equal("[\"in\",\"start\"]", camera.Calls[2].Params);
                 }
+
+                // started again after a stop, it searches and finds the camera again
+                cam.Stop();
+                searchDone.Reset();
+                cam.Start();
+                Assert.True(searchDone.Wait(TimeSpan.FromSeconds(20)), Log());
+                Assert.True(cam.IsConnected(), Log());
             }
             finally
             {

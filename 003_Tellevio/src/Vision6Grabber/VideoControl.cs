@@ -839,7 +839,7 @@ namespace Tellevio.Vision6Grabber
             {
                 string name = new string(&(pDevInf->dbcc_name));
 
-                if (string.Compare(Cam1_CCU_Win81_Preview.VideoDeviceName, name) != 0)
+                if (string.Compare(Cam1_CCU_Win81_Preview.VideoDeviceName, name) == 0)
                 {
                     *pbDeviceLost = 1;
                 }
@@ -857,7 +857,7 @@ namespace Tellevio.Vision6Grabber
                 {
                     string name = new string(&(pDevInf->dbcc_name));
 
-                    if (string.Compare(Cam2_CCU_Win81_Preview.VideoDeviceName, name) != 0)
+                    if (string.Compare(Cam2_CCU_Win81_Preview.VideoDeviceName, name) == 0)
                     {
                         *pbDeviceLost = 1;
                     }
@@ -2546,6 +2546,8 @@ namespace Tellevio.Vision6Grabber
             Cam2_CCU_Win81_Preview.BurstCount = 0;
             Cam2_CCU_Win81_Preview.BurstType = VidGrabNoForm.TFrameCaptureDest.fc_TBitmap;
             Cam2_CCU_Win81_Preview.BurstMode = true;
+
+            Cam2_CCU_Win81_Preview.IPCameraURL = StreamURL;
 
             Cam2_Device_Type = eDeviceType.DT_WLanCam;
 

@@ -95,11 +95,11 @@ namespace Tellevio.Vision6Grabber
 
         public String getCurrentDevice(byte Camid)
         {
-            if (Camid == 1 && currentDevice_1 >= 0 && currentDevice_1 < DeviceList.Count && IsLicense)
+            if (IsLicense && Camid == 1 && currentDevice_1 >= 0 && currentDevice_1 < DeviceList.Count)
             {
                 return DeviceList[currentDevice_1].name;
             }
-            if (Camid == 2 && currentDevice_2 >= 0 && currentDevice_2 < DeviceList.Count && IsLicense)
+            if (IsLicense && Camid == 2 && currentDevice_2 >= 0 && currentDevice_2 < DeviceList.Count)
             {
                 return DeviceList[currentDevice_2].name;
             }
@@ -110,14 +110,14 @@ namespace Tellevio.Vision6Grabber
         {
             List<String> tmp = null;
             tmp = new List<string>();
-            if (Camid == 1)
+            if (Camid == 1 && IsLicense)
             {
                 foreach (sSubtype st in Subtypes_1)
                 {
                     tmp.Add(st.ToString());
                 }
             }
-            else if (Camid == 2)
+            else if (Camid == 2 && IsLicense)
             {
                 foreach (sSubtype st in Subtypes_2)
                 {
@@ -209,7 +209,7 @@ namespace Tellevio.Vision6Grabber
             C2 = null;
             S1 = null;
             S2 = null;
-            if (currentDevice_1 >= 0 && currentDevice_1 < DeviceList.Count && IsLicense)
+            if (IsLicense && currentDevice_1 >= 0 && currentDevice_1 < DeviceList.Count)
             {
                 C1 = DeviceList[currentDevice_1];
                 if (currentSubtype_1 >= 0 && currentSubtype_1 < Subtypes_1.Count)
@@ -234,7 +234,7 @@ namespace Tellevio.Vision6Grabber
         {
             sDevice tmp = null;
             tmp = null;
-            if (currentDevice_1 >= 0 && currentDevice_1 < DeviceList.Count)
+            if (IsLicense && currentDevice_1 >= 0 && currentDevice_1 < DeviceList.Count)
             {
                 tmp = DeviceList[currentDevice_1];
 
@@ -243,7 +243,7 @@ namespace Tellevio.Vision6Grabber
                     return true;
                 }
             }
-            if (currentDevice_2 >= 0 && currentDevice_2 < DeviceList.Count)
+            if (IsLicense && currentDevice_2 >= 0 && currentDevice_2 < DeviceList.Count)
             {
                 tmp = DeviceList[currentDevice_2];
 

@@ -242,18 +242,22 @@ namespace Tellevio.Vision6Grabber
                     {
                         SearchNetworkTimer.Dispose();
                     }
+                    SearchNetworkTimer = null;
 
-                    MyWlanInterface.WlanNotification -= OnWlanNotification;
-                    MyWlanInterface.WlanConnectionNotification -= OnWlanConnectionNotification;
+                    if (MyWlanInterface != null)
+                    {
+                        MyWlanInterface.WlanNotification -= OnWlanNotification;
+                        MyWlanInterface.WlanConnectionNotification -= OnWlanConnectionNotification;
 
-                    try
-                    {
-                        MyWlanInterface.Disconnect();
-                    }
-                    catch (Exception ex1)
-                    {
-                        disconnectException = ex1;
-                        WriteLine("Tellevio.Wireless: failed to Disconnect " + disconnectException.ToString());
+                        try
+                        {
+                            MyWlanInterface.Disconnect();
+                        }
+                        catch (Exception ex1)
+                        {
+                            disconnectException = ex1;
+                            WriteLine("Tellevio.Wireless: failed to Disconnect " + disconnectException.ToString());
+                        }
                     }
 
                     MyWlanInterface = null;
@@ -262,6 +266,7 @@ namespace Tellevio.Vision6Grabber
                     {
                         ((IDisposable)MyWlanClient).Dispose();
                     }
+                    MyWlanClient = null;
 
                 }
 
@@ -830,17 +835,21 @@ namespace Tellevio.Vision6Grabber
 
             responsebuf = new byte[51201];
 
-            while (true)
+            // each socket is read until it is closed after its search; the worker ends when all are closed
+            int open = MySockets.Count;
+            while (open > 0)
             {
-                try
+                open = 0;
+                foreach (Socket s in MySockets)
                 {
-                    foreach (Socket s in MySockets)
+                    try
                     {
                         MySocket = s;
 
                         senderEP = new IPEndPoint(IPAddress.Any, 0);
 
                         bytesIn = MySocket.ReceiveFrom(responsebuf, ref senderEP);
+                        open++;
 
                         encoding = new UTF8Encoding();
                         url = ParseSsdpResponse(responsebuf, bytesIn);
@@ -851,15 +860,16 @@ namespace Tellevio.Vision6Grabber
                         }
 
                     }
-                }
-                catch (SocketException SEX)
-                {
-                    socketEx = SEX;
+                    catch (SocketException SEX)
+                    {
+                        socketEx = SEX;
 
-                    WriteLine("Locking for WirelessCam BGworker Exeption: " + socketEx.Message);
-                    WriteLine("Type: " + socketEx.GetType().ToString());
-
-                    break;
+                        WriteLine("Locking for WirelessCam BGworker Exeption: " + socketEx.Message);
+                        WriteLine("Type: " + socketEx.GetType().ToString());
+                    }
+                    catch (ObjectDisposedException)
+                    {
+                    }
                 }
             }
 
@@ -962,8 +972,16 @@ namespace Tellevio.Vision6Grabber
             foreach (Socket OnSocket in MySockets)
             {
                 TmpSocket = OnSocket;
-                TmpSocket.SendTo(sendbuf, multicastEp);//UDP muticast available
-                System.Threading.Thread.Sleep(1000);
+                try
+                {
+                    TmpSocket.SendTo(sendbuf, multicastEp);//UDP muticast available
+                    System.Threading.Thread.Sleep(1000);
+                }
+                catch (SocketException ex)
+                {
+                    requestEx = ex;
+                    WriteLine("Locking for WirelessCam send Exeption: " + requestEx.Message);
+                }
                 TmpSocket.Close();
             }
 
