@@ -155,8 +155,8 @@ namespace Tellevio.Vision6
             L_ROMVerison.Content = MyCamSettings.ROMVersion.ToString("X4");
             L_ModelTyp.Content = MyCamSettings.ModellTyp.ToString("X4");
 
-            Sl_Zoom.Value = MyCamSettings.ZoomPosition;
             cB_DigitalZoom.IsChecked = MyCamSettings.DigitalZoom;
+            Sl_Zoom.Value = MyCamSettings.ZoomPosition;
             // True means Combine and false means Separate. RB_DZ_Mode_Checked sends 1 and 0 in the
             // same sense, and saving stores the same bool.
             if (MyCamSettings.DigitalZoomMode == true)
@@ -924,7 +924,7 @@ namespace Tellevio.Vision6
         /// </summary>
         private void CB_CamID_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
-            if (this.initDone == true)
+            if (this.initDone == true && CB_CamID.SelectedValue != null)
             {
                 if ((WE_CamType)CB_CamID.SelectedValue == WE_CamType.Neu)
                 {
@@ -953,9 +953,9 @@ namespace Tellevio.Vision6
             if (this.initDone == true)
             {
                 UInt16 wert = 0;
-                // TryParse reads decimal digits only. Text that is not a number from 0 to 65535
-                // writes nothing and shows no message.
-                if (UInt16.TryParse(TB_CamID.Text, out wert))
+                // The ID is read as hex, as the box shows it. Text that is not a hex number from 0
+                // to FFFF writes nothing and shows no message.
+                if (UInt16.TryParse(TB_CamID.Text, System.Globalization.NumberStyles.HexNumber, null, out wert))
                 {
                     MyGrabber.WriteCamID(wert);
                 }
@@ -985,7 +985,7 @@ namespace Tellevio.Vision6
 
                     // FileMode.Open fails for a missing file. Every error, including an unreadable
                     // profile, ends in the message box below.
-                    System.IO.Stream stream = new System.IO.FileStream(openProfilDialog.FileName, System.IO.FileMode.Open);
+                    using System.IO.Stream stream = new System.IO.FileStream(openProfilDialog.FileName, System.IO.FileMode.Open);
 
                     CamProfil = (Tellevio_CamProfil)serializer.Deserialize(stream);
                     stream.Close();
@@ -1062,12 +1062,12 @@ namespace Tellevio.Vision6
                     CamProfil.BGainPosition = Convert.ToByte(Sl_BGain.Value);
                     CamProfil.BrightPosition = Convert.ToByte(Sl_Bright.Value);
 
-                    // For Neu the typed ID is saved. If it does not parse as decimal, the earlier
+                    // For Neu the typed ID is saved. If it does not parse as hex, the earlier
                     // CamID stays in the profile.
                     if ((WE_CamType)CB_CamID.SelectedValue == WE_CamType.Neu)
                     {
                         TMP = 0;
-                        if (UInt16.TryParse(TB_CamID.Text, out TMP))
+                        if (UInt16.TryParse(TB_CamID.Text, System.Globalization.NumberStyles.HexNumber, null, out TMP))
                         {
                             CamProfil.CamID = TMP;
                         }

@@ -93,7 +93,7 @@ namespace Tellevio.Vision6
             {
                 System.Xml.Serialization.XmlSerializer reader =
                     new System.Xml.Serialization.XmlSerializer(typeof(Vision6_Hotkeys));
-                System.IO.Stream reads = new System.IO.FileStream(Filename, System.IO.FileMode.Open);
+                using System.IO.Stream reads = new System.IO.FileStream(Filename, System.IO.FileMode.Open);
                 MyHotkeys = (Vision6_Hotkeys)reader.Deserialize(reads);
                 reads.Close();
                 WriteLine("Load Hotkeys done");

@@ -57,8 +57,8 @@ namespace Tellevio.Vision6
             List<HardwareDetails> USB_Devices = new List<HardwareDetails>();
             try
             {
-                ManagementObjectSearcher mos = new ManagementObjectSearcher("Select * from Win32_PnPEntity");
-                ManagementObjectCollection items = mos.Get();
+                using ManagementObjectSearcher mos = new ManagementObjectSearcher("Select * from Win32_PnPEntity");
+                using ManagementObjectCollection items = mos.Get();
                 foreach (ManagementObject mo in items)
                 {
                     try
@@ -409,13 +409,13 @@ namespace Tellevio.Vision6
         private void AutoFocus_On_Off()
         {
             ImageSourceConverter ISC = new ImageSourceConverter();
-            ImageSource NeuesBild = (ImageSource)ISC.ConvertFromString("pack://application:,,/Images/af_off.png");
+            ImageSource NeuesBild = (ImageSource)ISC.ConvertFromString("pack://application:,,,/Images/af_off.png");
 
             // The icon starts as "off" and is switched to "on" only when ChangeAutoFocus reports
             // that autofocus is now on, so the button shows the resulting state.
             if (MyMenu.ChangeAutoFocus())
             {
-                NeuesBild = (ImageSource)ISC.ConvertFromString("pack://application:,,/Images/af_on.png");
+                NeuesBild = (ImageSource)ISC.ConvertFromString("pack://application:,,,/Images/af_on.png");
 
             }
             Image Bild = new Image();
@@ -431,7 +431,7 @@ namespace Tellevio.Vision6
         private void AutoFocus_One_Push()
         {
             ImageSourceConverter ISC = new ImageSourceConverter();
-            ImageSource NeuesBild = (ImageSource)ISC.ConvertFromString("pack://application:,,/Images/af_on.png");
+            ImageSource NeuesBild = (ImageSource)ISC.ConvertFromString("pack://application:,,,/Images/af_on.png");
 
             // The icon shows "on" for the length of AutoFocus_Timer. Its tick switches autofocus
             // and the icon back off and sets Value_Change, which is not set here. Stop before
@@ -464,7 +464,7 @@ namespace Tellevio.Vision6
                 InitAutofocus = false;
                 WriteLine.Invoke("Start initFocus");
                 ImageSourceConverter ISC = new ImageSourceConverter();
-                ImageSource NeuesBild = (ImageSource)ISC.ConvertFromString("pack://application:,,/Images/af_on.png");
+                ImageSource NeuesBild = (ImageSource)ISC.ConvertFromString("pack://application:,,,/Images/af_on.png");
 
                 MyMenu.ChangeAutoFocus(1, true);
                 MyMenu.ChangeAutoFocus(2, true);
@@ -481,7 +481,7 @@ namespace Tellevio.Vision6
             {
                 AutoFocus_Init_Timer.Stop();
                 ImageSourceConverter ISC = new ImageSourceConverter();
-                ImageSource NeuesBild = (ImageSource)ISC.ConvertFromString("pack://application:,,/Images/af_off.png");
+                ImageSource NeuesBild = (ImageSource)ISC.ConvertFromString("pack://application:,,,/Images/af_off.png");
                 MyMenu.ChangeAutoFocus(1, false);
                 MyMenu.ChangeAutoFocus(2, false);
 
@@ -502,7 +502,7 @@ namespace Tellevio.Vision6
         {
             AutoFocus_Timer.Stop();
             ImageSourceConverter ISC = new ImageSourceConverter();
-            ImageSource NeuesBild = (ImageSource)ISC.ConvertFromString("pack://application:,,/Images/af_off.png");
+            ImageSource NeuesBild = (ImageSource)ISC.ConvertFromString("pack://application:,,,/Images/af_off.png");
 
             MyMenu.ChangeAutoFocus(false);
 
@@ -596,11 +596,11 @@ namespace Tellevio.Vision6
                 ImageSource NeuesBild;
                 if (MyMenu.Read_Line_On_Off)
                 {
-                    NeuesBild = (ImageSource)ISC.ConvertFromString("pack://application:,,/Images/move on.png");
+                    NeuesBild = (ImageSource)ISC.ConvertFromString("pack://application:,,,/Images/move on.png");
                 }
                 else
                 {
-                    NeuesBild = (ImageSource)ISC.ConvertFromString("pack://application:,,/Images/move off.png");
+                    NeuesBild = (ImageSource)ISC.ConvertFromString("pack://application:,,,/Images/move off.png");
                 }
 
                 Image Bild = new Image();
@@ -1122,7 +1122,7 @@ namespace Tellevio.Vision6
                 if (MyMenu.isAutoFocus())
                 { 
                     ImageSourceConverter ISC = new ImageSourceConverter();
-                    ImageSource NeuesBild = (ImageSource)ISC.ConvertFromString("pack://application:,,/Images/af_on.png");
+                    ImageSource NeuesBild = (ImageSource)ISC.ConvertFromString("pack://application:,,,/Images/af_on.png");
                     Image Bild = new Image();
                     Bild.Stretch = Stretch.Fill;
                     Bild.Source = NeuesBild;

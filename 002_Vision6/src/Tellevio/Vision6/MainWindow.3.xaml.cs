@@ -816,11 +816,11 @@ namespace Tellevio.Vision6
         {
             if(Init_Done)
             {
-                System.Windows.Media.ImageSource imgSoure = (System.Windows.Media.ImageSource)new System.Windows.Media.ImageSourceConverter().ConvertFromString("pack://application:,,/Images/af_off.png");
+                System.Windows.Media.ImageSource imgSoure = (System.Windows.Media.ImageSource)new System.Windows.Media.ImageSourceConverter().ConvertFromString("pack://application:,,,/Images/af_off.png");
                 // The button picture is swapped only after ChangeAutoFocus returns. If that call
                 // throws, the old picture stays.
                 MyMenu.ChangeAutoFocus(true);
-                imgSoure = (System.Windows.Media.ImageSource)new System.Windows.Media.ImageSourceConverter().ConvertFromString("pack://application:,,/Images/af_on.png");
+                imgSoure = (System.Windows.Media.ImageSource)new System.Windows.Media.ImageSourceConverter().ConvertFromString("pack://application:,,,/Images/af_on.png");
                 System.Windows.Controls.Image image2 = new System.Windows.Controls.Image();
                 image2.Stretch = System.Windows.Media.Stretch.Fill;
                 image2.Source = imgSoure;
@@ -831,7 +831,7 @@ namespace Tellevio.Vision6
         {
             if(Init_Done)
             {
-                System.Windows.Media.ImageSource imgSoure = (System.Windows.Media.ImageSource)new System.Windows.Media.ImageSourceConverter().ConvertFromString("pack://application:,,/Images/af_off.png");
+                System.Windows.Media.ImageSource imgSoure = (System.Windows.Media.ImageSource)new System.Windows.Media.ImageSourceConverter().ConvertFromString("pack://application:,,,/Images/af_off.png");
                 MyMenu.ChangeAutoFocus(false);
 
                 System.Windows.Controls.Image image2 = new System.Windows.Controls.Image();

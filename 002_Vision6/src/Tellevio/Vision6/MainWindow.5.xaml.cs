@@ -44,6 +44,8 @@ namespace Tellevio.Vision6
             {
                 case e_Splitscreen_Position.Ss_Off:
                     ShowSplitScreen(e_Splitscreen_Position.Ss_Full);
+                    // Where Full is turned into Off, the cycle goes on with Top.
+                    if (SplitScreen_Position == e_Splitscreen_Position.Ss_Off) { ShowSplitScreen(e_Splitscreen_Position.Ss_Top); }
 
                     break;
 
@@ -116,7 +118,7 @@ namespace Tellevio.Vision6
             {
                 // A software overlay outside isWindwos8_1 allows no full screen view, so Full and
                 // SecFull become Ss_Off. From Ss_Off the cycle then asks for Full, gets Off and
-                // returns, so the button leaves the view off on such a system.
+                // goes on with Top.
                 if (!isWindwos8_1)
                 {
                     if ((p_Pos == e_Splitscreen_Position.Ss_Full) || (p_Pos == e_Splitscreen_Position.Ss_SecFull))
@@ -309,10 +311,11 @@ namespace Tellevio.Vision6
                         break;
                 }
 
-                // The overlay is enabled only after its position and size are set. Assigning
-                // PiP_Size and KameraTeilung to themselves re-runs their setters so the current
-                // values are applied to the new layout.
-                if (SplitScreen_Position != e_Splitscreen_Position.Ss_Off)
+                // The overlay is enabled only after its position and size are set; a SecFull that
+                // switched it off above keeps it off. Assigning PiP_Size and KameraTeilung to
+                // themselves re-runs their setters so the current values are applied to the new
+                // layout.
+                if (SplitScreen_Position != e_Splitscreen_Position.Ss_Off && (SplitScreen_Position != e_Splitscreen_Position.Ss_SecFull || Grabber.IsMultiMonitorOverlaySupported()))
                 {
                     Grabber.EnableOverlay(true);
                     MyMenu.PiP_Size = MyMenu.PiP_Size;
@@ -866,7 +869,14 @@ namespace Tellevio.Vision6
 
                     LisViewAdd(@"start dotNetFx45_Full_x86_x64.exe");
 
-                    Process.Start(info);
+                    try
+                    {
+                        Process.Start(info);
+                    }
+                    catch (SystemException e)
+                    {
+                        LisViewAdd(e.ToString());
+                    }
                 }
                 return;
             }
@@ -1038,7 +1048,7 @@ namespace Tellevio.Vision6
             //AF Symbol erstellen
             ImageSourceConverter ic = new ImageSourceConverter();
 
-            var io = ic.ConvertFromString("pack://application:,,/Images/AF.png") as ImageSource;
+            var io = ic.ConvertFromString("pack://application:,,,/Images/AF.png") as ImageSource;
 
             Image _imageSource = new Image();
             _imageSource.Stretch = System.Windows.Media.Stretch.Fill;

@@ -722,6 +722,7 @@ namespace Tellevio.Vision6
                     DeviceInterfaceFilter = System.Runtime.InteropServices.Marshal.AllocHGlobal(StructureSize);
                     System.Runtime.InteropServices.Marshal.StructureToPtr(DeviceNotificationMsg, DeviceInterfaceFilter, true);
                     deviceNotificationHandle = Device_Message.RegisterDeviceNotification(hwndSource.Handle, DeviceInterfaceFilter, Device_Message.DEVICE_NOTIFY_WINDOW_HANDLE);
+                    System.Runtime.InteropServices.Marshal.FreeHGlobal(DeviceInterfaceFilter);
 
                     ZoomTextMsg = Device_Message.RegisterWindowMessage(Device_Message.ZTSTATECHANGEMSG);
 
@@ -935,7 +936,7 @@ namespace Tellevio.Vision6
         {
             get
             {
-                return System.Drawing.Icon.ExtractAssociatedIcon(System.Reflection.Assembly.GetEntryAssembly().ManifestModule.Name);
+                return System.Drawing.Icon.ExtractAssociatedIcon(System.Reflection.Assembly.GetEntryAssembly().Location);
             }
         }
 

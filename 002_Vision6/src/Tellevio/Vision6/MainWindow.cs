@@ -292,7 +292,9 @@ namespace Tellevio.Vision6
                     System.Windows.Forms.DialogResult SavePicResults = Dlg.ShowDialog();
                     if (SavePicResults == System.Windows.Forms.DialogResult.OK)
                     {
-                        this.Grabber.SaveImage(Dlg.FileName, this.MyMenu.Save_Image_Format, false);
+                        // The file type chosen in the dialog gives the format, in the filter's order.
+                        Vision6Grabber.Grabber.ImageFormat[] DlgFormat = { Vision6Grabber.Grabber.ImageFormat.IF_PNG, Vision6Grabber.Grabber.ImageFormat.IF_BMP, Vision6Grabber.Grabber.ImageFormat.IF_JPG };
+                        this.Grabber.SaveImage(Dlg.FileName, DlgFormat[Dlg.FilterIndex - 1], false);
 
                         // Aufnahme Sound abspielen
                         if (this.MyMenu.CamSound)
@@ -497,10 +499,10 @@ namespace Tellevio.Vision6
         {
             this.ShowSplitScreen(e_Splitscreen_Position.Ss_Off);
             ImageSourceConverter isc = new ImageSourceConverter();
-            ImageSource img = (ImageSource)isc.ConvertFromString("pack://application:,,/Images/af_off.png");
+            ImageSource img = (ImageSource)isc.ConvertFromString("pack://application:,,,/Images/af_off.png");
             if (this.MyMenu.isAutoFocus())
             {
-                img = (ImageSource)isc.ConvertFromString("pack://application:,,/Images/af_on.png");
+                img = (ImageSource)isc.ConvertFromString("pack://application:,,,/Images/af_on.png");
             }
             Image EingabeValueView = new Image();
             EingabeValueView.Stretch = Stretch.Fill;
@@ -634,11 +636,11 @@ namespace Tellevio.Vision6
 
             if (this.MyMenu.Read_Line_On_Off)
             {
-                img = (ImageSource)isc.ConvertFromString("pack://application:,,/Images/move on.png");
+                img = (ImageSource)isc.ConvertFromString("pack://application:,,,/Images/move on.png");
             }
             else
             {
-                img = (ImageSource)isc.ConvertFromString("pack://application:,,/Images/move off.png");
+                img = (ImageSource)isc.ConvertFromString("pack://application:,,,/Images/move off.png");
             }
             EingabeValueView = new Image();
             EingabeValueView.Stretch = Stretch.Fill;

@@ -300,23 +300,22 @@ namespace Tellevio.Vision6
 
 
                 LisViewAdd("Audio-,Video- & Gamecontroller");
-                Microsoft.Win32.RegistryKey cclass;
                 try
                 {
-                    cclass = Microsoft.Win32.Registry.LocalMachine.OpenSubKey(@"SYSTEM\CurrentControlSet\Control\Class\{4D36E96C-E325-11CE-BFC1-08002BE10318}");
+                    using Microsoft.Win32.RegistryKey cclass = Microsoft.Win32.Registry.LocalMachine.OpenSubKey(@"SYSTEM\CurrentControlSet\Control\Class\{4D36E96C-E325-11CE-BFC1-08002BE10318}");
                     for (int i = 0; i < cclass.SubKeyCount - 1; i++)
                     {
                         try
                         {
                             // Class subkeys are named by four-digit indexes, so 7 becomes "0007".
-                            Microsoft.Win32.RegistryKey s1 = cclass.OpenSubKey(i.ToString("0000"));
+                            using Microsoft.Win32.RegistryKey s1 = cclass.OpenSubKey(i.ToString("0000"));
 
                             // A missing MatchingDeviceId makes GetValue return null, so ToString
                             // throws a NullReferenceException. It is a SystemException, so the
                             // inner catch logs it and the loop goes on with the next subkey.
                             if (string.Compare(s1.GetValue("MatchingDeviceId").ToString(), @"usb\vid_eb1a&pid_2820") == 0)
                             {
-                                Microsoft.Win32.RegistryKey s3 = s1.OpenSubKey(@"settings\CommonProperties");
+                                using Microsoft.Win32.RegistryKey s3 = s1.OpenSubKey(@"settings\CommonProperties");
 
                                 Object oValue = s3.GetValue("VideoInput");
 
@@ -352,16 +351,16 @@ namespace Tellevio.Vision6
                 LisViewAdd("Bildverarbeitungsgeräte");
                 try
                 {
-                    cclass = Microsoft.Win32.Registry.LocalMachine.OpenSubKey(@"SYSTEM\CurrentControlSet\Control\Class\{6BDD1FC6-810F-11D0-BEC7-08002BE2092F}");
+                    using Microsoft.Win32.RegistryKey cclass = Microsoft.Win32.Registry.LocalMachine.OpenSubKey(@"SYSTEM\CurrentControlSet\Control\Class\{6BDD1FC6-810F-11D0-BEC7-08002BE2092F}");
                     for (int i = 0; i < cclass.SubKeyCount - 1; i++)
                     {
                         try
                         {
-                            Microsoft.Win32.RegistryKey s1 = cclass.OpenSubKey(i.ToString("0000"));
+                            using Microsoft.Win32.RegistryKey s1 = cclass.OpenSubKey(i.ToString("0000"));
 
                             if (string.Compare(s1.GetValue("MatchingDeviceId").ToString(), @"usb\vid_eb1a&pid_2820") == 0)
                             {
-                                Microsoft.Win32.RegistryKey s3 = s1.OpenSubKey(@"settings\CommonProperties");
+                                using Microsoft.Win32.RegistryKey s3 = s1.OpenSubKey(@"settings\CommonProperties");
 
                                 Object oValue = s3.GetValue("VideoInput");
 
@@ -406,7 +405,14 @@ namespace Tellevio.Vision6
                     info.Verb = "runas";
                     info.FileName = "SetVideoInput.exe";
                     LisViewAdd("start SetVideoInput.exe");
-                    System.Diagnostics.Process.Start(info);
+                    try
+                    {
+                        System.Diagnostics.Process.Start(info);
+                    }
+                    catch (SystemException e)
+                    {
+                        LisViewAdd(e.ToString());
+                    }
                     return false;
                 }
             }

@@ -322,7 +322,7 @@ namespace Tellevio.Vision6
             try
             {
                 XmlSerializer serializer = new XmlSerializer(typeof(Tellevio_Vision6));
-                Stream reader = new FileStream(MyOptionsPath, FileMode.Open);
+                using Stream reader = new FileStream(MyOptionsPath, FileMode.Open);
                 // With XmlResolver null, the reader does not fetch external DTDs or entities.
                 MyOptions = (Tellevio_Vision6)serializer.Deserialize(XmlReader.Create(reader, new XmlReaderSettings { XmlResolver = null }));
                 reader.Close();
@@ -572,7 +572,7 @@ namespace Tellevio.Vision6
             try
             {
                 XmlSerializer serializer = new XmlSerializer(typeof(Tellevio_Vision6));
-                Stream reader = new FileStream(MyOptionsPath, FileMode.Open);
+                using Stream reader = new FileStream(MyOptionsPath, FileMode.Open);
                 MyOptions = (Tellevio_Vision6)serializer.Deserialize(XmlReader.Create(reader, new XmlReaderSettings { XmlResolver = null }));
                 reader.Close();
 
@@ -3562,7 +3562,7 @@ namespace Tellevio.Vision6
                             p_Korrektur = item.PseudoColor_Options.Correction;
                             if (p_Korrektur)
                             {
-                                Grabber.SendVideoCommand(1, Vision6Grabber.eVideoCommand.VC_Correction, 1);
+                                Grabber.SendVideoCommand(1, Vision6Grabber.eVideoCommand.VC_Correction, 4);
                             }
                             else
                             {
@@ -3626,7 +3626,7 @@ namespace Tellevio.Vision6
                             p_Cam2_Korrektur = item.Cam2_PseudoColor_Options.Correction;
                             if (p_Cam2_Korrektur)
                             {
-                                Grabber.SendVideoCommand(2, Vision6Grabber.eVideoCommand.VC_Correction, 1);
+                                Grabber.SendVideoCommand(2, Vision6Grabber.eVideoCommand.VC_Correction, 4);
                             }
                             else
                             {
@@ -3696,7 +3696,7 @@ namespace Tellevio.Vision6
                             p_Korrektur = item.PseudoColor_Options.Correction;
                             if (p_Korrektur)
                             {
-                                Grabber.SendVideoCommand(Vision6Grabber.eVideoCommand.VC_Correction, 1);
+                                Grabber.SendVideoCommand(Vision6Grabber.eVideoCommand.VC_Correction, 4);
                             }
                             else
                             {
@@ -4229,7 +4229,7 @@ namespace Tellevio.Vision6
                 #region Schwelle
                 case e_Menupos.Schwelle:
                     PB_OSD.Minimum = 0;
-                    PB_OSD.Maximum = 255;
+                    PB_OSD.Maximum = Schwelle_OSD_max;
                     if (p_DeviceID > 1 && Grabber.is2PreviewSystem() == true)
                     {
                         erg = Cam2_Schwelle;
@@ -4554,7 +4554,7 @@ namespace Tellevio.Vision6
                 Cam2_BackGroundColor = ColorBack;
 
                 Grabber.setColor(Cam2_ForeGroundColor, Cam2_BackGroundColor);
-                if (Modus == e_Modus.Falschfarbe)
+                if (Cam2_Modus == e_Modus.Falschfarbe)
                 {
                     Read_Line.Stroke = new System.Windows.Media.SolidColorBrush(System.Windows.Media.Color.FromArgb(Cam2_ForeGroundColor.A, Cam2_ForeGroundColor.R, Cam2_ForeGroundColor.G, Cam2_ForeGroundColor.B));
                 }
@@ -4630,7 +4630,7 @@ namespace Tellevio.Vision6
                 Cam2_BackGroundColor = ColorBack;
 
                 Grabber.setColor(2, Cam2_ForeGroundColor, Cam2_BackGroundColor);
-                if (Modus == e_Modus.Falschfarbe)
+                if (Cam2_Modus == e_Modus.Falschfarbe)
                 {
                     Read_Line.Stroke = new System.Windows.Media.SolidColorBrush(System.Windows.Media.Color.FromArgb(Cam2_ForeGroundColor.A, Cam2_ForeGroundColor.R, Cam2_ForeGroundColor.G, Cam2_ForeGroundColor.B));
                 }

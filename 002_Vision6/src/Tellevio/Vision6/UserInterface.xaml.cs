@@ -548,8 +548,10 @@ namespace Tellevio.Vision6
                 InstallLocation += "\\Hilfe.pdf";
                 Process.Start(InstallLocation);
             }
-            catch (SystemException)
-            { }
+            catch (SystemException ex)
+            {
+                MessageBox.Show(ex.Message, "Vision6", MessageBoxButton.OK, MessageBoxImage.Hand);
+            }
         }
     }
 }

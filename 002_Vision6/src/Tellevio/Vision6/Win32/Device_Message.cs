@@ -10,7 +10,7 @@ namespace Tellevio.Vision6.Win32
         public const Int32 DEVICE_NOTIFY_WINDOW_HANDLE = 0;
         public const Int32 DEVICE_NOTIFY_ALL_INTERFACE_CLASSES = 4;		            // DEVICE_NOTIFY_ALL_INTERFACE_CLASSES
         public const Int32 SERVICE_CONTROL_STOP = 1;		                            // SERVICE_CONTROL_STOP
-        public const Int32 SERVICE_CONTROL_DEVICEEVENT = 17;		                    // SERVICE_CONTROL_DEVICEEVENT
+        public const Int32 SERVICE_CONTROL_DEVICEEVENT = 11;		                    // SERVICE_CONTROL_DEVICEEVENT
         public const Int32 SERVICE_CONTROL_SHUTDOWN = 5;		                        // SERVICE_CONTROL_SHUTDOWN
         public const Int32 DBT_DEVTYP_DEVICEINTERFACE = 5;		                        // dbch_devicetype
         public const Int32 DBT_DEVTYP_HANDLE = 6;		                                // DBT_DEVTYP_HANDLE
@@ -102,7 +102,7 @@ namespace Tellevio.Vision6.Win32
             public IntPtr dbch_handle;
             public IntPtr dbch_hdevnotify;
             public Guid dbch_eventguid;
-            public Int64 dbch_nameoffset;
+            public Int32 dbch_nameoffset;
             public byte dbch_data;
             public byte dbch_data1;
         }

@@ -99,6 +99,12 @@ namespace Tellevio.Vision6.Win32
         [DllImport("kernel32.dll")]
         private static extern UInt32 SetThreadExecutionState(UInt32 esFlags);
 
+        /// <summary>
+        /// Closes a power request handle.
+        /// </summary>
+        [DllImport("kernel32.dll")]
+        private static extern bool CloseHandle(IntPtr hObject);
+
         #endregion
 
         #region Externals
@@ -202,6 +208,7 @@ namespace Tellevio.Vision6.Win32
                 // The old request is cleared before a new one is created, so calling this twice
                 // does not leave an extra request active.
                 PowerClearRequest(currentStandbyPowerRequest, PowerRequestType.PowerRequestSystemRequired);
+                CloseHandle(currentStandbyPowerRequest);
                 currentStandbyPowerRequest = IntPtr.Zero;
             }
 
@@ -241,6 +248,7 @@ namespace Tellevio.Vision6.Win32
             if (!success)
             {
                 // The field is reset on failure so that EnableStandby later skips the clear.
+                CloseHandle(currentStandbyPowerRequest);
                 currentStandbyPowerRequest = IntPtr.Zero;
                 int errorCode = Marshal.GetLastWin32Error();
                 if (errorCode != 0)
@@ -263,6 +271,7 @@ namespace Tellevio.Vision6.Win32
             if (currentStandbyPowerRequest != IntPtr.Zero)
             {
                 bool success = PowerClearRequest(currentStandbyPowerRequest, PowerRequestType.PowerRequestSystemRequired);
+                CloseHandle(currentStandbyPowerRequest);
 
                 // Handle errors and undo everything we've done so far
                 if (!success)
@@ -298,6 +307,7 @@ namespace Tellevio.Vision6.Win32
                 // Same rule as for standby: clear the old display request before creating a new
                 // one.
                 PowerClearRequest(currentDisplayPowerRequest, PowerRequestType.PowerRequestDisplayRequired);
+                CloseHandle(currentDisplayPowerRequest);
                 currentDisplayPowerRequest = IntPtr.Zero;
             }
 
@@ -333,6 +343,7 @@ namespace Tellevio.Vision6.Win32
             if (!success)
             {
                 // The field is reset on failure so that EnableDisplayOff later skips the clear.
+                CloseHandle(currentDisplayPowerRequest);
                 currentDisplayPowerRequest = IntPtr.Zero;
                 int errorCode = Marshal.GetLastWin32Error();
                 if (errorCode != 0)
@@ -355,6 +366,7 @@ namespace Tellevio.Vision6.Win32
             if (currentDisplayPowerRequest != IntPtr.Zero)
             {
                 bool success = PowerClearRequest(currentDisplayPowerRequest, PowerRequestType.PowerRequestDisplayRequired);
+                CloseHandle(currentDisplayPowerRequest);
 
                 // Handle errors and undo everything we've done so far
                 if (!success)
