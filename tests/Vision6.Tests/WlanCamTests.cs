@@ -11,8 +11,13 @@ using Xunit;
 
 namespace Vision6.Tests
 {
+    [CollectionDefinition(nameof(WlanCamTests), DisableParallelization = true)]
+    public class WlanCamCollection { }
+
     // WLANCam against the WLAN stand-in (the camera's network is in stubs/wlan-networks.txt) and the stand-in camera,
-    // whose SSDP search goes to a loopback port instead of the multicast address.
+    // whose SSDP search goes to a loopback port instead of the multicast address. WLANCam listens for the camera's
+    // answer for one second, so these tests run alone, not beside the other classes.
+    [Collection(nameof(WlanCamTests))]
     public class WlanCamTests
     {
         const string CameraName = "WLAN stand-in camera";
