@@ -22,15 +22,15 @@ namespace SetVideoInput
                     {
                         try
                         {
-                            using (RegistryKey SubKey1 = BaseRegistryKey.OpenSubKey(i.ToString("0000")))
+                            using (RegistryKey DeviceKey = BaseRegistryKey.OpenSubKey(i.ToString("0000")))
                             {
-                                if (string.Compare(SubKey1.GetValue("MatchingDeviceId").ToString(), "usb\\vid_eb1a&pid_2820") == 0)
+                                if (string.Compare(DeviceKey.GetValue("MatchingDeviceId").ToString(), "usb\\vid_eb1a&pid_2820") == 0)
                                 {
                                     Console.WriteLine("Device: " + i.ToString());
-                                    using (RegistryKey SubKey2 = SubKey1.OpenSubKey(@"settings\CommonProperties", true))
+                                    using (RegistryKey CommonPropertiesKey = DeviceKey.OpenSubKey(@"settings\CommonProperties", true))
                                     {
                                         //write value
-                                        SubKey2.SetValue("VideoInput", 3, RegistryValueKind.DWord);
+                                        CommonPropertiesKey.SetValue("VideoInput", 3, RegistryValueKind.DWord);
                                     }
                                 }
                             }
@@ -57,15 +57,15 @@ namespace SetVideoInput
                     {
                         try
                         {
-                            using (RegistryKey SubKey1 = BaseRegistryKey.OpenSubKey(i.ToString("0000")))
+                            using (RegistryKey DeviceKey = BaseRegistryKey.OpenSubKey(i.ToString("0000")))
                             {
-                                if (string.Compare(SubKey1.GetValue("MatchingDeviceId").ToString(), "usb\\vid_eb1a&pid_2820") == 0)
+                                if (string.Compare(DeviceKey.GetValue("MatchingDeviceId").ToString(), "usb\\vid_eb1a&pid_2820") == 0)
                                 {
                                     Console.WriteLine("Device: " + i.ToString());
-                                    using (RegistryKey SubKey2 = SubKey1.OpenSubKey(@"settings\CommonProperties", true))
+                                    using (RegistryKey CommonPropertiesKey = DeviceKey.OpenSubKey(@"settings\CommonProperties", true))
                                     {
                                         //write value
-                                        SubKey2.SetValue("VideoInput", 3, RegistryValueKind.DWord);
+                                        CommonPropertiesKey.SetValue("VideoInput", 3, RegistryValueKind.DWord);
                                     }
                                 }
                             }
