@@ -150,12 +150,10 @@ namespace Tellevio.Vision6Grabber
 
         public void setDevice(byte Camid, sDevice dev)
         {
-            sDevice t = null;
             if (dev != null)
             {
-                foreach (sDevice ts in DeviceList)
+                foreach (sDevice t in DeviceList)
                 {
-                    t = ts;
                     if (t.Equals(dev) && IsLicense)
                     {
                         if (Camid == 1)
@@ -177,10 +175,8 @@ namespace Tellevio.Vision6Grabber
 
         public void setDevice(byte Camid, String name)
         {
-            sDevice t = null;
-            foreach (sDevice ts in DeviceList)
+            foreach (sDevice t in DeviceList)
             {
-                t = ts;
                 if (String.Compare(t.name, name,true) == 0 && IsLicense)
                 {
                     if (Camid == 1)
