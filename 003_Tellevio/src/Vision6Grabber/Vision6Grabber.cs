@@ -108,23 +108,22 @@ namespace Tellevio.Vision6Grabber
 
         public List<String> getSubtypes(byte Camid)
         {
-            List<String> tmp = null;
-            tmp = new List<string>();
+            List<String> subtypes = new List<string>();
             if (Camid == 1 && IsLicense)
             {
                 foreach (sSubtype st in Subtypes_1)
                 {
-                    tmp.Add(st.ToString());
+                    subtypes.Add(st.ToString());
                 }
             }
             else if (Camid == 2 && IsLicense)
             {
                 foreach (sSubtype st in Subtypes_2)
                 {
-                    tmp.Add(st.ToString());
+                    subtypes.Add(st.ToString());
                 }
             }
-            return tmp;
+            return subtypes;
         }
 
         public void setSubtype(byte Camid, int index)
@@ -201,10 +200,7 @@ namespace Tellevio.Vision6Grabber
         {
             sDevice C1 = null, C2;
             sSubtype S1 = null, S2 = null;
-            C1 = null;
             C2 = null;
-            S1 = null;
-            S2 = null;
             if (IsLicense && currentDevice_1 >= 0 && currentDevice_1 < DeviceList.Count)
             {
                 C1 = DeviceList[currentDevice_1];
@@ -228,22 +224,21 @@ namespace Tellevio.Vision6Grabber
 
         public Boolean is_currentDevice_CCU()
         {
-            sDevice tmp = null;
-            tmp = null;
+            sDevice device = null;
             if (IsLicense && currentDevice_1 >= 0 && currentDevice_1 < DeviceList.Count)
             {
-                tmp = DeviceList[currentDevice_1];
+                device = DeviceList[currentDevice_1];
 
-                if (tmp.type == eDeviceType.DT_CCUIV || tmp.type == eDeviceType.DT_CCU41)
+                if (device.type == eDeviceType.DT_CCUIV || device.type == eDeviceType.DT_CCU41)
                 {
                     return true;
                 }
             }
             if (IsLicense && currentDevice_2 >= 0 && currentDevice_2 < DeviceList.Count)
             {
-                tmp = DeviceList[currentDevice_2];
+                device = DeviceList[currentDevice_2];
 
-                if (tmp.type == eDeviceType.DT_CCUIV || tmp.type == eDeviceType.DT_CCU41)
+                if (device.type == eDeviceType.DT_CCUIV || device.type == eDeviceType.DT_CCU41)
                 {
                     return true;
                 }
@@ -500,8 +495,7 @@ namespace Tellevio.Vision6Grabber
         {
             if (preview != null && IsLicense)
             {
-                IntPtr r = new System.IntPtr(preview.ResetDirectX());
-                return r;
+                return new System.IntPtr(preview.ResetDirectX());
             }
             return IntPtr.Zero;
         }
@@ -525,8 +519,7 @@ namespace Tellevio.Vision6Grabber
 
         public List<sControlDevice> CheckForContolDevices()
         {
-            List<sControlDevice> Devices = null;
-            Devices = new List<sControlDevice>();
+            List<sControlDevice> Devices = new List<sControlDevice>();
             if (preview != null && IsLicense)
             {
                 Devices = preview.CheckForContolDevices();
@@ -631,8 +624,7 @@ namespace Tellevio.Vision6Grabber
             {
                 return preview.GetCamSettings();
             }
-            sCamSettings tmp = new sCamSettings();
-            return tmp;
+            return new sCamSettings();
         }
 
         public void SetFrameRateMaxTo25(Boolean value)
