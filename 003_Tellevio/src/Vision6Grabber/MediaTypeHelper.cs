@@ -6,11 +6,8 @@ namespace Tellevio.Vision6Grabber
     {
         public static unsafe Guid FromGUID(_GUID* guid)
         {
-            Guid guid3;
             byte* bytes = (byte*) guid;
-            Guid guid2 = new Guid(*(uint*) bytes, *(ushort*) (bytes + 4), *(ushort*) (bytes + 6), bytes[8], bytes[9], bytes[10], bytes[11], bytes[12], bytes[13], bytes[14], bytes[15]);
-            guid3 = guid2;
-            return guid3;
+            return new Guid(*(uint*) bytes, *(ushort*) (bytes + 4), *(ushort*) (bytes + 6), bytes[8], bytes[9], bytes[10], bytes[11], bytes[12], bytes[13], bytes[14], bytes[15]);
         }
     }
 }
