@@ -19,8 +19,7 @@ namespace Tellevio.Vision6Grabber
         public string DeviceID;
         public override string ToString()
         {
-            String ret = name;
-            return ret;
+            return name;
 
         }
         [return: MarshalAs(UnmanagedType.U1)]
@@ -60,13 +59,12 @@ namespace Tellevio.Vision6Grabber
         public override string ToString()
         {
 
-            string ret = null;
-            ret = MediaTypeHelper.getGUIDNameConst(value);
+            string ret = MediaTypeHelper.getGUIDNameConst(value);
 
             ret = ret + " " + Breite + "x" + Höhe;
             if (pDenominator != 0)
             {
-                int frate = (int)(pNumerator / pDenominator);
+                int frate = pNumerator / pDenominator;
                 ret = ret + " " + frate.ToString();
             }
             return ret;
@@ -81,9 +79,7 @@ namespace Tellevio.Vision6Grabber
         public eDeviceType Type;
         public override string ToString()
         {
-            String ret = Name;
-
-            return ret;
+            return Name;
         }
     }
     public class sCamSettings
@@ -163,11 +159,11 @@ namespace Tellevio.Vision6Grabber
         // The CCTV Commander is the FTDI device whose description names it; CTRL_index is its index.
         public unsafe bool LookForCCTV()
         {
-            UInt32 num = 0;
+            UInt32 count = 0;
             byte* desc = stackalloc byte[64];
-            if (Module1.FT_ListDevices(&num, null, Module1.FT_LIST_NUMBER_ONLY) == 0)
+            if (Module1.FT_ListDevices(&count, null, Module1.FT_LIST_NUMBER_ONLY) == 0)
             {
-                for (int i = 0; i < num; i++)
+                for (int i = 0; i < count; i++)
                 {
                     if ((Module1.FT_ListDevices((void*)i, desc, Module1.FT_LIST_BY_INDEX | Module1.FT_OPEN_BY_DESCRIPTION) == 0)
                         && new String((sbyte*)desc).Contains("CCTV"))
