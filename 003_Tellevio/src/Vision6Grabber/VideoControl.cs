@@ -228,7 +228,7 @@ namespace Tellevio.Vision6Grabber
                     case eVideoCommand.VC_Correction:
                         if (Cam1_Device_Type == eDeviceType.DT_CCTV_USB3)
                         {
-                            Drawing.SetCorrection(m_draw, 1, (byte)0); // Korrektur
+                            Drawing.SetCorrection(m_draw, 1, 0); // Korrektur
                         }
                         else
                         {
@@ -794,8 +794,7 @@ namespace Tellevio.Vision6Grabber
                     {
                         Cam1_Start();
                         Cam2_Pause();
-                        IntPtr tmp = new IntPtr(Drawing.DestDirect3D9_Surf(m_draw));
-                        return tmp;
+                        return new IntPtr(Drawing.DestDirect3D9_Surf(m_draw));
                     }
                 }
             }
@@ -2591,7 +2590,7 @@ namespace Tellevio.Vision6Grabber
 
         private void OnWirelessCamStateChange(eWirelessCamState state)
         {
-            WriteLine("WirelessCamStateChange: " + ((eWirelessCamState)state).ToString());
+            WriteLine("WirelessCamStateChange: " + state.ToString());
 
             if (CanUseWLANCam)
             {
@@ -2706,8 +2705,7 @@ namespace Tellevio.Vision6Grabber
 
         unsafe private void Log_WirteLine_wchar_t(char* text)
         {
-            String Log_Text = null;
-            Log_Text = new String(text);
+            String Log_Text = new String(text);
            
             WriteLine(Log_Text);
         }
