@@ -38,8 +38,8 @@ namespace Tellevio.Vision6
                 return;
             }
 
-            // Clicks are acted on only while the on-screen menu reports position 0.
-            if ((int)MyMenu.getMenuPos() == 0)
+            // Clicks are acted on only while the on-screen menu reports position None.
+            if (MyMenu.getMenuPos() == OSDMenu.e_Menupos.None)
             {
                 string pathString_load = System.Environment.GetFolderPath(System.Environment.SpecialFolder.Personal) + @"\Tellevio\Vision6\Export\";
 

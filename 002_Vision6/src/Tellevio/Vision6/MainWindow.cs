@@ -35,7 +35,7 @@ namespace Tellevio.Vision6
 
         public void InitVision6Window()
         {
-            this.shlAppBar.HostWindow = (System.Windows.Window)this;
+            this.shlAppBar.HostWindow = this;
             this.shlAppBar.DockingEdge = LogicNP.ShellObjects.DockingEdges.Top;
             this.SplitScreen_Position = e_Splitscreen_Position.Ss_Off;
 
