@@ -412,8 +412,7 @@ namespace Tellevio.Vision6
 
                 if (this.OfficeHD_SaveImageForOCR)
                 {
-                    string path;
-                    path = Environment.GetFolderPath(System.Environment.SpecialFolder.Personal);
+                    string path = Environment.GetFolderPath(System.Environment.SpecialFolder.Personal);
                     path += @"\Tellevio\Vision6\Export\picture";
                     Grabber.SaveImage(path, Grabber.ImageFormat.IF_JPG, false);
                 }
@@ -426,8 +425,7 @@ namespace Tellevio.Vision6
             }
             else if (msg == "GrabImage")
             {
-                string path;
-                path = Environment.GetFolderPath(System.Environment.SpecialFolder.Personal);
+                string path = Environment.GetFolderPath(System.Environment.SpecialFolder.Personal);
                 path += @"\Tellevio\Vision6\Export\picture";
                 this.OfficeHD_SaveImageForOCR = true;
                 this.OfficeHD_SaveImage = false;
@@ -441,8 +439,7 @@ namespace Tellevio.Vision6
             else if (msg.StartsWith("SaveImage"))
             {
                 this.OfficeHD_on = true;
-                string path;
-                path = msg.Remove(0, 10);
+                string path = msg.Remove(0, 10);
                 this.OfficeHD_SaveImageForOCR = false;
                 this.OfficeHD_SaveImage = true;
                 Grabber.SaveImage(path, Grabber.ImageFormat.IF_JPG, false);
