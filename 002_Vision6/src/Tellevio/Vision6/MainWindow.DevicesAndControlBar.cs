@@ -151,7 +151,7 @@ namespace Tellevio.Vision6
                 }
                 mos.Dispose();
 
-                bool f_flag;
+                bool notListed;
                 HardwareDetails[] infos = USB_Devices.ToArray();
 
                 USBClassLibrary.USBClass MyUSB_CCU_Control_Class = new USBClassLibrary.USBClass();
@@ -204,7 +204,7 @@ namespace Tellevio.Vision6
                                         }
                                     }
                                     // pruefe ob der stick schon in der liste ist
-                                    f_flag = true;
+                                    notListed = true;
                                     // A camera is added even when no device path was found above.
                                     // It goes into both camera lists so that either slot can
                                     // select it. The Equals test keeps repeated scans from listing
@@ -212,18 +212,18 @@ namespace Tellevio.Vision6
                                     foreach (sDevice bdev in CB_Device_1.Items)
                                     {
                                         if (bdev.Equals(dev))
-                                            f_flag = false;
+                                            notListed = false;
                                     }
-                                    if (f_flag)
+                                    if (notListed)
                                         CB_Device_1.Items.Add(dev);
 
-                                    f_flag = true;
+                                    notListed = true;
                                     foreach (sDevice bdev in CB_Device_2.Items)
                                     {
                                         if (bdev.Equals(dev))
-                                            f_flag = false;
+                                            notListed = false;
                                     }
-                                    if (f_flag)
+                                    if (notListed)
                                         CB_Device_2.Items.Add(dev);
                                 }
                             }
