@@ -652,9 +652,9 @@ namespace Tellevio.Vision6
                 Close();
             }
 
-            System.Windows.Forms.BatteryChargeStatus mytest = System.Windows.Forms.SystemInformation.PowerStatus.BatteryChargeStatus;
+            System.Windows.Forms.BatteryChargeStatus chargeStatus = System.Windows.Forms.SystemInformation.PowerStatus.BatteryChargeStatus;
 
-            if (mytest == System.Windows.Forms.BatteryChargeStatus.Low)
+            if (chargeStatus == System.Windows.Forms.BatteryChargeStatus.Low)
             {
                 LisViewAdd("BatteryChargeStatus.Low");
 
