@@ -821,10 +821,10 @@ namespace Tellevio.Vision6
                 // throws, the old picture stays.
                 MyMenu.ChangeAutoFocus(true);
                 imgSoure = (System.Windows.Media.ImageSource)new System.Windows.Media.ImageSourceConverter().ConvertFromString("pack://application:,,,/Images/af_on.png");
-                System.Windows.Controls.Image image2 = new System.Windows.Controls.Image();
-                image2.Stretch = System.Windows.Media.Stretch.Fill;
-                image2.Source = imgSoure;
-                this.BT_AutoFocus.Content = image2;
+                System.Windows.Controls.Image image = new System.Windows.Controls.Image();
+                image.Stretch = System.Windows.Media.Stretch.Fill;
+                image.Source = imgSoure;
+                this.BT_AutoFocus.Content = image;
             }
         }
         private void ChB_AutoFocus_Unchecked(object sender, RoutedEventArgs e)
@@ -834,10 +834,10 @@ namespace Tellevio.Vision6
                 System.Windows.Media.ImageSource imgSoure = (System.Windows.Media.ImageSource)new System.Windows.Media.ImageSourceConverter().ConvertFromString("pack://application:,,,/Images/af_off.png");
                 MyMenu.ChangeAutoFocus(false);
 
-                System.Windows.Controls.Image image2 = new System.Windows.Controls.Image();
-                image2.Stretch = System.Windows.Media.Stretch.Fill;
-                image2.Source = imgSoure;
-                this.BT_AutoFocus.Content = image2;
+                System.Windows.Controls.Image image = new System.Windows.Controls.Image();
+                image.Stretch = System.Windows.Media.Stretch.Fill;
+                image.Source = imgSoure;
+                this.BT_AutoFocus.Content = image;
 
             }
         }
