@@ -308,16 +308,16 @@ namespace Tellevio.Vision6
                         try
                         {
                             // Class subkeys are named by four-digit indexes, so 7 becomes "0007".
-                            using Microsoft.Win32.RegistryKey s1 = cclass.OpenSubKey(i.ToString("0000"));
+                            using Microsoft.Win32.RegistryKey deviceKey = cclass.OpenSubKey(i.ToString("0000"));
 
                             // A missing MatchingDeviceId makes GetValue return null, so ToString
                             // throws a NullReferenceException. It is a SystemException, so the
                             // inner catch logs it and the loop goes on with the next subkey.
-                            if (string.Compare(s1.GetValue("MatchingDeviceId").ToString(), @"usb\vid_eb1a&pid_2820") == 0)
+                            if (string.Compare(deviceKey.GetValue("MatchingDeviceId").ToString(), @"usb\vid_eb1a&pid_2820") == 0)
                             {
-                                using Microsoft.Win32.RegistryKey s3 = s1.OpenSubKey(@"settings\CommonProperties");
+                                using Microsoft.Win32.RegistryKey propertiesKey = deviceKey.OpenSubKey(@"settings\CommonProperties");
 
-                                Object oValue = s3.GetValue("VideoInput");
+                                Object oValue = propertiesKey.GetValue("VideoInput");
 
 
                                 if (oValue == null)
@@ -356,13 +356,13 @@ namespace Tellevio.Vision6
                     {
                         try
                         {
-                            using Microsoft.Win32.RegistryKey s1 = cclass.OpenSubKey(i.ToString("0000"));
+                            using Microsoft.Win32.RegistryKey deviceKey = cclass.OpenSubKey(i.ToString("0000"));
 
-                            if (string.Compare(s1.GetValue("MatchingDeviceId").ToString(), @"usb\vid_eb1a&pid_2820") == 0)
+                            if (string.Compare(deviceKey.GetValue("MatchingDeviceId").ToString(), @"usb\vid_eb1a&pid_2820") == 0)
                             {
-                                using Microsoft.Win32.RegistryKey s3 = s1.OpenSubKey(@"settings\CommonProperties");
+                                using Microsoft.Win32.RegistryKey propertiesKey = deviceKey.OpenSubKey(@"settings\CommonProperties");
 
-                                Object oValue = s3.GetValue("VideoInput");
+                                Object oValue = propertiesKey.GetValue("VideoInput");
 
 
                                 if (oValue == null)
