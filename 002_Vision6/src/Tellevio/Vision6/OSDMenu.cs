@@ -663,11 +663,11 @@ namespace Tellevio.Vision6
             double value = 0;
             if (Slider <= 11)
             {
-                value = ((double)Slider * 5);
+                value = (Slider * 5);
             }
             else if (Slider <= 36)
             {
-                value = (double)((Slider - 11) * 2) + 55;
+                value = ((Slider - 11) * 2) + 55;
             }
             else if (Slider <= 81)
             {
@@ -675,11 +675,11 @@ namespace Tellevio.Vision6
             }
             else if (Slider <= 106)
             {
-                value = (double)((Slider - 81) * 2) + 150;
+                value = ((Slider - 81) * 2) + 150;
             }
             else
             {
-                value = (double)((Slider - 106) * 5) + 200;
+                value = ((Slider - 106) * 5) + 200;
             }
             // Caps the result at 255 so that Convert.ToByte, which throws OverflowException above
             // 255, gets a byte-sized value. Slider 118 gives 260 and comes back as 255.
@@ -990,7 +990,7 @@ namespace Tellevio.Vision6
         {
             if (Menupos == e_Menupos.Schwelle)
             {
-                PB_OSD.Value = (double)ConvertSchwelleToSlider(GetValue());
+                PB_OSD.Value = ConvertSchwelleToSlider(GetValue());
             }
             else
             {
@@ -1360,7 +1360,7 @@ namespace Tellevio.Vision6
 
                 if (Menupos == e_Menupos.Schwelle)
                 {
-                    PB_OSD.Value = (double)ConvertSchwelleToSlider(GetValue());
+                    PB_OSD.Value = ConvertSchwelleToSlider(GetValue());
                 }
                 else
                 {
@@ -1682,7 +1682,7 @@ namespace Tellevio.Vision6
             }
             if (Menupos == e_Menupos.Schwelle)
             {
-                PB_OSD.Value = (double)ConvertSchwelleToSlider(GetValue());
+                PB_OSD.Value = ConvertSchwelleToSlider(GetValue());
             }
             else
             {
@@ -1985,7 +1985,7 @@ namespace Tellevio.Vision6
             }
             if (Menupos == e_Menupos.Schwelle)
             {
-                PB_OSD.Value = (double)ConvertSchwelleToSlider(GetValue());
+                PB_OSD.Value = ConvertSchwelleToSlider(GetValue());
             }
             else
             {
@@ -3057,7 +3057,7 @@ namespace Tellevio.Vision6
             // The input is a step index 0..50 with 25 as neutral, e.g. 30 -> (30 - 25) * 10 = 50
             // and 0 -> -250. No range check is made, and the mode of the active device selects
             // which field takes the value.
-            value = (int)value - 25;
+            value -= 25;
             value *= Helligkeit_step;
 
             if (p_DeviceID > 1 && Grabber.is2PreviewSystem() == true)
@@ -3114,7 +3114,7 @@ namespace Tellevio.Vision6
         public void SetKontrast(int value)
         {
             // Same index scale as SetHelligkeit, but with Kontrast_step: 30 -> 25 and 0 -> -125.
-            value = (int)value - 25;
+            value -= 25;
             value *= Kontrast_step;
             if (p_DeviceID > 1 && Grabber.is2PreviewSystem() == true)
             {
@@ -4365,7 +4365,7 @@ namespace Tellevio.Vision6
 
             if (Menupos == e_Menupos.Schwelle)
             {
-                PB_OSD.Value = (double)ConvertSchwelleToSlider(GetValue());
+                PB_OSD.Value = ConvertSchwelleToSlider(GetValue());
             }
             else
             {
