@@ -3522,10 +3522,10 @@ namespace Tellevio.Vision6
                             Grabber.SendVideoCommand(1, Tellevio.Vision6Grabber.eVideoCommand.VC_Helligkeit, Helligkeit);
 
                             value = item.Picture.RealColor.Contrast - 25;
-                            // Contrast uses a literal 5, which equals Kontrast_step. SaveProfil
-                            // encodes with Kontrast_step, so the two must stay equal for a save
-                            // and load to round-trip, e.g. index 30 -> 25 -> 30.
-                            value *= 5;
+                            // Contrast is decoded with Kontrast_step, the step SaveProfil
+                            // encodes with, so a save and load round-trip, e.g. index 30 -> 25 ->
+                            // 30.
+                            value *= Kontrast_step;
                             Kontrast = value;
                             Grabber.SendVideoCommand(1, Tellevio.Vision6Grabber.eVideoCommand.VC_Kontrast, Kontrast);
                             #endregion
@@ -3536,7 +3536,7 @@ namespace Tellevio.Vision6
                             Grabber.SendVideoCommand(1, Tellevio.Vision6Grabber.eVideoCommand.VC_Helligkeit_Graustufen, Graustufen_Helligkeit);
 
                             value = item.Picture.Grayscale.Contrast - 25;
-                            value *= 5;
+                            value *= Kontrast_step;
                             Graustufen_Kontrast = value;
                             Grabber.SendVideoCommand(1, Tellevio.Vision6Grabber.eVideoCommand.VC_Kontrast_Graustufen, Graustufen_Kontrast);
                             #endregion
@@ -3547,7 +3547,7 @@ namespace Tellevio.Vision6
                             Grabber.SendVideoCommand(1, Tellevio.Vision6Grabber.eVideoCommand.VC_Helligkeit_Pseudo, Pseudo_Helligkeit);
 
                             value = item.Picture.PseudoColor.Contrast - 25;
-                            value *= 5;
+                            value *= Kontrast_step;
                             Pseudo_Kontrast = value;
                             Grabber.SendVideoCommand(1, Tellevio.Vision6Grabber.eVideoCommand.VC_Kontrast_Pseudo, Pseudo_Kontrast);
                             #endregion
@@ -3589,7 +3589,7 @@ namespace Tellevio.Vision6
                             Grabber.SendVideoCommand(2, Tellevio.Vision6Grabber.eVideoCommand.VC_Helligkeit, Cam2_Helligkeit);
 
                             value = item.Cam2_Picture.RealColor.Contrast - 25;
-                            value *= 5;
+                            value *= Kontrast_step;
                             Cam2_Kontrast = value;
                             Grabber.SendVideoCommand(2, Tellevio.Vision6Grabber.eVideoCommand.VC_Kontrast, Cam2_Kontrast);
                             #endregion
@@ -3600,7 +3600,7 @@ namespace Tellevio.Vision6
                             Grabber.SendVideoCommand(2, Tellevio.Vision6Grabber.eVideoCommand.VC_Helligkeit_Graustufen, Cam2_Graustufen_Helligkeit);
 
                             value = item.Cam2_Picture.Grayscale.Contrast - 25;
-                            value *= 5;
+                            value *= Kontrast_step;
                             Cam2_Graustufen_Kontrast = value;
                             Grabber.SendVideoCommand(2, Tellevio.Vision6Grabber.eVideoCommand.VC_Kontrast_Graustufen, Cam2_Graustufen_Kontrast);
                             #endregion
@@ -3611,7 +3611,7 @@ namespace Tellevio.Vision6
                             Grabber.SendVideoCommand(2, Tellevio.Vision6Grabber.eVideoCommand.VC_Helligkeit_Pseudo, Cam2_Pseudo_Helligkeit);
 
                             value = item.Cam2_Picture.PseudoColor.Contrast - 25;
-                            value *= 5;
+                            value *= Kontrast_step;
                             Cam2_Pseudo_Kontrast = value;
                             Grabber.SendVideoCommand(2, Tellevio.Vision6Grabber.eVideoCommand.VC_Kontrast_Pseudo, Cam2_Pseudo_Kontrast);
                             #endregion
@@ -3659,7 +3659,7 @@ namespace Tellevio.Vision6
                             Grabber.SendVideoCommand(Tellevio.Vision6Grabber.eVideoCommand.VC_Helligkeit, Helligkeit);
 
                             value = item.Picture.RealColor.Contrast - 25;
-                            value *= 5;
+                            value *= Kontrast_step;
                             Kontrast = value;
                             Grabber.SendVideoCommand(Tellevio.Vision6Grabber.eVideoCommand.VC_Kontrast, Kontrast);
                             #endregion
@@ -3670,7 +3670,7 @@ namespace Tellevio.Vision6
                             Grabber.SendVideoCommand(Tellevio.Vision6Grabber.eVideoCommand.VC_Helligkeit_Graustufen, Graustufen_Helligkeit);
 
                             value = item.Picture.Grayscale.Contrast - 25;
-                            value *= 5;
+                            value *= Kontrast_step;
                             Graustufen_Kontrast = value;
                             Grabber.SendVideoCommand(Tellevio.Vision6Grabber.eVideoCommand.VC_Kontrast_Graustufen, Graustufen_Kontrast);
                             #endregion
@@ -3681,7 +3681,7 @@ namespace Tellevio.Vision6
                             Grabber.SendVideoCommand(Tellevio.Vision6Grabber.eVideoCommand.VC_Helligkeit_Pseudo, Pseudo_Helligkeit);
 
                             value = item.Picture.PseudoColor.Contrast - 25;
-                            value *= 5;
+                            value *= Kontrast_step;
                             Pseudo_Kontrast = value;
                             Grabber.SendVideoCommand(Tellevio.Vision6Grabber.eVideoCommand.VC_Kontrast_Pseudo, Pseudo_Kontrast);
                             #endregion
@@ -3723,7 +3723,7 @@ namespace Tellevio.Vision6
                             Cam2_Helligkeit = value;
 
                             value = item.Cam2_Picture.RealColor.Contrast - 25;
-                            value *= 5;
+                            value *= Kontrast_step;
                             Cam2_Kontrast = value;
                             #endregion
                             #region GrayScale
@@ -3732,7 +3732,7 @@ namespace Tellevio.Vision6
                             Cam2_Graustufen_Helligkeit = value;
 
                             value = item.Cam2_Picture.Grayscale.Contrast - 25;
-                            value *= 5;
+                            value *= Kontrast_step;
                             Cam2_Graustufen_Kontrast = value;
                             #endregion
                             #region PseudoColor
@@ -3741,7 +3741,7 @@ namespace Tellevio.Vision6
                             Cam2_Pseudo_Helligkeit = value;
 
                             value = item.Cam2_Picture.PseudoColor.Contrast - 25;
-                            value *= 5;
+                            value *= Kontrast_step;
                             Cam2_Pseudo_Kontrast = value;
                             #endregion
                             Cam2_RotateType = (e_Rotate)item.Cam2_Picture.Rotation;
