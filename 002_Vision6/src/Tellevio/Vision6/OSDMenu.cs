@@ -4162,8 +4162,8 @@ namespace Tellevio.Vision6
                 #endregion
                 #region Saettigung
                 case e_Menupos.Saettigung:
-                    PB_OSD.Minimum = 0;
-                    PB_OSD.Maximum = 14;
+                    PB_OSD.Minimum = Saettigung_min;
+                    PB_OSD.Maximum = Saettigung_max;
                     if (p_DeviceID > 1 && Grabber.is2PreviewSystem() == true)
                     {
                         erg = Cam2_Saettigung;
@@ -4177,8 +4177,8 @@ namespace Tellevio.Vision6
                 #endregion
                 #region Farbverstaerkung
                 case e_Menupos.Farbverstaerkung:
-                    PB_OSD.Minimum = 0;
-                    PB_OSD.Maximum = 14;
+                    PB_OSD.Minimum = Farbverstaerkung_min;
+                    PB_OSD.Maximum = Farbverstaerkung_max;
                     if (p_DeviceID > 1 && Grabber.is2PreviewSystem() == true)
                     {
                         erg = Cam2_Farbverstaerkung;
@@ -4242,8 +4242,8 @@ namespace Tellevio.Vision6
                 #endregion
                 #region Steilheit
                 case e_Menupos.Steilheit:
-                    PB_OSD.Minimum = 0;
-                    PB_OSD.Maximum = 35;
+                    PB_OSD.Minimum = Steilheit_min;
+                    PB_OSD.Maximum = Steilheit_max;
                     if (p_DeviceID > 1 && Grabber.is2PreviewSystem() == true)
                     {
                         erg = Cam2_Steilheit;
@@ -4287,8 +4287,8 @@ namespace Tellevio.Vision6
                 #endregion
                 #region Abweichung
                 case e_Menupos.Abweichung:
-                    PB_OSD.Minimum = 0;
-                    PB_OSD.Maximum = 40;
+                    PB_OSD.Minimum = Abweichung_min;
+                    PB_OSD.Maximum = Abweichung_max;
                     if (p_DeviceID > 1 && Grabber.is2PreviewSystem() == true)
                     {
                         erg = Cam2_Abweichung;
@@ -4301,8 +4301,8 @@ namespace Tellevio.Vision6
                 #endregion
                 #region Toleranz
                 case e_Menupos.Toleranz:
-                    PB_OSD.Minimum = 0;
-                    PB_OSD.Maximum = 50;
+                    PB_OSD.Minimum = Toleranz_min;
+                    PB_OSD.Maximum = Toleranz_max;
                     if (p_DeviceID > 1 && Grabber.is2PreviewSystem() == true)
                     {
                         erg = Cam2_Toleranz;
