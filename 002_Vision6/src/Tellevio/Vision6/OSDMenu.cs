@@ -16,8 +16,7 @@ namespace Tellevio.Vision6
 
         /// <summary>
         /// Brightness moves in steps of 10, giving 51 positions that are shown and stored as 0..50,
-        /// with 25 meaning 0. Helligkeit_step also serves as the number 10 for the default
-        /// Schaerfe, the OSD size and the last colour index, so changing it changes those too.
+        /// with 25 meaning 0.
         /// </summary>
         private const int Helligkeit_min = -250;
         private const int Helligkeit_step = 10;
@@ -225,7 +224,7 @@ namespace Tellevio.Vision6
             Pseudo_Kontrast = 0;
             Graustufen_Helligkeit = 0;
             Graustufen_Kontrast = 0;
-            Schaerfe = (byte)Helligkeit_step;
+            Schaerfe = 10;
             Schwelle = 120;
             Steilheit = 20;
             Belichtungszeit = 8;
@@ -244,7 +243,7 @@ namespace Tellevio.Vision6
             p_Read_Line_Pos = 5;
 
             p_Opacity = .25;
-            p_Size = (byte)Helligkeit_step;
+            p_Size = 10;
             p_TabletModus = false;
             p_Protokoll = 0;
             p_MK1_Key = "";
@@ -277,7 +276,7 @@ namespace Tellevio.Vision6
             Cam2_Pseudo_Kontrast = 0;
             Cam2_Graustufen_Helligkeit = 0;
             Cam2_Graustufen_Kontrast = 0;
-            Cam2_Schaerfe = Helligkeit_step;
+            Cam2_Schaerfe = 10;
             Cam2_Schwelle = 120;
             Cam2_Steilheit = 20;
             Cam2_Belichtungszeit = 8;
@@ -392,7 +391,7 @@ namespace Tellevio.Vision6
                 if (MyOptions.Profil[i].Camera == null)
                 {
                     MyOptions.Profil[i].Camera = new Tellevio_Vision6ProfilCamera();
-                    MyOptions.Profil[i].Camera.Adture = (byte)Helligkeit_step;
+                    MyOptions.Profil[i].Camera.Adture = 10;
                     MyOptions.Profil[i].Camera.AutoFocus = true;
                     MyOptions.Profil[i].Camera.Camera = 1;
                     MyOptions.Profil[i].Camera.ColorGain = 8;
@@ -461,7 +460,7 @@ namespace Tellevio.Vision6
                 if (MyOptions.Profil[i].Cam2_Camera == null)
                 {
                     MyOptions.Profil[i].Cam2_Camera = new Tellevio_Vision6ProfilCam2_Camera();
-                    MyOptions.Profil[i].Cam2_Camera.Adture = (byte)Helligkeit_step;
+                    MyOptions.Profil[i].Cam2_Camera.Adture = 10;
                     MyOptions.Profil[i].Cam2_Camera.AutoFocus = true;
                     MyOptions.Profil[i].Cam2_Camera.ColorGain = 8;
                     MyOptions.Profil[i].Cam2_Camera.ColorHue = 8;
@@ -531,7 +530,7 @@ namespace Tellevio.Vision6
                 MyOptions.Einstellungen.Protocol = 0;
                 MyOptions.Einstellungen.SaveImageFolder = p_Save_Image_Folder;
                 MyOptions.Einstellungen.SaveImageFormat = 0;
-                MyOptions.Einstellungen.Size = (byte)Helligkeit_step;
+                MyOptions.Einstellungen.Size = 10;
                 MyOptions.Einstellungen.TabletModus = false;
                 MyOptions.Einstellungen.Transparenz = .75;
                 MyOptions.Einstellungen.Display_Dark_Time = 0;
@@ -4375,8 +4374,7 @@ namespace Tellevio.Vision6
             PB_OSD.Tag = GetValue_ToString();
         }
         /// <summary>
-        /// The index range 0..10 takes its upper end from Helligkeit_step. Stepping up wraps 10
-        /// -&gt; 0 and stepping down wraps 0 -&gt; 10.
+        /// The index range is 0..10. Stepping up wraps 10 -&gt; 0 and stepping down wraps 0 -&gt; 10.
         /// </summary>
         private void ChangeColor(bool plus)
         {
@@ -4384,8 +4382,7 @@ namespace Tellevio.Vision6
             {
                 if (plus)
                 {
-                    // The top index is Helligkeit_step, i.e. 10.
-                    if (Cam2_Farbpos < Helligkeit_step)
+                    if (Cam2_Farbpos < 10)
                     {
                         Cam2_Farbpos++;
                     }
@@ -4402,7 +4399,7 @@ namespace Tellevio.Vision6
                     }
                     else
                     {
-                        Cam2_Farbpos = Helligkeit_step;
+                        Cam2_Farbpos = 10;
                     }
                 }
                 ChangeColor(Cam2_Farbpos);
@@ -4411,7 +4408,7 @@ namespace Tellevio.Vision6
             {
                 if (plus)
                 {
-                    if (Farbpos < Helligkeit_step)
+                    if (Farbpos < 10)
                     {
                         Farbpos++;
                     }
@@ -4428,7 +4425,7 @@ namespace Tellevio.Vision6
                     }
                     else
                     {
-                        Farbpos = Helligkeit_step;
+                        Farbpos = 10;
                     }
                 }
                 ChangeColor(Farbpos);
@@ -4440,7 +4437,7 @@ namespace Tellevio.Vision6
             {
                 if (plus)
                 {
-                    if (Cam2_Farbpos < Helligkeit_step)
+                    if (Cam2_Farbpos < 10)
                     {
                         Cam2_Farbpos++;
                     }
@@ -4457,7 +4454,7 @@ namespace Tellevio.Vision6
                     }
                     else
                     {
-                        Cam2_Farbpos = Helligkeit_step;
+                        Cam2_Farbpos = 10;
                     }
                 }
                 ChangeColor(Camid, Cam2_Farbpos);
@@ -4466,7 +4463,7 @@ namespace Tellevio.Vision6
             {
                 if (plus)
                 {
-                    if (Farbpos < Helligkeit_step)
+                    if (Farbpos < 10)
                     {
                         Farbpos++;
                     }
@@ -4483,7 +4480,7 @@ namespace Tellevio.Vision6
                     }
                     else
                     {
-                        Farbpos = Helligkeit_step;
+                        Farbpos = 10;
                     }
                 }
                 ChangeColor(1, Farbpos);
@@ -4690,7 +4687,7 @@ namespace Tellevio.Vision6
                     {
                         item.Camera = new Tellevio_Vision6ProfilCamera();
                         item.Camera.AutoFocus = true;
-                        item.Camera.Adture = (byte)Helligkeit_step;
+                        item.Camera.Adture = 10;
                         // A camera number of 0 is stored here. ChangeCam only cycles from 1, 2 or
                         // 3.
                         item.Camera.Camera = 0;
@@ -4706,7 +4703,7 @@ namespace Tellevio.Vision6
                         item.Picture.Modus = (byte)e_Modus.Echtfarbe;
                         item.Picture.Rotation = 0;
                         item.Picture.Abweichung = 25;
-                        item.Picture.Toleranz = (byte)Helligkeit_step;
+                        item.Picture.Toleranz = 10;
                         item.Picture.Stabilisator = false;
                         // The nested colour sections are only created together with a missing
                         // Picture. A Picture without them is completed by CheckProfilData.
@@ -4754,7 +4751,7 @@ namespace Tellevio.Vision6
                     {
                         item.Cam2_Camera = new Tellevio_Vision6ProfilCam2_Camera();
                         item.Cam2_Camera.AutoFocus = true;
-                        item.Cam2_Camera.Adture = (byte)Helligkeit_step;
+                        item.Cam2_Camera.Adture = 10;
                         item.Cam2_Camera.ColorGain = 8;
                         item.Cam2_Camera.ColorHue = 8;
                         item.Cam2_Camera.Shutter = 0;
@@ -4767,7 +4764,7 @@ namespace Tellevio.Vision6
                         item.Cam2_Picture.Modus = (byte)e_Modus.Echtfarbe;
                         item.Cam2_Picture.Rotation = 0;
                         item.Cam2_Picture.Abweichung = 25;
-                        item.Cam2_Picture.Toleranz = (byte)Helligkeit_step;
+                        item.Cam2_Picture.Toleranz = 10;
                         item.Cam2_Picture.Stabilisator = false;
                         if (item.Cam2_Picture.RealColor == null)
                         {
@@ -4812,7 +4809,7 @@ namespace Tellevio.Vision6
                     MyOptions.Einstellungen.Protocol = 0;
                     MyOptions.Einstellungen.SaveImageFolder = p_Save_Image_Folder;
                     MyOptions.Einstellungen.SaveImageFormat = 0;
-                    MyOptions.Einstellungen.Size = (byte)Helligkeit_step;
+                    MyOptions.Einstellungen.Size = 10;
                     MyOptions.Einstellungen.TabletModus = false;
                     MyOptions.Einstellungen.Transparenz = .75;
                 }
