@@ -409,7 +409,7 @@ namespace Tellevio.Vision6
                     MyOptions.Profil[i].Picture.Abweichung = 25;
                     // This default applies only where CheckMyOptions did not already create the
                     // section.
-                    MyOptions.Profil[i].Picture.Toleranz = (byte)Schaerfe_max;
+                    MyOptions.Profil[i].Picture.Toleranz = 15;
                 }
                 #endregion
                 #region Profil.Picture.RealColor
@@ -475,7 +475,7 @@ namespace Tellevio.Vision6
                     MyOptions.Profil[i].Cam2_Picture.Modus = (byte)e_Modus.Echtfarbe;                                                  //<Modus>0</Modus>
                     MyOptions.Profil[i].Cam2_Picture.Stabilisator = false;
                     MyOptions.Profil[i].Cam2_Picture.Abweichung = 25;
-                    MyOptions.Profil[i].Cam2_Picture.Toleranz = (byte)Schaerfe_max;
+                    MyOptions.Profil[i].Cam2_Picture.Toleranz = 15;
                 }
                 #endregion
                 #region Profil.Cam2_Picture.RealColor
@@ -4516,7 +4516,7 @@ namespace Tellevio.Vision6
                 case 4:
                     // The three-argument FromArgb takes red, green and blue with alpha 255, here
                     // 0, 255, 0. The reading line copies that alpha, so it stays opaque.
-                    ColorFore = Color.FromArgb(0, Schwelle_max, 0);
+                    ColorFore = Color.FromArgb(0, 255, 0);
                     ColorBack = Color.Black;
                     break;
                 case 5:
@@ -4541,7 +4541,7 @@ namespace Tellevio.Vision6
                     break;
                 case 10:
                     ColorFore = Color.Black;
-                    ColorBack = Color.FromArgb(0, Schwelle_max, 0);
+                    ColorBack = Color.FromArgb(0, 255, 0);
                     break;
             }
 
@@ -4592,7 +4592,7 @@ namespace Tellevio.Vision6
                     ColorBack = Color.Black;
                     break;
                 case 4:
-                    ColorFore = Color.FromArgb(0, Schwelle_max, 0);
+                    ColorFore = Color.FromArgb(0, 255, 0);
                     ColorBack = Color.Black;
                     break;
                 case 5:
@@ -4617,7 +4617,7 @@ namespace Tellevio.Vision6
                     break;
                 case 10:
                     ColorFore = Color.Black;
-                    ColorBack = Color.FromArgb(0, Schwelle_max, 0);
+                    ColorBack = Color.FromArgb(0, 255, 0);
                     break;
             }
 
