@@ -1022,12 +1022,12 @@ namespace Tellevio.Vision6
                 Vision6Grabber.eDeviceType p_Device = Grabber.getControlType();
                 // The mode of the device the menu acts on picks the path. Falschfarbe offers
                 // Farbe, Schwelle and Steilheit in place of Saettigung and Farbverstaerkung.
-                e_Modus tmp_Modus = Modus;
+                e_Modus akt_Modus = Modus;
                 if (p_DeviceID > 1 && Grabber.is2PreviewSystem() == true)
                 {
-                    tmp_Modus = Cam2_Modus;
+                    akt_Modus = Cam2_Modus;
                 }
-                if (tmp_Modus == e_Modus.Falschfarbe)
+                if (akt_Modus == e_Modus.Falschfarbe)
                 {
                     switch (Menupos)
                     {
@@ -1388,16 +1388,16 @@ namespace Tellevio.Vision6
             {
                 #region Kontrast
                 case e_Menupos.Kontrast:
-                    e_Modus tmp_Modus;
+                    e_Modus akt_Modus;
                     if (p_DeviceID > 1 && Grabber.is2PreviewSystem() == true)
                     {
-                        tmp_Modus = Cam2_Modus;
+                        akt_Modus = Cam2_Modus;
                     }
                     else
                     {
-                        tmp_Modus = Modus;
+                        akt_Modus = Modus;
                     }
-                    switch (tmp_Modus)
+                    switch (akt_Modus)
                     {
                         // Each colour mode keeps its own contrast and brightness, so the mode
                         // selects both the field that changes and the video command that carries
@@ -1702,16 +1702,16 @@ namespace Tellevio.Vision6
             {
                 #region Kontrast
                 case e_Menupos.Kontrast:
-                    e_Modus tmp_Modus;
+                    e_Modus akt_Modus;
                     if (p_DeviceID > 1 && Grabber.is2PreviewSystem() == true)
                     {
-                        tmp_Modus = Cam2_Modus;
+                        akt_Modus = Cam2_Modus;
                     }
                     else
                     {
-                        tmp_Modus = Modus;
+                        akt_Modus = Modus;
                     }
-                    switch (tmp_Modus)
+                    switch (akt_Modus)
                     {
                         case e_Modus.Echtfarbe:
                             if (p_DeviceID > 1 && Grabber.is2PreviewSystem() == true)
