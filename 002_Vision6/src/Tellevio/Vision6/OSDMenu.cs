@@ -600,9 +600,9 @@ namespace Tellevio.Vision6
             MyOptions.Einstellungen.MK1_Key = p_MK1_Key;
             MyOptions.Einstellungen.Protocol = p_Protokoll;
 
-            XmlSerializer serializer1 = new XmlSerializer(typeof(Tellevio_Vision6));
+            XmlSerializer saveSerializer = new XmlSerializer(typeof(Tellevio_Vision6));
             TextWriter writer = new StreamWriter(MyOptionsPath);
-            serializer1.Serialize(writer, MyOptions);
+            saveSerializer.Serialize(writer, MyOptions);
             writer.Close();
         }
 
