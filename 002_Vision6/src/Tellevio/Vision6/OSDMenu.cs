@@ -16,8 +16,7 @@ namespace Tellevio.Vision6
 
         /// <summary>
         /// Brightness moves in steps of 10, giving 51 positions that are shown and stored as 0..50,
-        /// with 25 meaning 0. Helligkeit_step also serves as the number 10 for the default
-        /// Schaerfe, the OSD size and the last colour index, so changing it changes those too.
+        /// with 25 meaning 0.
         /// </summary>
         private const int Helligkeit_min = -250;
         private const int Helligkeit_step = 10;
@@ -225,7 +224,7 @@ namespace Tellevio.Vision6
             Pseudo_Kontrast = 0;
             Graustufen_Helligkeit = 0;
             Graustufen_Kontrast = 0;
-            Schaerfe = (byte)Helligkeit_step;
+            Schaerfe = 10;
             Schwelle = 120;
             Steilheit = 20;
             Belichtungszeit = 8;
@@ -244,7 +243,7 @@ namespace Tellevio.Vision6
             p_Read_Line_Pos = 5;
 
             p_Opacity = .25;
-            p_Size = (byte)Helligkeit_step;
+            p_Size = 10;
             p_TabletModus = false;
             p_Protokoll = 0;
             p_MK1_Key = "";
@@ -277,7 +276,7 @@ namespace Tellevio.Vision6
             Cam2_Pseudo_Kontrast = 0;
             Cam2_Graustufen_Helligkeit = 0;
             Cam2_Graustufen_Kontrast = 0;
-            Cam2_Schaerfe = Helligkeit_step;
+            Cam2_Schaerfe = 10;
             Cam2_Schwelle = 120;
             Cam2_Steilheit = 20;
             Cam2_Belichtungszeit = 8;
@@ -392,7 +391,7 @@ namespace Tellevio.Vision6
                 if (MyOptions.Profil[i].Camera == null)
                 {
                     MyOptions.Profil[i].Camera = new Tellevio_Vision6ProfilCamera();
-                    MyOptions.Profil[i].Camera.Adture = (byte)Helligkeit_step;
+                    MyOptions.Profil[i].Camera.Adture = 10;
                     MyOptions.Profil[i].Camera.AutoFocus = true;
                     MyOptions.Profil[i].Camera.Camera = 1;
                     MyOptions.Profil[i].Camera.ColorGain = 8;
@@ -410,7 +409,7 @@ namespace Tellevio.Vision6
                     MyOptions.Profil[i].Picture.Abweichung = 25;
                     // This default applies only where CheckMyOptions did not already create the
                     // section.
-                    MyOptions.Profil[i].Picture.Toleranz = (byte)Schaerfe_max;
+                    MyOptions.Profil[i].Picture.Toleranz = 15;
                 }
                 #endregion
                 #region Profil.Picture.RealColor
@@ -461,7 +460,7 @@ namespace Tellevio.Vision6
                 if (MyOptions.Profil[i].Cam2_Camera == null)
                 {
                     MyOptions.Profil[i].Cam2_Camera = new Tellevio_Vision6ProfilCam2_Camera();
-                    MyOptions.Profil[i].Cam2_Camera.Adture = (byte)Helligkeit_step;
+                    MyOptions.Profil[i].Cam2_Camera.Adture = 10;
                     MyOptions.Profil[i].Cam2_Camera.AutoFocus = true;
                     MyOptions.Profil[i].Cam2_Camera.ColorGain = 8;
                     MyOptions.Profil[i].Cam2_Camera.ColorHue = 8;
@@ -476,7 +475,7 @@ namespace Tellevio.Vision6
                     MyOptions.Profil[i].Cam2_Picture.Modus = (byte)e_Modus.Echtfarbe;                                                  //<Modus>0</Modus>
                     MyOptions.Profil[i].Cam2_Picture.Stabilisator = false;
                     MyOptions.Profil[i].Cam2_Picture.Abweichung = 25;
-                    MyOptions.Profil[i].Cam2_Picture.Toleranz = (byte)Schaerfe_max;
+                    MyOptions.Profil[i].Cam2_Picture.Toleranz = 15;
                 }
                 #endregion
                 #region Profil.Cam2_Picture.RealColor
@@ -531,7 +530,7 @@ namespace Tellevio.Vision6
                 MyOptions.Einstellungen.Protocol = 0;
                 MyOptions.Einstellungen.SaveImageFolder = p_Save_Image_Folder;
                 MyOptions.Einstellungen.SaveImageFormat = 0;
-                MyOptions.Einstellungen.Size = (byte)Helligkeit_step;
+                MyOptions.Einstellungen.Size = 10;
                 MyOptions.Einstellungen.TabletModus = false;
                 MyOptions.Einstellungen.Transparenz = .75;
                 MyOptions.Einstellungen.Display_Dark_Time = 0;
@@ -601,9 +600,9 @@ namespace Tellevio.Vision6
             MyOptions.Einstellungen.MK1_Key = p_MK1_Key;
             MyOptions.Einstellungen.Protocol = p_Protokoll;
 
-            XmlSerializer serializer1 = new XmlSerializer(typeof(Tellevio_Vision6));
+            XmlSerializer saveSerializer = new XmlSerializer(typeof(Tellevio_Vision6));
             TextWriter writer = new StreamWriter(MyOptionsPath);
-            serializer1.Serialize(writer, MyOptions);
+            saveSerializer.Serialize(writer, MyOptions);
             writer.Close();
         }
 
@@ -663,11 +662,11 @@ namespace Tellevio.Vision6
             double value = 0;
             if (Slider <= 11)
             {
-                value = ((double)Slider * 5);
+                value = (Slider * 5);
             }
             else if (Slider <= 36)
             {
-                value = (double)((Slider - 11) * 2) + 55;
+                value = ((Slider - 11) * 2) + 55;
             }
             else if (Slider <= 81)
             {
@@ -675,11 +674,11 @@ namespace Tellevio.Vision6
             }
             else if (Slider <= 106)
             {
-                value = (double)((Slider - 81) * 2) + 150;
+                value = ((Slider - 81) * 2) + 150;
             }
             else
             {
-                value = (double)((Slider - 106) * 5) + 200;
+                value = ((Slider - 106) * 5) + 200;
             }
             // Caps the result at 255 so that Convert.ToByte, which throws OverflowException above
             // 255, gets a byte-sized value. Slider 118 gives 260 and comes back as 255.
@@ -990,7 +989,7 @@ namespace Tellevio.Vision6
         {
             if (Menupos == e_Menupos.Schwelle)
             {
-                PB_OSD.Value = (double)ConvertSchwelleToSlider(GetValue());
+                PB_OSD.Value = ConvertSchwelleToSlider(GetValue());
             }
             else
             {
@@ -1023,12 +1022,12 @@ namespace Tellevio.Vision6
                 Vision6Grabber.eDeviceType p_Device = Grabber.getControlType();
                 // The mode of the device the menu acts on picks the path. Falschfarbe offers
                 // Farbe, Schwelle and Steilheit in place of Saettigung and Farbverstaerkung.
-                e_Modus tmp_Modus = Modus;
+                e_Modus akt_Modus = Modus;
                 if (p_DeviceID > 1 && Grabber.is2PreviewSystem() == true)
                 {
-                    tmp_Modus = Cam2_Modus;
+                    akt_Modus = Cam2_Modus;
                 }
-                if (tmp_Modus == e_Modus.Falschfarbe)
+                if (akt_Modus == e_Modus.Falschfarbe)
                 {
                     switch (Menupos)
                     {
@@ -1360,7 +1359,7 @@ namespace Tellevio.Vision6
 
                 if (Menupos == e_Menupos.Schwelle)
                 {
-                    PB_OSD.Value = (double)ConvertSchwelleToSlider(GetValue());
+                    PB_OSD.Value = ConvertSchwelleToSlider(GetValue());
                 }
                 else
                 {
@@ -1389,16 +1388,16 @@ namespace Tellevio.Vision6
             {
                 #region Kontrast
                 case e_Menupos.Kontrast:
-                    e_Modus tmp_Modus;
+                    e_Modus akt_Modus;
                     if (p_DeviceID > 1 && Grabber.is2PreviewSystem() == true)
                     {
-                        tmp_Modus = Cam2_Modus;
+                        akt_Modus = Cam2_Modus;
                     }
                     else
                     {
-                        tmp_Modus = Modus;
+                        akt_Modus = Modus;
                     }
-                    switch (tmp_Modus)
+                    switch (akt_Modus)
                     {
                         // Each colour mode keeps its own contrast and brightness, so the mode
                         // selects both the field that changes and the video command that carries
@@ -1682,7 +1681,7 @@ namespace Tellevio.Vision6
             }
             if (Menupos == e_Menupos.Schwelle)
             {
-                PB_OSD.Value = (double)ConvertSchwelleToSlider(GetValue());
+                PB_OSD.Value = ConvertSchwelleToSlider(GetValue());
             }
             else
             {
@@ -1703,16 +1702,16 @@ namespace Tellevio.Vision6
             {
                 #region Kontrast
                 case e_Menupos.Kontrast:
-                    e_Modus tmp_Modus;
+                    e_Modus akt_Modus;
                     if (p_DeviceID > 1 && Grabber.is2PreviewSystem() == true)
                     {
-                        tmp_Modus = Cam2_Modus;
+                        akt_Modus = Cam2_Modus;
                     }
                     else
                     {
-                        tmp_Modus = Modus;
+                        akt_Modus = Modus;
                     }
-                    switch (tmp_Modus)
+                    switch (akt_Modus)
                     {
                         case e_Modus.Echtfarbe:
                             if (p_DeviceID > 1 && Grabber.is2PreviewSystem() == true)
@@ -1985,7 +1984,7 @@ namespace Tellevio.Vision6
             }
             if (Menupos == e_Menupos.Schwelle)
             {
-                PB_OSD.Value = (double)ConvertSchwelleToSlider(GetValue());
+                PB_OSD.Value = ConvertSchwelleToSlider(GetValue());
             }
             else
             {
@@ -3057,7 +3056,7 @@ namespace Tellevio.Vision6
             // The input is a step index 0..50 with 25 as neutral, e.g. 30 -> (30 - 25) * 10 = 50
             // and 0 -> -250. No range check is made, and the mode of the active device selects
             // which field takes the value.
-            value = (int)value - 25;
+            value -= 25;
             value *= Helligkeit_step;
 
             if (p_DeviceID > 1 && Grabber.is2PreviewSystem() == true)
@@ -3114,7 +3113,7 @@ namespace Tellevio.Vision6
         public void SetKontrast(int value)
         {
             // Same index scale as SetHelligkeit, but with Kontrast_step: 30 -> 25 and 0 -> -125.
-            value = (int)value - 25;
+            value -= 25;
             value *= Kontrast_step;
             if (p_DeviceID > 1 && Grabber.is2PreviewSystem() == true)
             {
@@ -3522,10 +3521,10 @@ namespace Tellevio.Vision6
                             Grabber.SendVideoCommand(1, Tellevio.Vision6Grabber.eVideoCommand.VC_Helligkeit, Helligkeit);
 
                             value = item.Picture.RealColor.Contrast - 25;
-                            // Contrast uses a literal 5, which equals Kontrast_step. SaveProfil
-                            // encodes with Kontrast_step, so the two must stay equal for a save
-                            // and load to round-trip, e.g. index 30 -> 25 -> 30.
-                            value *= 5;
+                            // Contrast is decoded with Kontrast_step, the step SaveProfil
+                            // encodes with, so a save and load round-trip, e.g. index 30 -> 25 ->
+                            // 30.
+                            value *= Kontrast_step;
                             Kontrast = value;
                             Grabber.SendVideoCommand(1, Tellevio.Vision6Grabber.eVideoCommand.VC_Kontrast, Kontrast);
                             #endregion
@@ -3536,7 +3535,7 @@ namespace Tellevio.Vision6
                             Grabber.SendVideoCommand(1, Tellevio.Vision6Grabber.eVideoCommand.VC_Helligkeit_Graustufen, Graustufen_Helligkeit);
 
                             value = item.Picture.Grayscale.Contrast - 25;
-                            value *= 5;
+                            value *= Kontrast_step;
                             Graustufen_Kontrast = value;
                             Grabber.SendVideoCommand(1, Tellevio.Vision6Grabber.eVideoCommand.VC_Kontrast_Graustufen, Graustufen_Kontrast);
                             #endregion
@@ -3547,7 +3546,7 @@ namespace Tellevio.Vision6
                             Grabber.SendVideoCommand(1, Tellevio.Vision6Grabber.eVideoCommand.VC_Helligkeit_Pseudo, Pseudo_Helligkeit);
 
                             value = item.Picture.PseudoColor.Contrast - 25;
-                            value *= 5;
+                            value *= Kontrast_step;
                             Pseudo_Kontrast = value;
                             Grabber.SendVideoCommand(1, Tellevio.Vision6Grabber.eVideoCommand.VC_Kontrast_Pseudo, Pseudo_Kontrast);
                             #endregion
@@ -3589,7 +3588,7 @@ namespace Tellevio.Vision6
                             Grabber.SendVideoCommand(2, Tellevio.Vision6Grabber.eVideoCommand.VC_Helligkeit, Cam2_Helligkeit);
 
                             value = item.Cam2_Picture.RealColor.Contrast - 25;
-                            value *= 5;
+                            value *= Kontrast_step;
                             Cam2_Kontrast = value;
                             Grabber.SendVideoCommand(2, Tellevio.Vision6Grabber.eVideoCommand.VC_Kontrast, Cam2_Kontrast);
                             #endregion
@@ -3600,7 +3599,7 @@ namespace Tellevio.Vision6
                             Grabber.SendVideoCommand(2, Tellevio.Vision6Grabber.eVideoCommand.VC_Helligkeit_Graustufen, Cam2_Graustufen_Helligkeit);
 
                             value = item.Cam2_Picture.Grayscale.Contrast - 25;
-                            value *= 5;
+                            value *= Kontrast_step;
                             Cam2_Graustufen_Kontrast = value;
                             Grabber.SendVideoCommand(2, Tellevio.Vision6Grabber.eVideoCommand.VC_Kontrast_Graustufen, Cam2_Graustufen_Kontrast);
                             #endregion
@@ -3611,7 +3610,7 @@ namespace Tellevio.Vision6
                             Grabber.SendVideoCommand(2, Tellevio.Vision6Grabber.eVideoCommand.VC_Helligkeit_Pseudo, Cam2_Pseudo_Helligkeit);
 
                             value = item.Cam2_Picture.PseudoColor.Contrast - 25;
-                            value *= 5;
+                            value *= Kontrast_step;
                             Cam2_Pseudo_Kontrast = value;
                             Grabber.SendVideoCommand(2, Tellevio.Vision6Grabber.eVideoCommand.VC_Kontrast_Pseudo, Cam2_Pseudo_Kontrast);
                             #endregion
@@ -3659,7 +3658,7 @@ namespace Tellevio.Vision6
                             Grabber.SendVideoCommand(Tellevio.Vision6Grabber.eVideoCommand.VC_Helligkeit, Helligkeit);
 
                             value = item.Picture.RealColor.Contrast - 25;
-                            value *= 5;
+                            value *= Kontrast_step;
                             Kontrast = value;
                             Grabber.SendVideoCommand(Tellevio.Vision6Grabber.eVideoCommand.VC_Kontrast, Kontrast);
                             #endregion
@@ -3670,7 +3669,7 @@ namespace Tellevio.Vision6
                             Grabber.SendVideoCommand(Tellevio.Vision6Grabber.eVideoCommand.VC_Helligkeit_Graustufen, Graustufen_Helligkeit);
 
                             value = item.Picture.Grayscale.Contrast - 25;
-                            value *= 5;
+                            value *= Kontrast_step;
                             Graustufen_Kontrast = value;
                             Grabber.SendVideoCommand(Tellevio.Vision6Grabber.eVideoCommand.VC_Kontrast_Graustufen, Graustufen_Kontrast);
                             #endregion
@@ -3681,7 +3680,7 @@ namespace Tellevio.Vision6
                             Grabber.SendVideoCommand(Tellevio.Vision6Grabber.eVideoCommand.VC_Helligkeit_Pseudo, Pseudo_Helligkeit);
 
                             value = item.Picture.PseudoColor.Contrast - 25;
-                            value *= 5;
+                            value *= Kontrast_step;
                             Pseudo_Kontrast = value;
                             Grabber.SendVideoCommand(Tellevio.Vision6Grabber.eVideoCommand.VC_Kontrast_Pseudo, Pseudo_Kontrast);
                             #endregion
@@ -3723,7 +3722,7 @@ namespace Tellevio.Vision6
                             Cam2_Helligkeit = value;
 
                             value = item.Cam2_Picture.RealColor.Contrast - 25;
-                            value *= 5;
+                            value *= Kontrast_step;
                             Cam2_Kontrast = value;
                             #endregion
                             #region GrayScale
@@ -3732,7 +3731,7 @@ namespace Tellevio.Vision6
                             Cam2_Graustufen_Helligkeit = value;
 
                             value = item.Cam2_Picture.Grayscale.Contrast - 25;
-                            value *= 5;
+                            value *= Kontrast_step;
                             Cam2_Graustufen_Kontrast = value;
                             #endregion
                             #region PseudoColor
@@ -3741,7 +3740,7 @@ namespace Tellevio.Vision6
                             Cam2_Pseudo_Helligkeit = value;
 
                             value = item.Cam2_Picture.PseudoColor.Contrast - 25;
-                            value *= 5;
+                            value *= Kontrast_step;
                             Cam2_Pseudo_Kontrast = value;
                             #endregion
                             Cam2_RotateType = (e_Rotate)item.Cam2_Picture.Rotation;
@@ -4162,8 +4161,8 @@ namespace Tellevio.Vision6
                 #endregion
                 #region Saettigung
                 case e_Menupos.Saettigung:
-                    PB_OSD.Minimum = 0;
-                    PB_OSD.Maximum = 14;
+                    PB_OSD.Minimum = Saettigung_min;
+                    PB_OSD.Maximum = Saettigung_max;
                     if (p_DeviceID > 1 && Grabber.is2PreviewSystem() == true)
                     {
                         erg = Cam2_Saettigung;
@@ -4177,8 +4176,8 @@ namespace Tellevio.Vision6
                 #endregion
                 #region Farbverstaerkung
                 case e_Menupos.Farbverstaerkung:
-                    PB_OSD.Minimum = 0;
-                    PB_OSD.Maximum = 14;
+                    PB_OSD.Minimum = Farbverstaerkung_min;
+                    PB_OSD.Maximum = Farbverstaerkung_max;
                     if (p_DeviceID > 1 && Grabber.is2PreviewSystem() == true)
                     {
                         erg = Cam2_Farbverstaerkung;
@@ -4242,8 +4241,8 @@ namespace Tellevio.Vision6
                 #endregion
                 #region Steilheit
                 case e_Menupos.Steilheit:
-                    PB_OSD.Minimum = 0;
-                    PB_OSD.Maximum = 35;
+                    PB_OSD.Minimum = Steilheit_min;
+                    PB_OSD.Maximum = Steilheit_max;
                     if (p_DeviceID > 1 && Grabber.is2PreviewSystem() == true)
                     {
                         erg = Cam2_Steilheit;
@@ -4287,8 +4286,8 @@ namespace Tellevio.Vision6
                 #endregion
                 #region Abweichung
                 case e_Menupos.Abweichung:
-                    PB_OSD.Minimum = 0;
-                    PB_OSD.Maximum = 40;
+                    PB_OSD.Minimum = Abweichung_min;
+                    PB_OSD.Maximum = Abweichung_max;
                     if (p_DeviceID > 1 && Grabber.is2PreviewSystem() == true)
                     {
                         erg = Cam2_Abweichung;
@@ -4301,8 +4300,8 @@ namespace Tellevio.Vision6
                 #endregion
                 #region Toleranz
                 case e_Menupos.Toleranz:
-                    PB_OSD.Minimum = 0;
-                    PB_OSD.Maximum = 50;
+                    PB_OSD.Minimum = Toleranz_min;
+                    PB_OSD.Maximum = Toleranz_max;
                     if (p_DeviceID > 1 && Grabber.is2PreviewSystem() == true)
                     {
                         erg = Cam2_Toleranz;
@@ -4365,7 +4364,7 @@ namespace Tellevio.Vision6
 
             if (Menupos == e_Menupos.Schwelle)
             {
-                PB_OSD.Value = (double)ConvertSchwelleToSlider(GetValue());
+                PB_OSD.Value = ConvertSchwelleToSlider(GetValue());
             }
             else
             {
@@ -4375,8 +4374,7 @@ namespace Tellevio.Vision6
             PB_OSD.Tag = GetValue_ToString();
         }
         /// <summary>
-        /// The index range 0..10 takes its upper end from Helligkeit_step. Stepping up wraps 10
-        /// -&gt; 0 and stepping down wraps 0 -&gt; 10.
+        /// The index range is 0..10. Stepping up wraps 10 -&gt; 0 and stepping down wraps 0 -&gt; 10.
         /// </summary>
         private void ChangeColor(bool plus)
         {
@@ -4384,8 +4382,7 @@ namespace Tellevio.Vision6
             {
                 if (plus)
                 {
-                    // The top index is Helligkeit_step, i.e. 10.
-                    if (Cam2_Farbpos < Helligkeit_step)
+                    if (Cam2_Farbpos < 10)
                     {
                         Cam2_Farbpos++;
                     }
@@ -4402,7 +4399,7 @@ namespace Tellevio.Vision6
                     }
                     else
                     {
-                        Cam2_Farbpos = Helligkeit_step;
+                        Cam2_Farbpos = 10;
                     }
                 }
                 ChangeColor(Cam2_Farbpos);
@@ -4411,7 +4408,7 @@ namespace Tellevio.Vision6
             {
                 if (plus)
                 {
-                    if (Farbpos < Helligkeit_step)
+                    if (Farbpos < 10)
                     {
                         Farbpos++;
                     }
@@ -4428,7 +4425,7 @@ namespace Tellevio.Vision6
                     }
                     else
                     {
-                        Farbpos = Helligkeit_step;
+                        Farbpos = 10;
                     }
                 }
                 ChangeColor(Farbpos);
@@ -4440,7 +4437,7 @@ namespace Tellevio.Vision6
             {
                 if (plus)
                 {
-                    if (Cam2_Farbpos < Helligkeit_step)
+                    if (Cam2_Farbpos < 10)
                     {
                         Cam2_Farbpos++;
                     }
@@ -4457,7 +4454,7 @@ namespace Tellevio.Vision6
                     }
                     else
                     {
-                        Cam2_Farbpos = Helligkeit_step;
+                        Cam2_Farbpos = 10;
                     }
                 }
                 ChangeColor(Camid, Cam2_Farbpos);
@@ -4466,7 +4463,7 @@ namespace Tellevio.Vision6
             {
                 if (plus)
                 {
-                    if (Farbpos < Helligkeit_step)
+                    if (Farbpos < 10)
                     {
                         Farbpos++;
                     }
@@ -4483,7 +4480,7 @@ namespace Tellevio.Vision6
                     }
                     else
                     {
-                        Farbpos = Helligkeit_step;
+                        Farbpos = 10;
                     }
                 }
                 ChangeColor(1, Farbpos);
@@ -4519,7 +4516,7 @@ namespace Tellevio.Vision6
                 case 4:
                     // The three-argument FromArgb takes red, green and blue with alpha 255, here
                     // 0, 255, 0. The reading line copies that alpha, so it stays opaque.
-                    ColorFore = Color.FromArgb(0, Schwelle_max, 0);
+                    ColorFore = Color.FromArgb(0, 255, 0);
                     ColorBack = Color.Black;
                     break;
                 case 5:
@@ -4544,7 +4541,7 @@ namespace Tellevio.Vision6
                     break;
                 case 10:
                     ColorFore = Color.Black;
-                    ColorBack = Color.FromArgb(0, Schwelle_max, 0);
+                    ColorBack = Color.FromArgb(0, 255, 0);
                     break;
             }
 
@@ -4595,7 +4592,7 @@ namespace Tellevio.Vision6
                     ColorBack = Color.Black;
                     break;
                 case 4:
-                    ColorFore = Color.FromArgb(0, Schwelle_max, 0);
+                    ColorFore = Color.FromArgb(0, 255, 0);
                     ColorBack = Color.Black;
                     break;
                 case 5:
@@ -4620,7 +4617,7 @@ namespace Tellevio.Vision6
                     break;
                 case 10:
                     ColorFore = Color.Black;
-                    ColorBack = Color.FromArgb(0, Schwelle_max, 0);
+                    ColorBack = Color.FromArgb(0, 255, 0);
                     break;
             }
 
@@ -4690,7 +4687,7 @@ namespace Tellevio.Vision6
                     {
                         item.Camera = new Tellevio_Vision6ProfilCamera();
                         item.Camera.AutoFocus = true;
-                        item.Camera.Adture = (byte)Helligkeit_step;
+                        item.Camera.Adture = 10;
                         // A camera number of 0 is stored here. ChangeCam only cycles from 1, 2 or
                         // 3.
                         item.Camera.Camera = 0;
@@ -4706,7 +4703,7 @@ namespace Tellevio.Vision6
                         item.Picture.Modus = (byte)e_Modus.Echtfarbe;
                         item.Picture.Rotation = 0;
                         item.Picture.Abweichung = 25;
-                        item.Picture.Toleranz = (byte)Helligkeit_step;
+                        item.Picture.Toleranz = 10;
                         item.Picture.Stabilisator = false;
                         // The nested colour sections are only created together with a missing
                         // Picture. A Picture without them is completed by CheckProfilData.
@@ -4754,7 +4751,7 @@ namespace Tellevio.Vision6
                     {
                         item.Cam2_Camera = new Tellevio_Vision6ProfilCam2_Camera();
                         item.Cam2_Camera.AutoFocus = true;
-                        item.Cam2_Camera.Adture = (byte)Helligkeit_step;
+                        item.Cam2_Camera.Adture = 10;
                         item.Cam2_Camera.ColorGain = 8;
                         item.Cam2_Camera.ColorHue = 8;
                         item.Cam2_Camera.Shutter = 0;
@@ -4767,7 +4764,7 @@ namespace Tellevio.Vision6
                         item.Cam2_Picture.Modus = (byte)e_Modus.Echtfarbe;
                         item.Cam2_Picture.Rotation = 0;
                         item.Cam2_Picture.Abweichung = 25;
-                        item.Cam2_Picture.Toleranz = (byte)Helligkeit_step;
+                        item.Cam2_Picture.Toleranz = 10;
                         item.Cam2_Picture.Stabilisator = false;
                         if (item.Cam2_Picture.RealColor == null)
                         {
@@ -4812,7 +4809,7 @@ namespace Tellevio.Vision6
                     MyOptions.Einstellungen.Protocol = 0;
                     MyOptions.Einstellungen.SaveImageFolder = p_Save_Image_Folder;
                     MyOptions.Einstellungen.SaveImageFormat = 0;
-                    MyOptions.Einstellungen.Size = (byte)Helligkeit_step;
+                    MyOptions.Einstellungen.Size = 10;
                     MyOptions.Einstellungen.TabletModus = false;
                     MyOptions.Einstellungen.Transparenz = .75;
                 }
