@@ -308,7 +308,7 @@ namespace Tellevio.Vision6
                     Md = new Modifiers[1];
                     // IDs 1 and 2 are stored without NOREPEAT, so they repeat while held. All
                     // others get NOREPEAT added.
-                    if (HKI.ID == 1 || HKI.ID == 2)
+                    if (HKI.ID == (uint)eHotkey_ID.Zoom_Plus || HKI.ID == (uint)eHotkey_ID.Zoom_Minus)
                         switch (HKI.Primkeys)
                         {
                             case HK_PrimKeys.Alt:
