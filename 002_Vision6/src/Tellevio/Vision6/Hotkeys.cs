@@ -284,8 +284,8 @@ namespace Tellevio.Vision6
             // example, when the combination is already registered elsewhere.
             if (!RegisterHotKey(this.Win_Handle, MyHotkeys.Hotkey[index].id, this.CalcMod(MyHotkeys.Hotkey[index].Modifier), KeyInterop.VirtualKeyFromKey((System.Windows.Input.Key)MyHotkeys.Hotkey[index].Key)))
             {
-                int i = Marshal.GetLastWin32Error();
-                WriteLine("Failed to Register Hotkey " + MyHotkeys.Hotkey[index].Name + " Fehler: " + i.ToString() );              
+                int error = Marshal.GetLastWin32Error();
+                WriteLine("Failed to Register Hotkey " + MyHotkeys.Hotkey[index].Name + " Fehler: " + error.ToString() );              
                 return false;
             }
             return true;
