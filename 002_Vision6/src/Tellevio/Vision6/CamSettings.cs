@@ -1050,7 +1050,7 @@ namespace Tellevio.Vision6
                 {
                     CamProfil.AperturePosition = Convert.ToByte(Sl_Aperture.Value);
                     CamProfil.AutoFocus = cB_AutoFocus.IsChecked.Value;
-                    UInt16 TMP = 0;
+                    UInt16 typedCamID = 0;
                     // For each radio group, if no button is checked the profile keeps that field's
                     // earlier value. Exposure code 12 has no button, so it is never written by a
                     // save.
@@ -1066,10 +1066,9 @@ namespace Tellevio.Vision6
                     // CamID stays in the profile.
                     if ((WE_CamType)CB_CamID.SelectedValue == WE_CamType.Neu)
                     {
-                        TMP = 0;
-                        if (UInt16.TryParse(TB_CamID.Text, System.Globalization.NumberStyles.HexNumber, null, out TMP))
+                        if (UInt16.TryParse(TB_CamID.Text, System.Globalization.NumberStyles.HexNumber, null, out typedCamID))
                         {
-                            CamProfil.CamID = TMP;
+                            CamProfil.CamID = typedCamID;
                         }
                     }
                     else
