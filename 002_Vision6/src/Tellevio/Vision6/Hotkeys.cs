@@ -284,8 +284,8 @@ namespace Tellevio.Vision6
             // example, when the combination is already registered elsewhere.
             if (!RegisterHotKey(this.Win_Handle, MyHotkeys.Hotkey[index].id, this.CalcMod(MyHotkeys.Hotkey[index].Modifier), KeyInterop.VirtualKeyFromKey((System.Windows.Input.Key)MyHotkeys.Hotkey[index].Key)))
             {
-                int i = Marshal.GetLastWin32Error();
-                WriteLine("Failed to Register Hotkey " + MyHotkeys.Hotkey[index].Name + " Fehler: " + i.ToString() );              
+                int error = Marshal.GetLastWin32Error();
+                WriteLine("Failed to Register Hotkey " + MyHotkeys.Hotkey[index].Name + " Fehler: " + error.ToString() );              
                 return false;
             }
             return true;
@@ -308,7 +308,7 @@ namespace Tellevio.Vision6
                     Md = new Modifiers[1];
                     // IDs 1 and 2 are stored without NOREPEAT, so they repeat while held. All
                     // others get NOREPEAT added.
-                    if (HKI.ID == 1 || HKI.ID == 2)
+                    if (HKI.ID == (uint)eHotkey_ID.Zoom_Plus || HKI.ID == (uint)eHotkey_ID.Zoom_Minus)
                         switch (HKI.Primkeys)
                         {
                             case HK_PrimKeys.Alt:
