@@ -531,9 +531,7 @@ namespace Tellevio.Vision6
             Grabber.setPAL_Mode(MyMenu.PAL_Mode);
             Grabber.setHighRes_Mode_CCU(MyMenu.HighResMode_CCU);
 
-            IntPtr result = new IntPtr(0);
-
-            result = Grabber.Start_Capture();
+            IntPtr result = Grabber.Start_Capture();
 
             if (result != new IntPtr(0))
             {
@@ -746,9 +744,7 @@ namespace Tellevio.Vision6
         /// </summary>
         private void OnDisplaySettingsChanged(object sender, EventArgs e)
         {
-            IntPtr result = new IntPtr(0);
-
-            result = Grabber.ResetDirectX();
+            IntPtr result = Grabber.ResetDirectX();
             if (result != new IntPtr(0))
             {
                 Thread.Sleep(200);
