@@ -558,8 +558,8 @@ namespace Tellevio.Vision6
                     Read_Line.X2 = this.ActualWidth - 10;
                     Read_Line.Y2 = this.ActualHeight - 200;
 
-                    int result2 = Grabber.CreateOverlay();
-                    LisViewAdd("Create DShow hr=" + result2.ToString());
+                    int hr = Grabber.CreateOverlay();
+                    LisViewAdd("Create DShow hr=" + hr.ToString());
 
                     // Set before the FPS timer starts because FPS_Timer_Tick only closes the app
                     // on a stall once Init_Done is true.
