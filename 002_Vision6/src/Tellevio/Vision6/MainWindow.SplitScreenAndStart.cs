@@ -187,30 +187,30 @@ namespace Tellevio.Vision6
                         // 540, 1920) and Ss_Bottom (0, 540, 1080, 1920), while setOverlaySize gets
                         // 1920x540 for both. Integer division drops the odd pixel, 1081 giving
                         // 540.
-                        Grabber.setOverlayPosition(0, 0, Convert.ToInt32(h_screen / 2), Convert.ToInt32(w), 1);
-                        LisViewAdd("SS_Top Top:0 Left:0 Height:" + Convert.ToInt32(h_screen / 2).ToString() + " Width:" + Convert.ToInt32(w).ToString());
+                        Grabber.setOverlayPosition(0, 0, h_screen / 2, w, 1);
+                        LisViewAdd("SS_Top Top:0 Left:0 Height:" + (h_screen / 2).ToString() + " Width:" + w.ToString());
                         // In every overlay split the window itself is reduced to the menu size
                         // computed in ChangeWindowForZoomText, between positioning and sizing the
                         // overlay.
                         ChangeWindowForZoomText(true);
-                        Grabber.setOverlaySize(Convert.ToInt32(w), Convert.ToInt32(h_screen / 2));
+                        Grabber.setOverlaySize(w, h_screen / 2);
                         
                         break;
 
                     case e_Splitscreen_Position.Ss_Bottom:
 
-                        Grabber.setOverlayPosition(0, Convert.ToInt32(h_screen / 2), Convert.ToInt32(h_screen), Convert.ToInt32(w), 1);
-                        LisViewAdd("SS_Top Left:0 Top:" + Convert.ToInt32(h_screen / 2).ToString() +  "Height:" + Convert.ToInt32(h_screen / 2).ToString() + " Width:" + Convert.ToInt32(w).ToString());
+                        Grabber.setOverlayPosition(0, h_screen / 2, h_screen, w, 1);
+                        LisViewAdd("SS_Top Left:0 Top:" + (h_screen / 2).ToString() +  "Height:" + (h_screen / 2).ToString() + " Width:" + w.ToString());
                         ChangeWindowForZoomText(true);
-                        Grabber.setOverlaySize(Convert.ToInt32(w), Convert.ToInt32(h_screen / 2));
+                        Grabber.setOverlaySize(w, h_screen / 2);
 
                         break;
 
                     case e_Splitscreen_Position.Ss_Left:
 
-                        Grabber.setOverlayPosition(0, 0, Convert.ToInt32(h_screen), Convert.ToInt32(w / 2), 1);
+                        Grabber.setOverlayPosition(0, 0, h_screen, w / 2, 1);
                         ChangeWindowForZoomText(true);
-                        Grabber.setOverlaySize(Convert.ToInt32(w / 2), Convert.ToInt32(h_screen));
+                        Grabber.setOverlaySize(w / 2, h_screen);
 
                         break;
 
@@ -218,17 +218,17 @@ namespace Tellevio.Vision6
 
                         // On a 1920x1080 screen this passes (960, 0, 1080, 1920) with an overlay
                         // size of 960x1080.
-                        Grabber.setOverlayPosition(Convert.ToInt32(w / 2), 0, Convert.ToInt32(h_screen), Convert.ToInt32(w), 1);
+                        Grabber.setOverlayPosition(w / 2, 0, h_screen, w, 1);
                         ChangeWindowForZoomText(true);
-                        Grabber.setOverlaySize(Convert.ToInt32(w / 2), Convert.ToInt32(h_screen));
+                        Grabber.setOverlaySize(w / 2, h_screen);
 
                         break;
 
                     case e_Splitscreen_Position.Ss_Full:
 
-                        Grabber.setOverlayPosition(0, 0, Convert.ToInt32(h_screen), Convert.ToInt32(w), 1);
+                        Grabber.setOverlayPosition(0, 0, h_screen, w, 1);
                         ChangeWindowForZoomText(true);
-                        Grabber.setOverlaySize(Convert.ToInt32(w), Convert.ToInt32(h_screen));
+                        Grabber.setOverlaySize(w, h_screen);
 
                         break;
 
@@ -286,7 +286,7 @@ namespace Tellevio.Vision6
                                     break;
                                 }
                             }
-                            Grabber.setOverlaySize(Convert.ToInt32(w), Convert.ToInt32(h_screen));
+                            Grabber.setOverlaySize(w, h_screen);
                         }
 
 
@@ -303,7 +303,7 @@ namespace Tellevio.Vision6
                         this.Height = OldWindowSize.Height;
                         this.WindowState = OldWindowState;
 
-                        Grabber.setOverlaySize(Convert.ToInt32(w), Convert.ToInt32(h_screen));
+                        Grabber.setOverlaySize(w, h_screen);
 
                         break;
 
