@@ -531,9 +531,7 @@ namespace Tellevio.Vision6
             Grabber.setPAL_Mode(MyMenu.PAL_Mode);
             Grabber.setHighRes_Mode_CCU(MyMenu.HighResMode_CCU);
 
-            IntPtr result = new IntPtr(0);
-
-            result = Grabber.Start_Capture();
+            IntPtr result = Grabber.Start_Capture();
 
             if (result != new IntPtr(0))
             {
@@ -560,8 +558,8 @@ namespace Tellevio.Vision6
                     Read_Line.X2 = this.ActualWidth - 10;
                     Read_Line.Y2 = this.ActualHeight - 200;
 
-                    int result2 = Grabber.CreateOverlay();
-                    LisViewAdd("Create DShow hr=" + result2.ToString());
+                    int hr = Grabber.CreateOverlay();
+                    LisViewAdd("Create DShow hr=" + hr.ToString());
 
                     // Set before the FPS timer starts because FPS_Timer_Tick only closes the app
                     // on a stall once Init_Done is true.
@@ -746,9 +744,7 @@ namespace Tellevio.Vision6
         /// </summary>
         private void OnDisplaySettingsChanged(object sender, EventArgs e)
         {
-            IntPtr result = new IntPtr(0);
-
-            result = Grabber.ResetDirectX();
+            IntPtr result = Grabber.ResetDirectX();
             if (result != new IntPtr(0))
             {
                 Thread.Sleep(200);
