@@ -88,7 +88,6 @@ namespace Tellevio.Vision6Grabber
             sControlDevice MyDevice;
             List<sControlDevice> Devices = null;
             MyDevice = null;
-            sCCU41_Device sTemp = null;
 
             Devices = new List<sControlDevice>();
             switch (this.MyDevice)
@@ -119,9 +118,8 @@ namespace Tellevio.Vision6Grabber
                     {
                         foreach (sCCU41_Device sDevice in CCU41_Devices)
                         {
-                            sTemp = sDevice;
                             MyDevice = new sControlDevice();
-                            MyDevice.Name = sTemp.Name;
+                            MyDevice.Name = sDevice.Name;
                             MyDevice.Type = eDeviceType.DT_CCU41;
                             Devices.Add(MyDevice);
                         }
@@ -165,9 +163,8 @@ namespace Tellevio.Vision6Grabber
                     }
                     foreach (sCCU41_Device sDevice in CCU41_Devices)
                     {
-                        sTemp = sDevice;
                         MyDevice = new sControlDevice();
-                        MyDevice.Name = sTemp.Name;
+                        MyDevice.Name = sDevice.Name;
                         MyDevice.Type = eDeviceType.DT_CCU41;
                         Devices.Add(MyDevice);
                     }
@@ -188,9 +185,8 @@ namespace Tellevio.Vision6Grabber
                     {
                         foreach (sCCU41_Device sDevice in CCU41_Devices)
                         {
-                            sTemp = sDevice;
                             MyDevice = new sControlDevice();
-                            MyDevice.Name = sTemp.Name;
+                            MyDevice.Name = sDevice.Name;
                             MyDevice.Type = eDeviceType.DT_CCU41;
                             Devices.Add(MyDevice);
                         }
@@ -219,9 +215,8 @@ namespace Tellevio.Vision6Grabber
                     {
                         foreach (sCCU41_Device sDevice in CCU41_Devices)
                         {
-                            sTemp = sDevice;
                             MyDevice = new sControlDevice();
-                            MyDevice.Name = sTemp.Name;
+                            MyDevice.Name = sDevice.Name;
                             MyDevice.Type = eDeviceType.DT_CCU41;
                             Devices.Add(MyDevice);
                         }
@@ -393,10 +388,8 @@ namespace Tellevio.Vision6Grabber
 
         public void Add_CCU41_DevicePath(string DeviceID, string DevicePath)
         {
-            sCCU41_Device sDevice = null;
-            foreach (sCCU41_Device item in CCU41_Devices)
+            foreach (sCCU41_Device sDevice in CCU41_Devices)
             {
-                sDevice = item;
                 if (sDevice.ID == DeviceID)
                 {
                     sDevice.DevicePath = DevicePath;
@@ -2428,7 +2421,6 @@ namespace Tellevio.Vision6Grabber
         private Boolean LookForCCU41()
         {
             sCCU41_Device sDevice;
-            System.Management.ManagementObject wmi_HD;
             Boolean Return_Value;
             String DeviceInfo;
 
@@ -2442,9 +2434,8 @@ namespace Tellevio.Vision6Grabber
                 System.Management.ManagementObjectCollection coll = searcher.Get();
 
 
-                foreach (System.Management.ManagementObject wmi_HD_temp in coll)
+                foreach (System.Management.ManagementObject wmi_HD in coll)
                 {
-                    wmi_HD = wmi_HD_temp;
                     DeviceInfo = wmi_HD["PNPDeviceID"].ToString();
                     if (DeviceInfo.Contains("FTDIBUS\\VID_0403+PID_6001"))
                     {
@@ -2486,15 +2477,12 @@ namespace Tellevio.Vision6Grabber
 
         private Boolean Open_CCU41(String DevicePath)
         {
-            sCCU41_Device sDevice = null;
-
             WriteLine("Open CCU41 Path: " + DevicePath);
             serialPort_CCU41 = new SerialPort();
             try
             {
-                foreach (sCCU41_Device item in CCU41_Devices)
+                foreach (sCCU41_Device sDevice in CCU41_Devices)
                 {
-                    sDevice = item;
                     if (sDevice.DevicePath == DevicePath)
                     {
                         WriteLine("Device Found");
@@ -2615,7 +2603,6 @@ namespace Tellevio.Vision6Grabber
         //------------------------------------------------------------------------
         private Boolean LookForUSB3Cam()
         {
-            System.Management.ManagementObject wmi_HD;
             String DeviceInfo;
 
 
@@ -2627,9 +2614,8 @@ namespace Tellevio.Vision6Grabber
                 System.Management.ManagementObjectCollection coll = searcher.Get();
 
                 DeviceInfo = "";
-                foreach (System.Management.ManagementObject wmi_HD_temp in coll)
+                foreach (System.Management.ManagementObject wmi_HD in coll)
                 {
-                    wmi_HD = wmi_HD_temp;
                     DeviceInfo = wmi_HD["PNPDeviceID"].ToString();
                     if (DeviceInfo.Contains("USB\\VID_04B4&PID_01FC&MI_02"))
                     {
@@ -2768,7 +2754,6 @@ namespace Tellevio.Vision6Grabber
         //------------------------------------------------------------------------
         private Boolean LookForUSB2AivionCam()
         {
-            System.Management.ManagementObject wmi_HD;
             String DeviceInfo;
 
 
@@ -2780,9 +2765,8 @@ namespace Tellevio.Vision6Grabber
                 System.Management.ManagementObjectCollection coll = searcher.Get();
 
                 DeviceInfo = "";
-                foreach (System.Management.ManagementObject wmi_HD_temp in coll)
+                foreach (System.Management.ManagementObject wmi_HD in coll)
                 {
-                    wmi_HD = wmi_HD_temp;
                     DeviceInfo = wmi_HD["PNPDeviceID"].ToString();
                     if (DeviceInfo.Contains("FTDIBUS\\VID_0403+PID_6001"))
                     {
