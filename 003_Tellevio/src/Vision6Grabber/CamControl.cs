@@ -238,8 +238,6 @@ namespace Tellevio.Vision6Grabber
         //--------------------------------------------------------------------
         public Boolean Open(eDeviceType value)
         {
-            Boolean ReturnValue;
-
             switch (value)
             {
                 case eDeviceType.DT_CCUIV:
@@ -250,8 +248,7 @@ namespace Tellevio.Vision6Grabber
                         if (CheckCam_CCUIV())
                         {
                             MyDevice = eDeviceType.DT_CCUIV;
-                            ReturnValue = true;
-                            return ReturnValue;
+                            return true;
                         }
                         else
                         {
@@ -266,8 +263,7 @@ namespace Tellevio.Vision6Grabber
                         if (CheckCam_USB3())
                         {
                             MyDevice = eDeviceType.DT_USB3;
-                            ReturnValue = true;
-                            return ReturnValue;
+                            return true;
                         }
                         else
                         {
@@ -282,8 +278,7 @@ namespace Tellevio.Vision6Grabber
                         if (CheckCam_USB2AivionCam())
                         {
                             MyDevice = eDeviceType.DT_USB2CamAivion;
-                            ReturnValue = true;
-                            return ReturnValue;
+                            return true;
                         }
                         else
                         {
@@ -296,14 +291,12 @@ namespace Tellevio.Vision6Grabber
                     {
                         if (Open(sDevice.DevicePath))
                         {
-                            ReturnValue = true;
-                            return ReturnValue;
+                            return true;
                         }
                     }
                     break;
             }
-            ReturnValue = false;
-            return ReturnValue;
+            return false;
         }
 
         //--------------------------------------------------------------------
@@ -311,24 +304,20 @@ namespace Tellevio.Vision6Grabber
         //--------------------------------------------------------------------
         public Boolean Open(String name)
         {
-            Boolean ReturnValue;
-
             if (Open_CCU41(name))
             {
                 System.Threading.Thread.Sleep(500);
                 if (CheckCam_CCU41())
                 {
                     MyDevice = eDeviceType.DT_CCU41;
-                    ReturnValue = true;
-                    return ReturnValue;
+                    return true;
                 }
                 else
                 {
                     Close_CCU41();
                 }
             }
-            ReturnValue = false;
-            return ReturnValue;
+            return false;
         }
 
         //--------------------------------------------------------------------
@@ -402,9 +391,7 @@ namespace Tellevio.Vision6Grabber
         //--------------------------------------------------------------------
         public eDeviceType GetControlType()
         {
-            eDeviceType value;
-            value = MyDevice;
-            return value;
+            return MyDevice;
         }
 
         //--------------------------------------------------------------------
