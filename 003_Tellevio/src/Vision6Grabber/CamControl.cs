@@ -2547,8 +2547,7 @@ namespace Tellevio.Vision6Grabber
                     for (ind1 = 0; ind1 < Command.Count; ind1++)
                     {
                         Send_Message[ind1] = Command[ind1];
-                        Byte ab = 0;
-                        ab = Command[ind1];
+                        Byte ab = Command[ind1];
                         Command_String += ab.ToString("X2");
                     }
                     WriteLine("SendCommand: " + Command_String);
@@ -2643,8 +2642,7 @@ namespace Tellevio.Vision6Grabber
                     for (ind1 = 0; ind1 < Command.Count; ind1++)
                     {
                         Send_Message[ind1] = Command[ind1];
-                        byte ab = 0;
-                        ab = Command[ind1];
+                        byte ab = Command[ind1];
                         Command_String += ab.ToString("X2");
                     }
                     WriteLine("SendCommand: " + Command_String);
@@ -2796,8 +2794,7 @@ namespace Tellevio.Vision6Grabber
                     for (ind1 = 0; ind1 < Command.Count; ind1++)
                     {
                         Send_Message[ind1] = Command[ind1];
-                        byte ab = 0;
-                        ab = Command[ind1];
+                        byte ab = Command[ind1];
                         Command_String += ab.ToString("X2");
                     }
                     WriteLine("SendCommand: " + Command_String);
