@@ -10,12 +10,12 @@ namespace Tellevio.Vision6Grabber
         // its UART carries the VISCA packets (9600 8N1), its CBUS pins select the camera (ChangeCam_CCUIV).
         private unsafe Boolean LookForCCUIV()
         {
-            UInt32 num = 0;
+            UInt32 count = 0;
             byte* desc = stackalloc byte[64];
 
-            if (Module1.FT_ListDevices(&num, null, Module1.FT_LIST_NUMBER_ONLY) == 0)
+            if (Module1.FT_ListDevices(&count, null, Module1.FT_LIST_NUMBER_ONLY) == 0)
             {
-                for (UInt32 i = 0; i < num; i++)
+                for (UInt32 i = 0; i < count; i++)
                 {
                     if (Module1.FT_ListDevices((void*)i, desc, Module1.FT_LIST_BY_INDEX | Module1.FT_OPEN_BY_DESCRIPTION) == 0)
                     {
