@@ -13,8 +13,6 @@ namespace Tellevio.Vision6Grabber
         /// </summary>
         private void LookForWLAN()
         {
-            Exception connectException = null;
-
             if (!Aktive || MyWlanInterface == null)
             {
                 return;
@@ -42,8 +40,7 @@ namespace Tellevio.Vision6Grabber
                     }
                     catch (Exception ex)
                     {
-                        connectException = ex;
-                        WriteLine("Tellevio.Wireless: failed to Connect " + connectException.ToString());
+                        WriteLine("Tellevio.Wireless: failed to Connect " + ex.ToString());
                         ReStartTimer();
                     }
                     return;

@@ -156,9 +156,6 @@ namespace Tellevio.Vision6Grabber
         /// </summary>
         public void Start()
         {
-            Exception ex = null;
-            Exception disconnectException = null;
-
             if (!Aktive)
             {
                 Aktive = true;
@@ -184,8 +181,7 @@ namespace Tellevio.Vision6Grabber
 
                         catch (Exception ex1)
                         {
-                            disconnectException = ex1;
-                            WriteLine("Tellevio.Wireless: failed to Disconnect " + disconnectException.ToString());
+                            WriteLine("Tellevio.Wireless: failed to Disconnect " + ex1.ToString());
                         }
 
                         ReStartTimer();
@@ -208,8 +204,7 @@ namespace Tellevio.Vision6Grabber
 
                     catch (Exception ex1)
                     {
-                        ex = ex1;
-                        WriteLine("Tellevio.Wireless: failed to Disconnect " + ex.ToString());
+                        WriteLine("Tellevio.Wireless: failed to Disconnect " + ex1.ToString());
                     }
 
                     ReStartTimer();
@@ -225,8 +220,6 @@ namespace Tellevio.Vision6Grabber
         /// </summary>
         public void Stop()
         {
-            Exception disconnectException = null;
-
             WriteLine("WLANCam::Stop()");
 
             if (Aktive)
@@ -255,8 +248,7 @@ namespace Tellevio.Vision6Grabber
                         }
                         catch (Exception ex1)
                         {
-                            disconnectException = ex1;
-                            WriteLine("Tellevio.Wireless: failed to Disconnect " + disconnectException.ToString());
+                            WriteLine("Tellevio.Wireless: failed to Disconnect " + ex1.ToString());
                         }
                     }
 
@@ -478,8 +470,6 @@ namespace Tellevio.Vision6Grabber
             WlanClient.WlanInterface myInterface = null;
 
 
-            Exception ex2 = null;
-            Exception ex1 = null;
            
 
             switch (notifyData.notificationSource)
@@ -529,8 +519,7 @@ namespace Tellevio.Vision6Grabber
                                 }
                                 catch (Exception ex)
                                 {
-                                    ex1 = ex;
-                                    WriteLine("Tellevio.Wireless: " + ex1.Message);
+                                    WriteLine("Tellevio.Wireless: " + ex.Message);
                                     try
                                     {
                                         MyWlanInterface.Disconnect();
@@ -538,8 +527,7 @@ namespace Tellevio.Vision6Grabber
 
                                     catch (Exception ex3)
                                     {
-                                        ex2 = ex3;
-                                        WriteLine("Tellevio.Wireless: failed to Disconnect " + ex2.ToString());
+                                        WriteLine("Tellevio.Wireless: failed to Disconnect " + ex3.ToString());
                                     }
 
                                     ReStartTimer();
@@ -720,8 +708,6 @@ namespace Tellevio.Vision6Grabber
             string Tagname = null;
             string ServiceType = null;
 
-            Exception xmlEx = null;
-
             WriteLine("Parsing CamInformation...");
 
             myReader = null;
@@ -791,9 +777,7 @@ namespace Tellevio.Vision6Grabber
             }
             catch (Exception ex)
             {
-                xmlEx = ex;
-
-                WriteLine(xmlEx.ToString());
+                WriteLine(ex.ToString());
             }
             finally
             {
@@ -820,8 +804,6 @@ namespace Tellevio.Vision6Grabber
         /// <param name="e"></param>
         private void DoWork(object sender, DoWorkEventArgs e)
         {
-            SocketException socketEx = null;
-
             Uri url = null;
 
             byte[] responsebuf = null;
@@ -860,10 +842,8 @@ namespace Tellevio.Vision6Grabber
                         }
 
                     }
-                    catch (SocketException SEX)
+                    catch (SocketException socketEx)
                     {
-                        socketEx = SEX;
-
                         WriteLine("Locking for WirelessCam BGworker Exeption: " + socketEx.Message);
                         WriteLine("Type: " + socketEx.GetType().ToString());
                     }
@@ -900,8 +880,6 @@ namespace Tellevio.Vision6Grabber
             byte[] sendbuf = null;
 
             Encoding encoding = null;
-
-            Exception requestEx = null;
 
             WriteLine("Locking for WirelessCam...");
 
@@ -979,8 +957,7 @@ namespace Tellevio.Vision6Grabber
                 }
                 catch (SocketException ex)
                 {
-                    requestEx = ex;
-                    WriteLine("Locking for WirelessCam send Exeption: " + requestEx.Message);
+                    WriteLine("Locking for WirelessCam send Exeption: " + ex.Message);
                 }
                 TmpSocket.Close();
             }
@@ -1023,8 +1000,7 @@ namespace Tellevio.Vision6Grabber
 
                 catch (Exception ex2)
                 {
-                    requestEx = ex2;
-                    WriteLine("Tellevio.Wireless: failed to Disconnect " + requestEx.ToString());
+                    WriteLine("Tellevio.Wireless: failed to Disconnect " + ex2.ToString());
                 }
 
                 ReStartTimer();
@@ -1049,11 +1025,8 @@ namespace Tellevio.Vision6Grabber
             Request = null;
             RequestWriter = null;
 
-            Exception sendJsonEx = null;
-
             HttpWebResponse webResponse = null;
             ResponseStream = null;
-            sendJsonEx = null;
 
             Response = "";
 
@@ -1083,9 +1056,7 @@ namespace Tellevio.Vision6Grabber
                 }
                 catch (Exception ex)
                 {
-                    sendJsonEx = ex;
-
-                    WriteLine("SendComman to WirelessCam faield: " + sendJsonEx.Message);
+                    WriteLine("SendComman to WirelessCam faield: " + ex.Message);
                 }
 
 
