@@ -476,7 +476,7 @@ namespace Tellevio.Vision6Grabber
             {
 
                 case WlanNotificationSource.ACM:
-                    if (notifyData.notificationCode == 11 )
+                    if (notifyData.notificationCode == (int)WlanNotificationCodeAcm.ConnectionAttemptFail)
                     {
                         ReStartTimer();
                     }
