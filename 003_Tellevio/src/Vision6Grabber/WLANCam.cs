@@ -807,7 +807,6 @@ namespace Tellevio.Vision6Grabber
             Uri url = null;
 
             byte[] responsebuf = null;
-            Socket MySocket = null;
             int bytesIn;
 
             Encoding encoding = null;
@@ -822,12 +821,10 @@ namespace Tellevio.Vision6Grabber
             while (open > 0)
             {
                 open = 0;
-                foreach (Socket s in MySockets)
+                foreach (Socket MySocket in MySockets)
                 {
                     try
                     {
-                        MySocket = s;
-
                         senderEP = new IPEndPoint(IPAddress.Any, 0);
 
                         bytesIn = MySocket.ReceiveFrom(responsebuf, ref senderEP);
@@ -871,7 +868,6 @@ namespace Tellevio.Vision6Grabber
 
             IPEndPoint multicastEp = null;
 
-            Socket TmpSocket;
             UnicastIPAddressInformation ip;
 
             NetworkInterface[] NetIs = null;
@@ -949,17 +945,16 @@ namespace Tellevio.Vision6Grabber
 
             foreach (Socket OnSocket in MySockets)
             {
-                TmpSocket = OnSocket;
                 try
                 {
-                    TmpSocket.SendTo(sendbuf, multicastEp);//UDP muticast available
+                    OnSocket.SendTo(sendbuf, multicastEp);//UDP muticast available
                     System.Threading.Thread.Sleep(1000);
                 }
                 catch (SocketException ex)
                 {
                     WriteLine("Locking for WirelessCam send Exeption: " + ex.Message);
                 }
-                TmpSocket.Close();
+                OnSocket.Close();
             }
 
 
