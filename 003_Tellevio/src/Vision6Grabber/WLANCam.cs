@@ -809,8 +809,6 @@ namespace Tellevio.Vision6Grabber
             byte[] responsebuf = null;
             int bytesIn;
 
-            Encoding encoding = null;
-
 
             EndPoint senderEP = null;
 
@@ -830,7 +828,6 @@ namespace Tellevio.Vision6Grabber
                         bytesIn = MySocket.ReceiveFrom(responsebuf, ref senderEP);
                         open++;
 
-                        encoding = new UTF8Encoding();
                         url = ParseSsdpResponse(responsebuf, bytesIn);
 
                         if (url != null)
@@ -874,8 +871,6 @@ namespace Tellevio.Vision6Grabber
             List<IPAddress> IPList = null;
 
             byte[] sendbuf = null;
-
-            Encoding encoding = null;
 
             WriteLine("Locking for WirelessCam...");
 
@@ -940,8 +935,6 @@ namespace Tellevio.Vision6Grabber
             myWorker.RunWorkerAsync();
 
             sendbuf = CreateSsdpRequest(multicastEp.ToString());
-
-            encoding = new UTF8Encoding();
 
             foreach (Socket OnSocket in MySockets)
             {
