@@ -147,8 +147,7 @@ namespace Tellevio.Vision6Grabber
             CameraLiveStreamUri = "";
             WlanNetworkKey = "";
 
-            Dot11Ssid SSID = new Dot11Ssid();
-            CameraSSID = SSID;
+            CameraSSID = new Dot11Ssid();
         }
 
         /// <summary>
@@ -267,8 +266,7 @@ namespace Tellevio.Vision6Grabber
                 CameraControlURI = "";
                 CameraLiveStreamUri = "";
 
-                Dot11Ssid SSID = new Dot11Ssid();
-                CameraSSID = SSID;
+                CameraSSID = new Dot11Ssid();
             }
 
             WirelessNotification?.Invoke(eWirelessCamState.WS_Inaktive);
@@ -542,8 +540,7 @@ namespace Tellevio.Vision6Grabber
                             CamConnected = false;
                             WLANConnected = false;
 
-                            Dot11Ssid EmptySSID = new Dot11Ssid();
-                            CameraSSID = EmptySSID;
+                            CameraSSID = new Dot11Ssid();
 
                             ReStartTimer();
 
