@@ -554,9 +554,7 @@ namespace Tellevio.Vision6Grabber
                     break;
 
                 default:
-                    int notificationCode = notifyData.notificationCode;
-
-                    WriteLine("Tellevio.Wireless: irrelevant notification " + notifyData.notificationSource.ToString() + " code: " + notificationCode.ToString());
+                    WriteLine("Tellevio.Wireless: irrelevant notification " + notifyData.notificationSource.ToString() + " code: " + notifyData.notificationCode.ToString());
 
 
                     break;
@@ -670,8 +668,7 @@ namespace Tellevio.Vision6Grabber
                 String line = lines[ndx];
                 if (line.ToLowerInvariant().StartsWith("location:"))
                 {
-                    Uri url = new Uri(Convert.ToString(line.Substring(9).Trim()));
-                    return url;
+                    return new Uri(line.Substring(9).Trim());
                 }
             }
 
