@@ -95,7 +95,7 @@ namespace Tellevio
                 try
                 {
                     String[] Dir = Directory.GetFiles(path);
-                    List<String> l = new List<String>();
+                    List<String> logFiles = new List<String>();
                     for (int i = 0; i < Dir.Length; i++)
                     {
                         int pos = Dir[i].Length;
@@ -117,20 +117,20 @@ namespace Tellevio
                             {
                                 if (String.Compare(cmp, "log" + j + ".txt") == 0)
                                 {
-                                    l.Add(cmp);
+                                    logFiles.Add(cmp);
                                 }
                             }
                         }
                     }
-                    l.Sort();
-                    for (int i = l.Count; i > 0; i--)
+                    logFiles.Sort();
+                    for (int i = logFiles.Count; i > 0; i--)
                     {
                         if (i == 9)
                         {
-                            File.Delete(path + l[i - 1]);
+                            File.Delete(path + logFiles[i - 1]);
                             continue;
                         }
-                        File.Move(path + l[i - 1], path + "log" + (i + 1) + ".txt");
+                        File.Move(path + logFiles[i - 1], path + "log" + (i + 1) + ".txt");
                     }
                     File.Delete(path + "log1.txt");
                     
