@@ -88,7 +88,6 @@ namespace Tellevio.Vision6Grabber
             sControlDevice MyDevice;
             List<sControlDevice> Devices = null;
             MyDevice = null;
-            sCCU41_Device sTemp = null;
 
             Devices = new List<sControlDevice>();
             switch (this.MyDevice)
@@ -119,9 +118,8 @@ namespace Tellevio.Vision6Grabber
                     {
                         foreach (sCCU41_Device sDevice in CCU41_Devices)
                         {
-                            sTemp = sDevice;
                             MyDevice = new sControlDevice();
-                            MyDevice.Name = sTemp.Name;
+                            MyDevice.Name = sDevice.Name;
                             MyDevice.Type = eDeviceType.DT_CCU41;
                             Devices.Add(MyDevice);
                         }
@@ -165,9 +163,8 @@ namespace Tellevio.Vision6Grabber
                     }
                     foreach (sCCU41_Device sDevice in CCU41_Devices)
                     {
-                        sTemp = sDevice;
                         MyDevice = new sControlDevice();
-                        MyDevice.Name = sTemp.Name;
+                        MyDevice.Name = sDevice.Name;
                         MyDevice.Type = eDeviceType.DT_CCU41;
                         Devices.Add(MyDevice);
                     }
@@ -188,9 +185,8 @@ namespace Tellevio.Vision6Grabber
                     {
                         foreach (sCCU41_Device sDevice in CCU41_Devices)
                         {
-                            sTemp = sDevice;
                             MyDevice = new sControlDevice();
-                            MyDevice.Name = sTemp.Name;
+                            MyDevice.Name = sDevice.Name;
                             MyDevice.Type = eDeviceType.DT_CCU41;
                             Devices.Add(MyDevice);
                         }
@@ -219,9 +215,8 @@ namespace Tellevio.Vision6Grabber
                     {
                         foreach (sCCU41_Device sDevice in CCU41_Devices)
                         {
-                            sTemp = sDevice;
                             MyDevice = new sControlDevice();
-                            MyDevice.Name = sTemp.Name;
+                            MyDevice.Name = sDevice.Name;
                             MyDevice.Type = eDeviceType.DT_CCU41;
                             Devices.Add(MyDevice);
                         }
@@ -243,8 +238,6 @@ namespace Tellevio.Vision6Grabber
         //--------------------------------------------------------------------
         public Boolean Open(eDeviceType value)
         {
-            Boolean ReturnValue;
-
             switch (value)
             {
                 case eDeviceType.DT_CCUIV:
@@ -255,8 +248,7 @@ namespace Tellevio.Vision6Grabber
                         if (CheckCam_CCUIV())
                         {
                             MyDevice = eDeviceType.DT_CCUIV;
-                            ReturnValue = true;
-                            return ReturnValue;
+                            return true;
                         }
                         else
                         {
@@ -271,8 +263,7 @@ namespace Tellevio.Vision6Grabber
                         if (CheckCam_USB3())
                         {
                             MyDevice = eDeviceType.DT_USB3;
-                            ReturnValue = true;
-                            return ReturnValue;
+                            return true;
                         }
                         else
                         {
@@ -287,8 +278,7 @@ namespace Tellevio.Vision6Grabber
                         if (CheckCam_USB2AivionCam())
                         {
                             MyDevice = eDeviceType.DT_USB2CamAivion;
-                            ReturnValue = true;
-                            return ReturnValue;
+                            return true;
                         }
                         else
                         {
@@ -301,14 +291,12 @@ namespace Tellevio.Vision6Grabber
                     {
                         if (Open(sDevice.DevicePath))
                         {
-                            ReturnValue = true;
-                            return ReturnValue;
+                            return true;
                         }
                     }
                     break;
             }
-            ReturnValue = false;
-            return ReturnValue;
+            return false;
         }
 
         //--------------------------------------------------------------------
@@ -316,24 +304,20 @@ namespace Tellevio.Vision6Grabber
         //--------------------------------------------------------------------
         public Boolean Open(String name)
         {
-            Boolean ReturnValue;
-
             if (Open_CCU41(name))
             {
                 System.Threading.Thread.Sleep(500);
                 if (CheckCam_CCU41())
                 {
                     MyDevice = eDeviceType.DT_CCU41;
-                    ReturnValue = true;
-                    return ReturnValue;
+                    return true;
                 }
                 else
                 {
                     Close_CCU41();
                 }
             }
-            ReturnValue = false;
-            return ReturnValue;
+            return false;
         }
 
         //--------------------------------------------------------------------
@@ -393,10 +377,8 @@ namespace Tellevio.Vision6Grabber
 
         public void Add_CCU41_DevicePath(string DeviceID, string DevicePath)
         {
-            sCCU41_Device sDevice = null;
-            foreach (sCCU41_Device item in CCU41_Devices)
+            foreach (sCCU41_Device sDevice in CCU41_Devices)
             {
-                sDevice = item;
                 if (sDevice.ID == DeviceID)
                 {
                     sDevice.DevicePath = DevicePath;
@@ -409,9 +391,7 @@ namespace Tellevio.Vision6Grabber
         //--------------------------------------------------------------------
         public eDeviceType GetControlType()
         {
-            eDeviceType value;
-            value = MyDevice;
-            return value;
+            return MyDevice;
         }
 
         //--------------------------------------------------------------------
@@ -2428,7 +2408,6 @@ namespace Tellevio.Vision6Grabber
         private Boolean LookForCCU41()
         {
             sCCU41_Device sDevice;
-            System.Management.ManagementObject wmi_HD;
             Boolean Return_Value;
             String DeviceInfo;
 
@@ -2442,9 +2421,8 @@ namespace Tellevio.Vision6Grabber
                 System.Management.ManagementObjectCollection coll = searcher.Get();
 
 
-                foreach (System.Management.ManagementObject wmi_HD_temp in coll)
+                foreach (System.Management.ManagementObject wmi_HD in coll)
                 {
-                    wmi_HD = wmi_HD_temp;
                     DeviceInfo = wmi_HD["PNPDeviceID"].ToString();
                     if (DeviceInfo.Contains("FTDIBUS\\VID_0403+PID_6001"))
                     {
@@ -2486,15 +2464,12 @@ namespace Tellevio.Vision6Grabber
 
         private Boolean Open_CCU41(String DevicePath)
         {
-            sCCU41_Device sDevice = null;
-
             WriteLine("Open CCU41 Path: " + DevicePath);
             serialPort_CCU41 = new SerialPort();
             try
             {
-                foreach (sCCU41_Device item in CCU41_Devices)
+                foreach (sCCU41_Device sDevice in CCU41_Devices)
                 {
-                    sDevice = item;
                     if (sDevice.DevicePath == DevicePath)
                     {
                         WriteLine("Device Found");
@@ -2572,8 +2547,7 @@ namespace Tellevio.Vision6Grabber
                     for (ind1 = 0; ind1 < Command.Count; ind1++)
                     {
                         Send_Message[ind1] = Command[ind1];
-                        Byte ab = 0;
-                        ab = Command[ind1];
+                        Byte ab = Command[ind1];
                         Command_String += ab.ToString("X2");
                     }
                     WriteLine("SendCommand: " + Command_String);
@@ -2615,7 +2589,6 @@ namespace Tellevio.Vision6Grabber
         //------------------------------------------------------------------------
         private Boolean LookForUSB3Cam()
         {
-            System.Management.ManagementObject wmi_HD;
             String DeviceInfo;
 
 
@@ -2627,9 +2600,8 @@ namespace Tellevio.Vision6Grabber
                 System.Management.ManagementObjectCollection coll = searcher.Get();
 
                 DeviceInfo = "";
-                foreach (System.Management.ManagementObject wmi_HD_temp in coll)
+                foreach (System.Management.ManagementObject wmi_HD in coll)
                 {
-                    wmi_HD = wmi_HD_temp;
                     DeviceInfo = wmi_HD["PNPDeviceID"].ToString();
                     if (DeviceInfo.Contains("USB\\VID_04B4&PID_01FC&MI_02"))
                     {
@@ -2670,8 +2642,7 @@ namespace Tellevio.Vision6Grabber
                     for (ind1 = 0; ind1 < Command.Count; ind1++)
                     {
                         Send_Message[ind1] = Command[ind1];
-                        byte ab = 0;
-                        ab = Command[ind1];
+                        byte ab = Command[ind1];
                         Command_String += ab.ToString("X2");
                     }
                     WriteLine("SendCommand: " + Command_String);
@@ -2768,7 +2739,6 @@ namespace Tellevio.Vision6Grabber
         //------------------------------------------------------------------------
         private Boolean LookForUSB2AivionCam()
         {
-            System.Management.ManagementObject wmi_HD;
             String DeviceInfo;
 
 
@@ -2780,9 +2750,8 @@ namespace Tellevio.Vision6Grabber
                 System.Management.ManagementObjectCollection coll = searcher.Get();
 
                 DeviceInfo = "";
-                foreach (System.Management.ManagementObject wmi_HD_temp in coll)
+                foreach (System.Management.ManagementObject wmi_HD in coll)
                 {
-                    wmi_HD = wmi_HD_temp;
                     DeviceInfo = wmi_HD["PNPDeviceID"].ToString();
                     if (DeviceInfo.Contains("FTDIBUS\\VID_0403+PID_6001"))
                     {
@@ -2825,8 +2794,7 @@ namespace Tellevio.Vision6Grabber
                     for (ind1 = 0; ind1 < Command.Count; ind1++)
                     {
                         Send_Message[ind1] = Command[ind1];
-                        byte ab = 0;
-                        ab = Command[ind1];
+                        byte ab = Command[ind1];
                         Command_String += ab.ToString("X2");
                     }
                     WriteLine("SendCommand: " + Command_String);

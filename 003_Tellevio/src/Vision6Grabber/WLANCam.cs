@@ -147,8 +147,7 @@ namespace Tellevio.Vision6Grabber
             CameraLiveStreamUri = "";
             WlanNetworkKey = "";
 
-            Dot11Ssid SSID = new Dot11Ssid();
-            CameraSSID = SSID;
+            CameraSSID = new Dot11Ssid();
         }
 
         /// <summary>
@@ -156,9 +155,6 @@ namespace Tellevio.Vision6Grabber
         /// </summary>
         public void Start()
         {
-            Exception ex = null;
-            Exception disconnectException = null;
-
             if (!Aktive)
             {
                 Aktive = true;
@@ -184,8 +180,7 @@ namespace Tellevio.Vision6Grabber
 
                         catch (Exception ex1)
                         {
-                            disconnectException = ex1;
-                            WriteLine("Tellevio.Wireless: failed to Disconnect " + disconnectException.ToString());
+                            WriteLine("Tellevio.Wireless: failed to Disconnect " + ex1.ToString());
                         }
 
                         ReStartTimer();
@@ -208,8 +203,7 @@ namespace Tellevio.Vision6Grabber
 
                     catch (Exception ex1)
                     {
-                        ex = ex1;
-                        WriteLine("Tellevio.Wireless: failed to Disconnect " + ex.ToString());
+                        WriteLine("Tellevio.Wireless: failed to Disconnect " + ex1.ToString());
                     }
 
                     ReStartTimer();
@@ -225,8 +219,6 @@ namespace Tellevio.Vision6Grabber
         /// </summary>
         public void Stop()
         {
-            Exception disconnectException = null;
-
             WriteLine("WLANCam::Stop()");
 
             if (Aktive)
@@ -255,8 +247,7 @@ namespace Tellevio.Vision6Grabber
                         }
                         catch (Exception ex1)
                         {
-                            disconnectException = ex1;
-                            WriteLine("Tellevio.Wireless: failed to Disconnect " + disconnectException.ToString());
+                            WriteLine("Tellevio.Wireless: failed to Disconnect " + ex1.ToString());
                         }
                     }
 
@@ -275,8 +266,7 @@ namespace Tellevio.Vision6Grabber
                 CameraControlURI = "";
                 CameraLiveStreamUri = "";
 
-                Dot11Ssid SSID = new Dot11Ssid();
-                CameraSSID = SSID;
+                CameraSSID = new Dot11Ssid();
             }
 
             WirelessNotification?.Invoke(eWirelessCamState.WS_Inaktive);
@@ -478,15 +468,13 @@ namespace Tellevio.Vision6Grabber
             WlanClient.WlanInterface myInterface = null;
 
 
-            Exception ex2 = null;
-            Exception ex1 = null;
            
 
             switch (notifyData.notificationSource)
             {
 
                 case WlanNotificationSource.ACM:
-                    if (notifyData.notificationCode == 11 )
+                    if (notifyData.notificationCode == (int)WlanNotificationCodeAcm.ConnectionAttemptFail)
                     {
                         ReStartTimer();
                     }
@@ -529,8 +517,7 @@ namespace Tellevio.Vision6Grabber
                                 }
                                 catch (Exception ex)
                                 {
-                                    ex1 = ex;
-                                    WriteLine("Tellevio.Wireless: " + ex1.Message);
+                                    WriteLine("Tellevio.Wireless: " + ex.Message);
                                     try
                                     {
                                         MyWlanInterface.Disconnect();
@@ -538,8 +525,7 @@ namespace Tellevio.Vision6Grabber
 
                                     catch (Exception ex3)
                                     {
-                                        ex2 = ex3;
-                                        WriteLine("Tellevio.Wireless: failed to Disconnect " + ex2.ToString());
+                                        WriteLine("Tellevio.Wireless: failed to Disconnect " + ex3.ToString());
                                     }
 
                                     ReStartTimer();
@@ -554,8 +540,7 @@ namespace Tellevio.Vision6Grabber
                             CamConnected = false;
                             WLANConnected = false;
 
-                            Dot11Ssid EmptySSID = new Dot11Ssid();
-                            CameraSSID = EmptySSID;
+                            CameraSSID = new Dot11Ssid();
 
                             ReStartTimer();
 
@@ -569,9 +554,7 @@ namespace Tellevio.Vision6Grabber
                     break;
 
                 default:
-                    int notificationCode = notifyData.notificationCode;
-
-                    WriteLine("Tellevio.Wireless: irrelevant notification " + notifyData.notificationSource.ToString() + " code: " + notificationCode.ToString());
+                    WriteLine("Tellevio.Wireless: irrelevant notification " + notifyData.notificationSource.ToString() + " code: " + notifyData.notificationCode.ToString());
 
 
                     break;
@@ -685,8 +668,7 @@ namespace Tellevio.Vision6Grabber
                 String line = lines[ndx];
                 if (line.ToLowerInvariant().StartsWith("location:"))
                 {
-                    Uri url = new Uri(Convert.ToString(line.Substring(9).Trim()));
-                    return url;
+                    return new Uri(line.Substring(9).Trim());
                 }
             }
 
@@ -719,8 +701,6 @@ namespace Tellevio.Vision6Grabber
             XmlReaderSettings mySettings = null;
             string Tagname = null;
             string ServiceType = null;
-
-            Exception xmlEx = null;
 
             WriteLine("Parsing CamInformation...");
 
@@ -791,9 +771,7 @@ namespace Tellevio.Vision6Grabber
             }
             catch (Exception ex)
             {
-                xmlEx = ex;
-
-                WriteLine(xmlEx.ToString());
+                WriteLine(ex.ToString());
             }
             finally
             {
@@ -820,15 +798,10 @@ namespace Tellevio.Vision6Grabber
         /// <param name="e"></param>
         private void DoWork(object sender, DoWorkEventArgs e)
         {
-            SocketException socketEx = null;
-
             Uri url = null;
 
             byte[] responsebuf = null;
-            Socket MySocket = null;
             int bytesIn;
-
-            Encoding encoding = null;
 
 
             EndPoint senderEP = null;
@@ -840,18 +813,15 @@ namespace Tellevio.Vision6Grabber
             while (open > 0)
             {
                 open = 0;
-                foreach (Socket s in MySockets)
+                foreach (Socket MySocket in MySockets)
                 {
                     try
                     {
-                        MySocket = s;
-
                         senderEP = new IPEndPoint(IPAddress.Any, 0);
 
                         bytesIn = MySocket.ReceiveFrom(responsebuf, ref senderEP);
                         open++;
 
-                        encoding = new UTF8Encoding();
                         url = ParseSsdpResponse(responsebuf, bytesIn);
 
                         if (url != null)
@@ -860,10 +830,8 @@ namespace Tellevio.Vision6Grabber
                         }
 
                     }
-                    catch (SocketException SEX)
+                    catch (SocketException socketEx)
                     {
-                        socketEx = SEX;
-
                         WriteLine("Locking for WirelessCam BGworker Exeption: " + socketEx.Message);
                         WriteLine("Type: " + socketEx.GetType().ToString());
                     }
@@ -891,17 +859,12 @@ namespace Tellevio.Vision6Grabber
 
             IPEndPoint multicastEp = null;
 
-            Socket TmpSocket;
             UnicastIPAddressInformation ip;
 
             NetworkInterface[] NetIs = null;
             List<IPAddress> IPList = null;
 
             byte[] sendbuf = null;
-
-            Encoding encoding = null;
-
-            Exception requestEx = null;
 
             WriteLine("Locking for WirelessCam...");
 
@@ -967,22 +930,18 @@ namespace Tellevio.Vision6Grabber
 
             sendbuf = CreateSsdpRequest(multicastEp.ToString());
 
-            encoding = new UTF8Encoding();
-
             foreach (Socket OnSocket in MySockets)
             {
-                TmpSocket = OnSocket;
                 try
                 {
-                    TmpSocket.SendTo(sendbuf, multicastEp);//UDP muticast available
+                    OnSocket.SendTo(sendbuf, multicastEp);//UDP muticast available
                     System.Threading.Thread.Sleep(1000);
                 }
                 catch (SocketException ex)
                 {
-                    requestEx = ex;
-                    WriteLine("Locking for WirelessCam send Exeption: " + requestEx.Message);
+                    WriteLine("Locking for WirelessCam send Exeption: " + ex.Message);
                 }
-                TmpSocket.Close();
+                OnSocket.Close();
             }
 
 
@@ -1023,8 +982,7 @@ namespace Tellevio.Vision6Grabber
 
                 catch (Exception ex2)
                 {
-                    requestEx = ex2;
-                    WriteLine("Tellevio.Wireless: failed to Disconnect " + requestEx.ToString());
+                    WriteLine("Tellevio.Wireless: failed to Disconnect " + ex2.ToString());
                 }
 
                 ReStartTimer();
@@ -1049,11 +1007,8 @@ namespace Tellevio.Vision6Grabber
             Request = null;
             RequestWriter = null;
 
-            Exception sendJsonEx = null;
-
             HttpWebResponse webResponse = null;
             ResponseStream = null;
-            sendJsonEx = null;
 
             Response = "";
 
@@ -1083,9 +1038,7 @@ namespace Tellevio.Vision6Grabber
                 }
                 catch (Exception ex)
                 {
-                    sendJsonEx = ex;
-
-                    WriteLine("SendComman to WirelessCam faield: " + sendJsonEx.Message);
+                    WriteLine("SendComman to WirelessCam faield: " + ex.Message);
                 }
 
 
