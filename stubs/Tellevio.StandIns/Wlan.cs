@@ -12,7 +12,7 @@ using Tellevio.Wireless.Wlan;
 namespace Tellevio.Wireless.Wlan
 {
     public enum WlanNotificationSource { ACM = 0x08, MSM = 0x10 }
-    public enum WlanNotificationCodeAcm { ScanComplete = 7, ScanFail = 8, ConnectionAttemptFail = 11 }     // WLANCam reads 11 as a number
+    public enum WlanNotificationCodeAcm { ScanComplete = 7, ScanFail = 8, ConnectionAttemptFail = 11 }
     public enum WlanNotificationCodeMsm { Connected = 4, Disconnected = 10 }
 
     public enum WlanConnectionMode { Profile = 0 }
